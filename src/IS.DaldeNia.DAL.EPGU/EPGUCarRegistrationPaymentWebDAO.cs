@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Domain.EPGU;
+using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
+using IS.DaldeNia.Platform.DAL.Common;
+
+namespace IS.DaldeNia.DAL.EPGU
+{
+    public class EPGUCarRegistrationPaymentWebDAO : EPGUCarRegistrationPaymentDAO
+    {
+        public EPGUCarRegistrationPaymentWebDAO(UnitOfWorkBase context) : base(context) { }
+
+        public List<EPGUCarRegistrationPayment> GetAllByStatementId(long id, IDictionary<string, SearchItem> searchBy, IDictionary<string, string> searchByType, string sort, string defaultSortString = "Code: true")
+        {
+            return DbSetView.Where(x => x.EPGUCarRegistrationStatement_Id == id).WhereDynamic(searchBy, searchByType).OrderDynamic(sort, defaultSortString).ToList();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IS.DaldeNia.DAL.EPGU.Interface
+{
+    public interface IPreventionNoticeDAO
+    {
+        void AddOrUpdateLastNoticeDatetime(long person_Id);
+    }
+}
