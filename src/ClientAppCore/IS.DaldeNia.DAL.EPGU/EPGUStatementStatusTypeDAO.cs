@@ -11,7 +11,7 @@ namespace IS.DaldeNia.DAL.EPGU
     /// <summary>
     /// DAO для класса состояния заявлений по ЕПГУ.
     /// </summary>
-    public class EPGUStatementStatusTypeDAO : AbstractDAO<EPGUStatementStatusType>, IEPGUStatementStatusTypeDAO
+    public partial class EPGUStatementStatusTypeDAO : AbstractDAO<EPGUStatementStatusType>, IEPGUStatementStatusTypeDAO
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="EPGUStatementStatusTypeDAO"/> class.
@@ -27,7 +27,7 @@ namespace IS.DaldeNia.DAL.EPGU
         /// </summary>
         public EPGUStatementStatusType GetByServiceType(long serviceType_Id)
         {
-            return _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE ServiceType_Id=" + serviceType_Id.ToString()).First();
+            return _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE EPGUServiceType_Id=" + serviceType_Id.ToString()).First();
         }
 
         /// <summary>

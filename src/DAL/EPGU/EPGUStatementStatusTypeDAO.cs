@@ -5,12 +5,8 @@ using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.Platform.DAL.Common;
 using IS.DaldeNia.DAL.EPGU.Interface;
-using System.Data.Objects;
-using IS.DaldeNia.Common.Interface;
-using IS.DaldeNia.DAL.Operation.Interface;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.DAL.Operation;
-using IS.DaldeNia.Platform.Common;
 
 namespace IS.DaldeNia.DAL.EPGU
 {

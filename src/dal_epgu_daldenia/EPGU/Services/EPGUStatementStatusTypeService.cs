@@ -9,7 +9,7 @@ using IS.DaldeNia.Platform.DAL.Common;
 
 namespace IS.DaldeNia.DAL.EPGU
 {
-    public class EPGUStatementStatusTypeDAO : AbstractDAO<EPGUStatementStatusType>, IEPGUStatementStatusTypeDAO
+    public partial class EPGUStatementStatusTypeDAO : AbstractDAO<EPGUStatementStatusType>, IEPGUStatementStatusTypeDAO
     { 
         public List<EPGUStatementStatusType> GetForRegion59(long? statusCode, long? serviceGroup_Id)
         {

@@ -1,0 +1,18 @@
+using System;
+using IS.DaldeNia.Platform.DAL.Common;
+
+namespace IS.DaldeNia.DAL.Common
+{
+    /// <summary>
+    /// Единица работы с базой ДальдеНии; строка подключения — из переменной окружения DALDENIA_CONNECTION_STRING
+    /// </summary>
+    public class UnitOfWork : UnitOfWorkBase
+    {
+        public const string ConnectionStringVariable = "DALDENIA_CONNECTION_STRING";
+
+        public UnitOfWork()
+            : base(Environment.GetEnvironmentVariable(ConnectionStringVariable))
+        {
+        }
+    }
+}

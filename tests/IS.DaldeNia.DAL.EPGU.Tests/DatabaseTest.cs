@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.DAL.Common;
+using IS.DaldeNia.DAL.EPGU;
+using SqlServerStandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace IS.DaldeNia.DAL.EPGU.Tests
+{
+    /// <summary>
+    /// Каждый тест — на своей свежей базе заменителя SQL Server
+    /// </summary>
+    public abstract class DatabaseTest : IDisposable
+    {
+        protected readonly UnitOfWork _unitOfWork;
+        protected readonly EPGUStatementStatusTypeDAO _dao;
+
+        protected DatabaseTest()
+        {
+            var connectionString = "Data Source=(local);Initial Catalog=DaldeNiaTest_" + Guid.NewGuid().ToString("N") + ";Integrated Security=True";
+            SqlServer.CreateDatabase(connectionString);
+            Environment.SetEnvironmentVariable(UnitOfWork.ConnectionStringVariable, connectionString);
+            _unitOfWork = new UnitOfWork();
+            _dao = new EPGUStatementStatusTypeDAO(_unitOfWork);
+        }
+
+        protected void StatusTypes(params long[] ids)
+        {
+            foreach (var id in ids)
+                StatusType(id, "Статус " + id);
+        }
+
+        protected void StatusType(long id, string name, int? code = null, int? reasonCode = null, string prefixCode = null, bool? isNewModel = null, long? serviceType = null, int? orderNumber = null)
+        {
+            _unitOfWork.ExecuteCommand("INSERT INTO EPGUStatementStatusTypeSet (Id, Name, Code, ReasonCode, PrefixCode, IsNewModel, EPGUServiceType_Id, OrderNumber) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7})",
+                id, name, code, reasonCode, prefixCode, isNewModel, serviceType, orderNumber);
+        }
+
+        protected void Option(long id, string valueData)
+        {
+            _unitOfWork.ExecuteCommand("INSERT INTO RegionOptionSet (Id, ValueData) VALUES ({0}, {1})", id, valueData);
+        }
+
+        protected void Status(string pguId, long statusCode, DateTime date, string note = null)
+        {
+            _unitOfWork.ExecuteCommand("INSERT INTO EPGUStatementStatusSet (Object_Id, StatusCode, StatusChangeDate, Note) VALUES ({0}, {1}, {2}, {3})", pguId, statusCode, date, note);
+        }
+
+        protected static long[] Ids(IEnumerable<EPGUStatementStatusType> types)
+        {
+            return types.Select(x => x.Id).OrderBy(x => x).ToArray();
+        }
+
+        public void Dispose()
+        {
+            _unitOfWork.Dispose();
+        }
+    }
+}
