@@ -21,7 +21,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
 
         protected DatabaseTest()
         {
-            var connectionString = "Data Source=(local);Initial Catalog=DaldeNiaTest_" + Guid.NewGuid().ToString("N") + ";Integrated Security=True";
+            const string connectionString = "Data Source=(local);Initial Catalog=DaldeNiaTest;Integrated Security=True";
             SqlServer.CreateDatabase(connectionString);
             Environment.SetEnvironmentVariable(UnitOfWork.ConnectionStringVariable, connectionString);
             _unitOfWork = new UnitOfWork();

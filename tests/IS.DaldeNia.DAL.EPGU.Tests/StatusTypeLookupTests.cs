@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.DAL.EPGU.Interface;
 using IS.DaldeNia.DAL.Operation;
 using Xunit;
@@ -89,6 +90,10 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
 
             Assert.Equal(new long[] { 402, 403 }, Ids(_dao.GetStatementStatusByListCodes(codes, 7701)));
             Assert.Equal(new long[] { 405 }, Ids(_dao.GetStatementStatusByListCodes(codes, null)));
+
+            _unitOfWork.ExecuteCommand("UPDATE RegionOptionSet SET ValueData = {0} WHERE Id = 368", "0");
+            using (var unitOfWork = new UnitOfWork())
+                Assert.Equal(new long[] { 401, 403 }, Ids(new EPGUStatementStatusTypeDAO(unitOfWork).GetStatementStatusByListCodes(codes, 7701)));
         }
 
         [Fact]
