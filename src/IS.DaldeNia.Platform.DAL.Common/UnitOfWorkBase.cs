@@ -56,7 +56,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
             if (value is string)
                 return "N'" + ((string)value).Replace("'", "''") + "'";
             if (value is DateTime)
-                return "'" + ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
+                return "'" + ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
             if (value is bool)
                 return (bool)value ? "1" : "0";
             return Convert.ToString(value, CultureInfo.InvariantCulture);

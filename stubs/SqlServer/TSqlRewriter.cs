@@ -1,9 +1,7 @@
 // Заменитель SQL Server (stand-in): перевод T-SQL в SQLite для каждой команды, и EF, и своего SQL библиотеки.
-using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.Entity.Infrastructure.Interception;
-using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace SqlServerStandIn
@@ -12,7 +10,7 @@ namespace SqlServerStandIn
     {
         private static readonly Regex Literal = new Regex(@"(\bN)?'(?:[^']|'')*'");
         private static readonly Regex Placeholder = new Regex("\u0001(\\d+)\u0002");
-        private static readonly Regex Top = new Regex(@"\bSELECT\s+(DISTINCT\s+)?TOP\s*(?:\(\s*(\d+)\s*\)|(\d+))", RegexOptions.IgnoreCase);
+        private static readonly Regex Top = new Regex(@"\bSELECT\s+TOP\s*\(\s*(\d+)\s*\)", RegexOptions.IgnoreCase);
 
         private static readonly KeyValuePair<Regex, string>[] Rules =
         {
@@ -46,7 +44,6 @@ namespace SqlServerStandIn
             Match top;
             while ((top = LastMatch(Top, code)) != null)
             {
-                var limit = top.Groups[2].Success ? top.Groups[2].Value : top.Groups[3].Value;
                 var end = top.Index + top.Length;
                 for (var depth = 0; end < code.Length; end++)
                 {
@@ -57,9 +54,9 @@ namespace SqlServerStandIn
                     else if (code[end] == ';' && depth == 0)
                         break;
                 }
-                code = code.Substring(0, top.Index) + "SELECT " + top.Groups[1].Value
+                code = code.Substring(0, top.Index) + "SELECT"
                     + code.Substring(top.Index + top.Length, end - top.Index - top.Length).TrimEnd()
-                    + " LIMIT " + limit + code.Substring(end);
+                    + " LIMIT " + top.Groups[1].Value + code.Substring(end);
             }
             return code;
         }
@@ -80,11 +77,6 @@ namespace SqlServerStandIn
         private static void Rewrite(DbCommand command)
         {
             command.CommandText = Translate(command.CommandText);
-            foreach (DbParameter parameter in command.Parameters)
-            {
-                if (parameter.Value is DateTime)
-                    parameter.Value = ((DateTime)parameter.Value).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-            }
         }
 
         public void NonQueryExecuting(DbCommand command, DbCommandInterceptionContext<int> interceptionContext)
