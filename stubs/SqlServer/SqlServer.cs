@@ -49,8 +49,9 @@ namespace SqlServerStandIn
             SqliteConnection.ClearAllPools();
             File.Delete(file);
             var schema = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Database", "schema.sql"));
-            using (var connection = Open(file))
+            using (var connection = new ConnectionFactory().CreateConnection(connectionString))
             {
+                connection.Open();
                 foreach (var batch in Regex.Split(schema, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
                 {
                     if (batch.Trim().Length == 0)
@@ -67,17 +68,10 @@ namespace SqlServerStandIn
         /// <summary>
         /// Файл SQLite базы: Initial Catalog строки подключения во временной папке
         /// </summary>
-        internal static string FileFor(string connectionString)
+        private static string FileFor(string connectionString)
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             return Path.Combine(Path.GetTempPath(), "daldenia-sqlserver-standin", builder["Initial Catalog"] + ".db");
-        }
-
-        internal static SqliteConnection Open(string file)
-        {
-            var connection = new SqliteConnection("Data Source=" + file);
-            connection.Open();
-            return connection;
         }
 
         private class ConnectionFactory : IDbConnectionFactory
