@@ -33,7 +33,7 @@ namespace IS.DaldeNia.DAL.EPGU
             if (count <= 0)
                 return new List<GASUReportView>();
 
-            return _unitOfWork.ExecuteQuery<GASUReportView>(query, beginDate, endDate).ToList();
+            return _unitOfWork.ExecuteQuery<GASUReportView>(GetPagingWithIndex(query, start, limit, sort), beginDate, endDate).ToList();
         }
 
         #endregion

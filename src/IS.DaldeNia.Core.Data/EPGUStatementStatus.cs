@@ -18,5 +18,12 @@ namespace IS.DaldeNia.Core.Data
         public DateTime StatusChangeDate { get; set; }
 
         public string Note { get; set; }
+
+        public string PackageId { get; set; }
+
+        /// <summary>
+        /// Состояние отправлено на портал
+        /// </summary>
+        public bool IsSended { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace IS.DaldeNia.DAL.EPGU
             count = _unitOfWork.DbSet<EPGUServiceType>().WhereDynamic(searchBy, searchByType).Where(x => x.RegionCode == regionCode).ToList().Count;
 
             return _unitOfWork.DbSet<EPGUServiceType>().WhereDynamic(searchBy, searchByType).OrderDynamic(sortBy, defaultSortBy).Where(x => x.RegionCode == regionCode).Include(x => x.PaidActionType).ToList()
-                .Take(limit)
+                .Skip(start).Take(limit)
                 .ToList();
         }
 

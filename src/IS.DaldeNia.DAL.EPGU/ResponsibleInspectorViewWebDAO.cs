@@ -49,7 +49,7 @@ namespace IS.DaldeNia.DAL.EPGU
             string queryStr = string.Empty;
             if (inspectorate_Id.HasValue)
             {
-                queryStr = string.Format(" AND Inspectorate_Id = {0} ", inspectorate_Id);
+                queryStr = string.Format(" WHERE Inspectorate_Id = {0} ", inspectorate_Id);
             }
 
             return queryStr;

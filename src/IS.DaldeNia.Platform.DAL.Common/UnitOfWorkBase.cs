@@ -39,9 +39,38 @@ namespace IS.DaldeNia.Platform.DAL.Common
             return _context.Database.SqlQuery<T>(BuildQueryString(sql, args));
         }
 
+        /// <summary>
+        /// Выполняет уже готовый текст запроса
+        /// </summary>
+        public IEnumerable<T> ExecuteQueryWithoutBuildQuery<T>(string sql)
+        {
+            return _context.Database.SqlQuery<T>(sql);
+        }
+
         public int ExecuteCommand(string sql, params object[] args)
         {
             return _context.Database.ExecuteSqlCommand(BuildQueryString(sql, args));
+        }
+
+        public int SaveChanges()
+        {
+            return _context.SaveChanges();
+        }
+
+        /// <summary>
+        /// Сохраняет изменения без проверки сущностей
+        /// </summary>
+        public int SaveChangesWithoutCheck()
+        {
+            _context.Configuration.ValidateOnSaveEnabled = false;
+            try
+            {
+                return _context.SaveChanges();
+            }
+            finally
+            {
+                _context.Configuration.ValidateOnSaveEnabled = true;
+            }
         }
 
         public void Dispose()

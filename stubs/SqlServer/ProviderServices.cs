@@ -1,6 +1,8 @@
 // Заменитель SQL Server (stand-in): службы провайдера EF6. Манифест и текст команд — от SqlProviderServices
 // (T-SQL, токен "2008"), команда исполняется в SQLite.
+using System;
 using System.Data.Common;
+using System.Globalization;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.SqlServer;
@@ -41,7 +43,11 @@ namespace SqlServerStandIn
                 var source = _sqlServer.CreateCommand();
                 var command = new SqliteCommand(source.CommandText);
                 foreach (DbParameter parameter in source.Parameters)
-                    command.Parameters.Add(new SqliteParameter(parameter.ParameterName, parameter.Value) { Direction = parameter.Direction });
+                {
+                    // даты — в том же виде, что и литералы BuildQueryString: SQLite сравнивает их как текст
+                    var value = parameter.Value is DateTime ? ((DateTime)parameter.Value).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) : parameter.Value;
+                    command.Parameters.Add(new SqliteParameter(parameter.ParameterName, value) { Direction = parameter.Direction });
+                }
                 return command;
             }
         }

@@ -17,6 +17,11 @@ namespace SqlServerStandIn
             Rule(@"\[dbo\]\.|\bdbo\.", ""),
             Rule(@"\bBIGINT\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "INTEGER"),
             Rule(@"\(\s*MAX\s*\)", ""),
+            Rule(@"\s+(?=SELECT\b[^;]*@@ROWCOUNT)", ";\n"),
+            Rule(@"@@ROWCOUNT", "changes()"),
+            Rule(@"\bscope_identity\(\)", "last_insert_rowid()"),
+            Rule(@"\bINSERT\s+(?!INTO\b)", "INSERT INTO "),
+            Rule(@"\bDELETE\s+(?!FROM\b)", "DELETE FROM "),
         };
 
         /// <summary>

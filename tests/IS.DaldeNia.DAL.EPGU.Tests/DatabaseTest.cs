@@ -4,6 +4,7 @@ using System.Linq;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.DAL.EPGU;
+using IS.DaldeNia.Platform.Core.Data;
 using SqlServerStandIn;
 using Xunit;
 
@@ -50,9 +51,15 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             _unitOfWork.ExecuteCommand("INSERT INTO EPGUStatementStatusSet (Object_Id, StatusCode, StatusChangeDate, Note) VALUES ({0}, {1}, {2}, {3})", pguId, statusCode, date, note);
         }
 
-        protected static long[] Ids(IEnumerable<EPGUStatementStatusType> types)
+        protected void ServiceType(long id, string serviceCode, int regionCode, long? serviceGroup = null, string name = null, long? paidActionType = null)
         {
-            return types.Select(x => x.Id).OrderBy(x => x).ToArray();
+            _unitOfWork.ExecuteCommand("INSERT INTO EPGUServiceTypeSet (Id, ServiceCode, RegionCode, ServiceGroup, Name, PaidActionType_Id) VALUES ({0}, {1}, {2}, {3}, {4}, {5})",
+                id, serviceCode, regionCode, serviceGroup, name, paidActionType);
+        }
+
+        protected static long[] Ids<T>(IEnumerable<T> items) where T : DomainObject
+        {
+            return items.Select(x => x.Id).OrderBy(x => x).ToArray();
         }
 
         public void Dispose()

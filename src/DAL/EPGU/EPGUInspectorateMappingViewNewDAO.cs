@@ -1,11 +1,9 @@
 using System.Data.Entity;
 using System.Linq.Expressions;
 using IS.DaldeNia.Platform.Core.Data;
-using IS.DaldeNia.Core.Data.Operation;
 using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using IS.DaldeNia.Platform.DAL.Common.DAL.Abstract;
-using IS.DaldeNia.Core.Data.Common.InstitutionExaminee;
 using System.Data.Common;
 using IS.DaldeNia.Core.Data.Domain.EPGU.Views;
 

@@ -1,7 +1,6 @@
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.Operation;
 using IS.DaldeNia.Platform.Core.Data;
-using IS.DaldeNia.Platform.Core.Logging;
 using IS.DaldeNia.Platform.DAL.Common;
 using System;
 using System.Collections.Generic;

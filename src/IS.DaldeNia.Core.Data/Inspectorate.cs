@@ -1,0 +1,11 @@
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Инспекция
+    /// </summary>
+    public class Inspectorate : DomainObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery
+{
+    /// <summary>
+    /// Параметры запроса списка
+    /// </summary>
+    public class BaseQueryParam
+    {
+    }
+}
