@@ -78,7 +78,9 @@ namespace SqlServerStandIn
         {
             public DbConnection CreateConnection(string nameOrConnectionString)
             {
-                return new SqliteConnection("Data Source=" + FileFor(nameOrConnectionString));
+                var connection = new SqliteConnection("Data Source=" + FileFor(nameOrConnectionString));
+                SqlServerFunctions.Register(connection);
+                return connection;
             }
         }
 

@@ -100,6 +100,8 @@ namespace SqlServerStandIn
 
         public void ReaderExecuted(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext)
         {
+            if (interceptionContext.Result != null)
+                interceptionContext.Result = new FirstColumnReader(interceptionContext.Result);
         }
 
         public void ScalarExecuting(DbCommand command, DbCommandInterceptionContext<object> interceptionContext)

@@ -69,7 +69,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void GetWithPaging_SearchesSortsAndPages()
         {
-            var searchBy = new Dictionary<string, SearchItem> { { "Name", new SearchItem { Value = "Регистрация" } } };
+            var searchBy = new Dictionary<string, SearchItem> { { "Name", new SearchItem { Value = "регистрация" } } };
             int count;
 
             var page = _serviceTypes.GetWithPaging(76, 1, 1, searchBy, new Dictionary<string, string>(), "Name: true", "Id: false", out count);
