@@ -27,7 +27,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void CreateStatus_ThenFoundByPguIdCodeAndPackage()
         {
             StatusTypes(1, 7);
-            Status("P-1", 1, new DateTime(2024, 1, 1));
+            Status("P-1", 1, new DateTime(2024, 1, 2, 9, 0, 0));
             _unitOfWork.ExecuteCommand("INSERT INTO EPGUStatementStatusSet (Object_Id, StatusCode, StatusChangeDate, PackageId) VALUES ('P-2', 1, '2024-01-01T00:00:00.000', 'PK-2')");
 
             var created = _statuses.CreateStatus("P-1", new DateTime(2024, 1, 2, 9, 30, 0), 7, "принято");
