@@ -14,5 +14,11 @@ namespace IS.DaldeNia.DAL.Common
             : base(Environment.GetEnvironmentVariable(ConnectionStringVariable))
         {
         }
+
+        /// <param name="lazyLoadingEnabled">Подгружать связи при обращении к ним</param>
+        public UnitOfWork(bool lazyLoadingEnabled)
+            : base(Environment.GetEnvironmentVariable(ConnectionStringVariable), lazyLoadingEnabled)
+        {
+        }
     }
 }

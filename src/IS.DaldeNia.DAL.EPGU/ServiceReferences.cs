@@ -123,15 +123,23 @@ namespace IS.DaldeNia.DAL.EPGU.PguServiceReference {
         }
         
         public PguSendService50Client(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
+                base(GetBindingForEndpoint(endpointConfigurationName), (System.ServiceModel.EndpointAddress)null) {
         }
         
         public PguSendService50Client(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+                base(GetBindingForEndpoint(endpointConfigurationName), new System.ServiceModel.EndpointAddress(remoteAddress)) {
         }
         
         public PguSendService50Client(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+                base(GetBindingForEndpoint(endpointConfigurationName), remoteAddress) {
+        }
+        
+        // На .NET нет app.config с конечными точками: имя конечной точки даёт её привязку
+        private static System.ServiceModel.Channels.Binding GetBindingForEndpoint(string endpointConfigurationName) {
+            if ((endpointConfigurationName == "BasicHttpBinding_IPguSendService50")) {
+                return new System.ServiceModel.BasicHttpBinding();
+            }
+            throw new System.InvalidOperationException(string.Format("Не найдена конечная точка с именем \'{0}\'.", endpointConfigurationName));
         }
         
         public PguSendService50Client(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 

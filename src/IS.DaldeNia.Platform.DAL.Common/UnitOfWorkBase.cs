@@ -14,9 +14,10 @@ namespace IS.DaldeNia.Platform.DAL.Common
     {
         private readonly DbContext _context;
 
-        protected UnitOfWorkBase(string connectionString)
+        protected UnitOfWorkBase(string connectionString, bool lazyLoadingEnabled = true)
         {
             _context = new ModelContext(connectionString);
+            _context.Configuration.LazyLoadingEnabled = lazyLoadingEnabled;
         }
 
         public DbSet<T> DbSet<T>() where T : class

@@ -62,7 +62,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             return items.Select(x => x.Id).OrderBy(x => x).ToArray();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             _unitOfWork.Dispose();
         }
