@@ -26,7 +26,8 @@ CREATE TABLE [dbo].[EPGUStatementStatusSet] (
     [Note] NVARCHAR(MAX) NULL,
     [PackageId] NVARCHAR(MAX) NULL,
     [IsSended] BIT NOT NULL DEFAULT 0,
-    [IsActive] BIT NULL
+    [IsActive] BIT NULL,
+    [Inspector] BIGINT NULL
 )
 GO
 
@@ -59,7 +60,7 @@ GO
 
 CREATE TABLE [dbo].[InspectorSet] (
     [Id] BIGINT NOT NULL PRIMARY KEY,
-    [Name] NVARCHAR(MAX) NULL,
+    [FullName] NVARCHAR(MAX) NULL,
     [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id])
 )
 GO
@@ -97,13 +98,23 @@ CREATE TABLE [dbo].[EPGUTextMessageSet] (
 GO
 
 CREATE TABLE [dbo].[EPGURegistrationCarSet] (
-    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarRegistrationStatement_Id] BIGINT NULL,
+    [Operation_Id] BIGINT NULL,
+    [Code] NVARCHAR(MAX) NULL,
+    [PsmSerie] NVARCHAR(MAX) NULL,
+    [PsmNumber] INT NULL,
+    [SvrSerie] NVARCHAR(MAX) NULL,
+    [SvrNumber] INT NULL
 )
 GO
 
 CREATE TABLE [dbo].[EPGUVerificationActSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [EPGURegistrationCar_Id] BIGINT NULL REFERENCES [dbo].[EPGURegistrationCarSet] ([Id])
+    [EPGURegistrationCar_Id] BIGINT NULL REFERENCES [dbo].[EPGURegistrationCarSet] ([Id]),
+    [ActNumber] NVARCHAR(MAX) NULL,
+    [ActIssued] NVARCHAR(MAX) NULL,
+    [ActIssuedDate] DATETIME NULL
 )
 GO
 
@@ -122,6 +133,13 @@ GO
 CREATE TABLE [dbo].[EPGUCarRegistrationStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [CustomClaimNumber] NVARCHAR(MAX) NULL,
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [LeftImplementationPeriod] DECIMAL(18, 2) NULL,
+    [Delo] NVARCHAR(MAX) NULL,
     [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
     [LastEPGUStatementStatus_Id] BIGINT NULL,
     [PositiveDecision_Id] BIGINT NULL,
@@ -135,6 +153,8 @@ GO
 CREATE TABLE [dbo].[EPGUCarCheckupStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [CustomClaimNumber] NVARCHAR(MAX) NULL,
     [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
     [LastEPGUStatementStatus_Id] BIGINT NULL,
     [PositiveDecision_Id] BIGINT NULL,
@@ -168,6 +188,106 @@ CREATE TABLE [dbo].[EPGUAttractionStatementSet] (
     [AgreementByDepartmentChief] BIT NULL,
     [AgreementByInspectionChief] BIT NULL,
     [UpdateTimestamp] BIGINT NULL
+)
+GO
+
+CREATE TABLE [dbo].[PersonSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY
+)
+GO
+
+CREATE TABLE [dbo].[GISGMPPaymentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Person_Id] BIGINT NULL REFERENCES [dbo].[PersonSet] ([Id])
+)
+GO
+
+CREATE TABLE [dbo].[EPGUCarRegistrationPaymentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarRegistrationStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarRegistrationStatementSet] ([Id]),
+    [Code] NVARCHAR(MAX) NULL,
+    [GISGMPPayment_Id] BIGINT NULL REFERENCES [dbo].[GISGMPPaymentSet] ([Id])
+)
+GO
+
+CREATE TABLE [dbo].[EPGUPaymentGosTaxSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Object_Id] BIGINT NOT NULL,
+    [Date] DATETIME NULL
+)
+GO
+
+CREATE TABLE [dbo].[AggregateTypeSet] (
+    [Id] BIGINT NOT NULL PRIMARY KEY
+)
+GO
+
+CREATE TABLE [dbo].[EPGUAggregateDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarRegistrationStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarRegistrationStatementSet] ([Id]),
+    [AggregateType_Id] BIGINT NULL REFERENCES [dbo].[AggregateTypeSet] ([Id]),
+    [AggregateDocumentType] INT NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGURemovedAggregateSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarRegistrationStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarRegistrationStatementSet] ([Id]),
+    [AggregateType_Id] BIGINT NULL REFERENCES [dbo].[AggregateTypeSet] ([Id]),
+    [Number] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUOwnershipDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarRegistrationStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarRegistrationStatementSet] ([Id]),
+    [OwnershipDocumentType] INT NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUOwnershipLegalityDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUTechnicalEstimation_Id] BIGINT NULL,
+    [OwnershipDocumentType] INT NULL
+)
+GO
+
+-- Копии документов: Object_Id — документ или заявление, ObjectType — имя класса заявления и вид копии
+CREATE TABLE [dbo].[EPGUPhotocopySet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Object_Id] BIGINT NOT NULL,
+    [ObjectType] NVARCHAR(MAX) NULL
+)
+GO
+
+-- Операции регистрации ТС; EPGUStatement_Id — номер заявления на портале
+CREATE TABLE [dbo].[OperationSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUStatement_Id] NVARCHAR(MAX) NULL
+)
+GO
+
+-- Учёт ТС
+CREATE TABLE [dbo].[CarSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Number] NVARCHAR(MAX) NULL,
+    [CurrentPsm] NVARCHAR(MAX) NULL,
+    [IssuedGrz] NVARCHAR(MAX) NULL,
+    [RegistrationDate] DATETIME NOT NULL,
+    [IsArchive] BIT NOT NULL DEFAULT 0,
+    [IsDeleted] BIT NOT NULL DEFAULT 0,
+    [IsInMortgage] BIT NOT NULL DEFAULT 0,
+    [IsInLeasing] BIT NOT NULL DEFAULT 0
+)
+GO
+
+CREATE TABLE [dbo].[CarConstraintRegisterSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [WorkNumber] NVARCHAR(MAX) NULL,
+    [GrzNumber] NVARCHAR(MAX) NULL,
+    [Mark] NVARCHAR(MAX) NULL,
+    [OwnerName] NVARCHAR(MAX) NULL,
+    [DateRemoval] DATETIME NULL
 )
 GO
 
@@ -218,17 +338,48 @@ GO
 
 -- Инспекторы, которых можно назначить ответственными, по видам услуг личного кабинета
 CREATE VIEW [dbo].[vwEPGUAccountCarResponsibleInspectors] AS
-SELECT Id, Name, Inspectorate_Id FROM [dbo].[InspectorSet]
+SELECT Id, FullName AS Name, Inspectorate_Id FROM [dbo].[InspectorSet]
 GO
 
 CREATE VIEW [dbo].[vwEPGUAccountCertificateResponsibleInspectors] AS
-SELECT Id, Name, Inspectorate_Id FROM [dbo].[InspectorSet]
+SELECT Id, FullName AS Name, Inspectorate_Id FROM [dbo].[InspectorSet]
 GO
 
 CREATE VIEW [dbo].[vwEPGUAccountAttractionResponsibleInspectors] AS
-SELECT Id, Name, Inspectorate_Id FROM [dbo].[InspectorSet]
+SELECT Id, FullName AS Name, Inspectorate_Id FROM [dbo].[InspectorSet]
 GO
 
 CREATE VIEW [dbo].[vwEPGUAccountResponsibleInspectors] AS
-SELECT Id, Name, Inspectorate_Id FROM [dbo].[InspectorSet]
+SELECT Id, FullName AS Name, Inspectorate_Id FROM [dbo].[InspectorSet]
+GO
+
+-- Заявления на регистрацию ТС: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUCarRegistrationStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUCarRegistrationStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- ТС учёта на дату: без архивных и удалённых при @IsArchive = 0 и @IsDeleted = 0; ограничение — по записи реестра ограничений
+CREATE FUNCTION [dbo].[fnGetCar] (@Car_Id BIGINT, @Date DATETIME, @IsArchive BIT, @IsDeleted BIT)
+RETURNS TABLE AS RETURN (
+    SELECT c.Id AS Car_Id, c.Number, c.CurrentPsm, c.IssuedGrz, c.IsInMortgage, c.IsInLeasing,
+        CAST(CASE WHEN EXISTS (SELECT r.Id FROM [dbo].[CarConstraintRegisterSet] r WHERE r.GrzNumber = c.IssuedGrz AND r.DateRemoval IS NULL) THEN 1 ELSE 0 END AS BIT) AS IsInConstraint
+    FROM [dbo].[CarSet] c
+    WHERE (@Car_Id IS NULL OR c.Id = @Car_Id) AND c.RegistrationDate <= @Date AND c.IsArchive = @IsArchive AND c.IsDeleted = @IsDeleted
+)
+GO
+
+-- Отчёт по заявлениям на регистрацию ТС инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUCarRegistrationStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUCarRegistrationStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
 GO

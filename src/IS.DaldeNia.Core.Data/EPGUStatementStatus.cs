@@ -25,5 +25,10 @@ namespace IS.DaldeNia.Core.Data
         /// Состояние отправлено на портал
         /// </summary>
         public bool IsSended { get; set; }
+
+        /// <summary>
+        /// Инспектор, установивший состояние
+        /// </summary>
+        public long? Inspector { get; set; }
     }
 }

@@ -7,6 +7,8 @@ namespace IS.DaldeNia.Platform.Core.Data.Consts
     {
         public const string RegisterEPGUCarCheckupStatement = "Реестр заявлений ЕПГУ на технический осмотр";
 
+        public const string RegisterEPGUCarRegistrationStatement = "Реестр заявлений ЕПГУ на регистрацию ТС";
+
         public const string RegisterEPGUStatementStatusHistory = "История состояний заявления ЕПГУ";
     }
 }

@@ -9,7 +9,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// <summary>
     /// Базовый DAO сущности
     /// </summary>
-    public abstract class AbstractDAO<T> where T : DomainObject, new()
+    public abstract class AbstractDAO<T> : IAbstractDAO<T> where T : DomainObject, new()
     {
         protected readonly UnitOfWorkBase _unitOfWork;
 

@@ -1,3 +1,5 @@
+using IS.DaldeNia.Core.Data;
+
 namespace IS.DaldeNia.Platform.DAL.Common
 {
     /// <summary>
@@ -9,5 +11,24 @@ namespace IS.DaldeNia.Platform.DAL.Common
         /// Код региона пользователя
         /// </summary>
         public static int RegionCode { get; set; }
+
+        public static long? Inspectorate_Id { get; set; }
+
+        /// <summary>
+        /// Код инспекции пользователя; 0 — пользователь области
+        /// </summary>
+        public static int InspectorateCode { get; set; }
+
+        /// <summary>
+        /// Код рабочего места
+        /// </summary>
+        public static int WorkplaceCode { get; set; }
+
+        public static Inspector Inspector { get; set; }
+
+        public static long? Inspector_Id
+        {
+            get { return Inspector?.Id; }
+        }
     }
 }

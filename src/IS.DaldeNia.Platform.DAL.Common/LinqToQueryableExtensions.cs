@@ -40,6 +40,11 @@ namespace IS.DaldeNia.Platform.DAL.Common
             return source;
         }
 
+        public static IQueryable<T> WhereDynamic<T>(this IEnumerable<T> source, IDictionary<string, SearchItem> searchBy, IDictionary<string, string> searchByType)
+        {
+            return source.AsQueryable().WhereDynamic(searchBy, searchByType);
+        }
+
         /// <summary>
         /// Сортировка по строке вида "Поле: true, Поле2: false" (true — по убыванию); пустая — по defaultSort
         /// </summary>

@@ -2,7 +2,6 @@
 // (T-SQL, токен "2008"), команда исполняется в SQLite.
 using System;
 using System.Data.Common;
-using System.Globalization;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.SqlServer;
@@ -45,7 +44,7 @@ namespace SqlServerStandIn
                 foreach (DbParameter parameter in source.Parameters)
                 {
                     // даты — в том же виде, что и литералы BuildQueryString: SQLite сравнивает их как текст
-                    var value = parameter.Value is DateTime ? ((DateTime)parameter.Value).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) : parameter.Value;
+                    var value = parameter.Value is DateTime ? SqlServerFunctions.Date((DateTime)parameter.Value) : parameter.Value;
                     command.Parameters.Add(new SqliteParameter(parameter.ParameterName, value) { Direction = parameter.Direction });
                 }
                 return command;

@@ -54,7 +54,7 @@ namespace SqlServerStandIn
                 connection.Open();
                 foreach (var batch in Regex.Split(schema, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
                 {
-                    if (batch.Trim().Length == 0)
+                    if (batch.Trim().Length == 0 || TSqlRewriter.DefineFunction(batch))
                         continue;
                     using (var command = connection.CreateCommand())
                     {

@@ -1,5 +1,7 @@
 // Заменитель SQL Server (stand-in): функции SQL Server, которых нет в SQLite, на каждом подключении.
+using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
@@ -15,6 +17,35 @@ namespace SqlServerStandIn
             // LIKE без учёта регистра для любых букв, как в сортировке SQL Server по умолчанию, с классами [...]
             connection.CreateFunction("like", (string pattern, string value) => Like(pattern, value, null));
             connection.CreateFunction("like", (string pattern, string value, string escape) => Like(pattern, value, escape));
+            connection.CreateFunction("charindex", (string find, string value) => find == null || value == null ? (int?)null : value.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1);
+            connection.CreateFunction("len", (string value) => value?.TrimEnd(' ').Length);
+            connection.CreateFunction("sysdatetime", () => Date(DateTime.Now));
+            // DATEPART(year, d) приходит как datepart('year', d), CONVERT(varchar, d, 104) — как convert_varchar(d, 104)
+            connection.CreateFunction("datepart", (string part, string value) => value == null ? (int?)null : DatePart(part, DateTime.Parse(value, CultureInfo.InvariantCulture)));
+            connection.CreateFunction("convert_varchar", (string value, int style) => value == null ? null : style == 104 ? DateTime.Parse(value, CultureInfo.InvariantCulture).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : value);
+        }
+
+        /// <summary>
+        /// Дата в том виде, в каком её хранят база и литералы BuildQueryString
+        /// </summary>
+        public static string Date(DateTime value)
+        {
+            return value.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture);
+        }
+
+        private static int DatePart(string part, DateTime date)
+        {
+            switch (part.ToLowerInvariant())
+            {
+                case "year":
+                    return date.Year;
+                case "month":
+                    return date.Month;
+                case "day":
+                    return date.Day;
+                default:
+                    throw new NotSupportedException("DATEPART " + part);
+            }
         }
 
         private static bool? Like(string pattern, string value, string escape)

@@ -1,6 +1,9 @@
 // Заменитель SQL Server (stand-in): перевод T-SQL в SQLite для каждой команды, и EF, и своего SQL библиотеки.
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Linq;
+using System.Text;
 using System.Data.Entity.Infrastructure.Interception;
 using System.Text.RegularExpressions;
 
@@ -11,6 +14,10 @@ namespace SqlServerStandIn
         private static readonly Regex Literal = new Regex(@"(\bN)?'(?:[^']|'')*'");
         private static readonly Regex Placeholder = new Regex("\u0001(\\d+)\u0002");
         private static readonly Regex Top = new Regex(@"\bSELECT\s+TOP\s*\(\s*(\d+)\s*\)", RegexOptions.IgnoreCase);
+        private static readonly Regex Group = new Regex("\u0003(\\d+)\u0004");
+        private static readonly Regex Boundary = new Regex(@",|;|<>|<=|>=|=|<|>|\b(?:SELECT|FROM|WHERE|AND|OR|AS|THEN|ELSE|WHEN|CASE|END|ON|JOIN|BETWEEN|IN|LIKE|NOT|IS|ORDER|BY|GROUP|HAVING|UNION|SET|VALUES)\b", RegexOptions.IgnoreCase);
+        private static readonly Regex FunctionDefinition = new Regex(@"^(?:\s*--[^\n]*\n)*\s*CREATE\s+FUNCTION\s+(?:\[dbo\]\.)?\[?(\w+)\]?\s*\((.*?)\)\s*RETURNS\s+TABLE\s+AS\s+RETURN\s*(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly ConcurrentDictionary<string, KeyValuePair<string[], string>> Functions = new ConcurrentDictionary<string, KeyValuePair<string[], string>>(System.StringComparer.OrdinalIgnoreCase);
 
         private static readonly KeyValuePair<Regex, string>[] Rules =
         {
@@ -22,7 +29,23 @@ namespace SqlServerStandIn
             Rule(@"\bscope_identity\(\)", "last_insert_rowid()"),
             Rule(@"\bINSERT\s+(?!INTO\b)", "INSERT INTO "),
             Rule(@"\bDELETE\s+(?!FROM\b)", "DELETE FROM "),
+            Rule(@"\bDATEPART\s*\(\s*(\w+)\s*,", "datepart('$1',"),
+            Rule(@"\bCONVERT\s*\(\s*N?VARCHAR\s*(?:\(\s*\d+\s*\))?\s*,", "convert_varchar("),
         };
+
+        /// <summary>
+        /// Запоминает встроенную табличную функцию схемы (CREATE FUNCTION … RETURNS TABLE AS RETURN (…)):
+        /// её вызов заменяется её телом
+        /// </summary>
+        public static bool DefineFunction(string batch)
+        {
+            var definition = FunctionDefinition.Match(batch);
+            if (!definition.Success)
+                return false;
+            var parameters = Regex.Matches(definition.Groups[2].Value, @"@(\w+)").Cast<Match>().Select(x => x.Groups[1].Value).ToArray();
+            Functions[definition.Groups[1].Value] = new KeyValuePair<string[], string>(parameters, definition.Groups[3].Value.Trim());
+            return true;
+        }
 
         /// <summary>
         /// Переводит текст T-SQL в SQLite; строковые литералы не трогает
@@ -30,15 +53,85 @@ namespace SqlServerStandIn
         public static string Translate(string sql)
         {
             var literals = new List<string>();
-            var code = Literal.Replace(sql, m =>
+            var code = Literal.Replace(InlineFunctions(sql), m =>
             {
                 literals.Add(m.Value.StartsWith("N") ? m.Value.Substring(1) : m.Value);
                 return "\u0001" + (literals.Count - 1) + "\u0002";
             });
             foreach (var rule in Rules)
                 code = rule.Key.Replace(code, rule.Value);
-            code = TopToLimit(code);
+            code = TopToLimit(Concatenation(code));
             return Placeholder.Replace(code, m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+
+        /// <summary>
+        /// fnИмя(аргументы) → (тело функции с аргументами на месте параметров)
+        /// </summary>
+        private static string InlineFunctions(string sql)
+        {
+            foreach (var function in Functions)
+            {
+                Match call;
+                while ((call = new Regex(@"(?:\[?dbo\]?\.)?\[?\b" + function.Key + @"\]?\s*\(", RegexOptions.IgnoreCase).Match(sql)).Success)
+                {
+                    var arguments = new List<string>();
+                    var end = call.Index + call.Length;
+                    var start = end;
+                    for (int depth = 0, quoted = 0; ; end++)
+                    {
+                        var c = sql[end];
+                        if (c == '\'')
+                            quoted ^= 1;
+                        else if (quoted == 0 && c == '(')
+                            depth++;
+                        else if (quoted == 0 && (c == ',' && depth == 0 || c == ')' && depth-- == 0))
+                        {
+                            arguments.Add(sql.Substring(start, end - start).Trim());
+                            start = end + 1;
+                            if (c == ')')
+                                break;
+                        }
+                    }
+                    var body = function.Value.Value;
+                    for (var i = 0; i < function.Value.Key.Length; i++)
+                        body = Regex.Replace(body, "@" + function.Value.Key[i] + @"\b", "(" + arguments[i].Replace("$", "$$") + ")", RegexOptions.IgnoreCase);
+                    sql = sql.Substring(0, call.Index) + body + sql.Substring(end + 1);
+                }
+            }
+            return sql;
+        }
+
+        /// <summary>
+        /// + между строками → ||: в цепочке слагаемых, где есть строковый литерал (вложенные скобки — отдельно)
+        /// </summary>
+        private static string Concatenation(string code)
+        {
+            var groups = new List<string>();
+            var top = new StringBuilder();
+            int depth = 0, start = 0;
+            for (var i = 0; i < code.Length; i++)
+            {
+                if (code[i] == '(' && depth++ == 0)
+                    start = i;
+                else if (code[i] == ')' && depth > 0 && --depth == 0)
+                {
+                    groups.Add("(" + Concatenation(code.Substring(start + 1, i - start - 1)) + ")");
+                    top.Append('\u0003').Append(groups.Count - 1).Append('\u0004');
+                }
+                else if (depth == 0)
+                    top.Append(code[i]);
+            }
+            var text = depth > 0 ? top + code.Substring(start) : top.ToString();
+            var result = new StringBuilder();
+            var last = 0;
+            foreach (var boundary in Boundary.Matches(text).Cast<Match>().Concat(new[] { Match.Empty }))
+            {
+                var end = boundary == Match.Empty ? text.Length : boundary.Index;
+                var segment = text.Substring(last, end - last);
+                result.Append(segment.Contains('\u0001') ? segment.Replace("+", "||") : segment).Append(boundary.Value);
+                last = end + boundary.Length;
+            }
+            return Group.Replace(result.ToString(), m => groups[int.Parse(m.Groups[1].Value)]);
         }
 
         /// <summary>

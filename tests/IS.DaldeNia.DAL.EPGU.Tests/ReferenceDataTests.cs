@@ -84,7 +84,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void ResponsibleInspectors_All_OfInspectorate_ByInspectorateCode()
         {
             _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 10), (2, 20)");
-            _unitOfWork.ExecuteCommand("INSERT INTO InspectorSet (Id, Name, Inspectorate_Id) VALUES (1, 'Сидоров', 1), (2, 'Иванов', 2), (3, 'Петров', 1)");
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorSet (Id, FullName, Inspectorate_Id) VALUES (1, 'Сидоров', 1), (2, 'Иванов', 2), (3, 'Петров', 1)");
             var dao = new ResponsibleInspectorViewWebDAO(_unitOfWork);
 
             Assert.Equal(new[] { "Иванов", "Петров", "Сидоров" }, dao.GetAll(EPGUAccountTypeEnum.CarRegistration, null).Select(x => x.Name).ToArray());

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Заявление ЕПГУ на регистрацию ТС
+    /// </summary>
+    public class EPGUCarRegistrationStatement : DomainObject
+    {
+        public string PguId { get; set; }
+
+        public DateTime? StatementDate { get; set; }
+
+        /// <summary>
+        /// Системный номер заявления
+        /// </summary>
+        public string CustomClaimNumber { get; set; }
+
+        public long? PositiveDecision_Id { get; set; }
+
+        public long? NegativeDecision_Id { get; set; }
+
+        [ForeignKey("EPGUCarRegistrationStatement_Id")]
+        public ICollection<EPGUCarRegistrationPayment> EPGUCarRegistrationPayment { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Снятый агрегат в заявлении на регистрацию ТС
+    /// </summary>
+    public class EPGURemovedAggregate : DomainObject
+    {
+        public long? EPGUCarRegistrationStatement_Id { get; set; }
+
+        public long? AggregateType_Id { get; set; }
+
+        [ForeignKey("AggregateType_Id")]
+        public AggregateType AggregateType { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Text;
+
+namespace IS.DaldeNia.Platform.Common
+{
+    /// <summary>
+    /// Текст исключений
+    /// </summary>
+    public static class ExceptionHelper
+    {
+        /// <summary>
+        /// Сообщения исключения и всех вложенных в него, по строке на каждое
+        /// </summary>
+        public static string GetFullMessage(Exception exception)
+        {
+            var message = new StringBuilder();
+            for (var current = exception; current != null; current = current.InnerException)
+                message.AppendLine(current.Message);
+            return message.ToString().TrimEnd();
+        }
+    }
+}
