@@ -1,5 +1,6 @@
 // Заменитель SQL Server (stand-in): читатель результата, который, как SqlDataReader, по имени столбца отдаёт первый
-// из одноимённых столбцов (SELECT * из соединения таблиц); читатель SQLite отдаёт последний.
+// из одноимённых столбцов (SELECT * из соединения таблиц); читатель SQLite отдаёт последний. Нет столбца —
+// IndexOutOfRangeException, как у SqlDataReader: EF пропускает такие свойства классов, не входящих в модель.
 using System;
 using System.Collections;
 using System.Data.Common;
@@ -20,7 +21,7 @@ namespace SqlServerStandIn
             for (var i = 0; i < _reader.FieldCount; i++)
                 if (string.Equals(_reader.GetName(i), name, StringComparison.OrdinalIgnoreCase))
                     return i;
-            return _reader.GetOrdinal(name);
+            throw new IndexOutOfRangeException(name);
         }
 
         public override object this[string name] => GetValue(GetOrdinal(name));

@@ -5,6 +5,7 @@ using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.DAL.EPGU;
 using IS.DaldeNia.Platform.Core.Data;
+using IS.DaldeNia.Platform.DAL.Common;
 using SqlServerStandIn;
 using Xunit;
 
@@ -27,6 +28,10 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Environment.SetEnvironmentVariable(UnitOfWork.ConnectionStringVariable, connectionString);
             _unitOfWork = new UnitOfWork();
             _dao = new EPGUStatementStatusTypeDAO(_unitOfWork);
+            Current.RegionCode = 0;
+            Current.InspectorateCode = 0;
+            Current.Inspectorate_Id = null;
+            Current.Inspector = null;
         }
 
         protected void StatusTypes(params long[] ids)
@@ -55,6 +60,17 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         {
             _unitOfWork.ExecuteCommand("INSERT INTO EPGUServiceTypeSet (Id, ServiceCode, RegionCode, ServiceGroup, Name, PaidActionType_Id) VALUES ({0}, {1}, {2}, {3}, {4}, {5})",
                 id, serviceCode, regionCode, serviceGroup, name, paidActionType);
+        }
+
+        /// <summary>
+        /// Заявление на регистрацию ТС; возвращает его Id
+        /// </summary>
+        protected long CarRegistration(string pguId, DateTime? statementDate = null, long? serviceType = null, bool notFromPortal = false, int? inspectorate = null,
+            int? createdInspectorate = null, string customClaimNumber = null, decimal? leftImplementationPeriod = null, string delo = null)
+        {
+            _unitOfWork.ExecuteCommand("INSERT INTO EPGUCarRegistrationStatementSet (PguId, StatementDate, EPGUServiceType_Id, NotFromPortal, Inspectorate, CreatedInspectorate, CustomClaimNumber, LeftImplementationPeriod, Delo) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8})",
+                pguId, statementDate, serviceType, notFromPortal, inspectorate, createdInspectorate, customClaimNumber, leftImplementationPeriod, delo);
+            return _unitOfWork.ExecuteQuery<long>("SELECT MAX(Id) FROM EPGUCarRegistrationStatementSet").Single();
         }
 
         protected static long[] Ids<T>(IEnumerable<T> items) where T : DomainObject
