@@ -330,10 +330,10 @@ CREATE VIEW [dbo].[vwGASUReport] AS
 SELECT Id, MessageId, CreateDate FROM [dbo].[GASUReportSet]
 GO
 
+-- Подразделения ЕПГУ, чьи заявления видит инспекция: код подразделения — его номер
 CREATE VIEW [dbo].[vwEPGUInspectorateMapping] AS
-SELECT w.Id, w.Inspectorate_Id, i.Code AS InspectorateCode, w.UnitNumber
+SELECT w.Id, w.Inspectorate_Id, CASE WHEN w.UnitNumber NOT LIKE '%[^0-9]%' THEN CAST(w.UnitNumber AS INT) END AS InspectorateCode, w.UnitNumber
 FROM [dbo].[EPGUOfficeWorkSet] w
-JOIN [dbo].[InspectorateSet] i ON i.Id = w.Inspectorate_Id
 GO
 
 -- Инспекторы, которых можно назначить ответственными, по видам услуг личного кабинета
