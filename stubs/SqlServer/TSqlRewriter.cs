@@ -17,7 +17,7 @@ namespace SqlServerStandIn
         private static readonly Regex Group = new Regex("\u0003(\\d+)\u0004");
         private static readonly Regex Boundary = new Regex(@",|;|<>|<=|>=|=|<|>|\b(?:SELECT|FROM|WHERE|AND|OR|AS|THEN|ELSE|WHEN|CASE|END|ON|JOIN|BETWEEN|IN|LIKE|NOT|IS|ORDER|BY|GROUP|HAVING|UNION|SET|VALUES)\b", RegexOptions.IgnoreCase);
         private static readonly Regex FunctionDefinition = new Regex(@"^(?:\s*--[^\n]*\n)*\s*CREATE\s+FUNCTION\s+(?:\[dbo\]\.)?\[?(\w+)\]?\s*\((.*?)\)\s*RETURNS\s+TABLE\s+AS\s+RETURN\s*(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        private static readonly ConcurrentDictionary<string, KeyValuePair<string[], string>> Functions = new ConcurrentDictionary<string, KeyValuePair<string[], string>>(System.StringComparer.OrdinalIgnoreCase);
+        private static readonly ConcurrentDictionary<string, Function> Functions = new ConcurrentDictionary<string, Function>(System.StringComparer.OrdinalIgnoreCase);
 
         private static readonly KeyValuePair<Regex, string>[] Rules =
         {
@@ -42,8 +42,13 @@ namespace SqlServerStandIn
             var definition = FunctionDefinition.Match(batch);
             if (!definition.Success)
                 return false;
-            var parameters = Regex.Matches(definition.Groups[2].Value, @"@(\w+)").Cast<Match>().Select(x => x.Groups[1].Value).ToArray();
-            Functions[definition.Groups[1].Value] = new KeyValuePair<string[], string>(parameters, definition.Groups[3].Value.Trim());
+            var name = definition.Groups[1].Value;
+            Functions[name] = new Function
+            {
+                Call = new Regex(@"(?:\[?dbo\]?\.)?\[?\b" + name + @"\]?\s*\(", RegexOptions.IgnoreCase),
+                Parameters = Regex.Matches(definition.Groups[2].Value, @"@(\w+)").Cast<Match>().Select(x => x.Groups[1].Value).ToArray(),
+                Body = definition.Groups[3].Value.Trim()
+            };
             return true;
         }
 
@@ -69,10 +74,10 @@ namespace SqlServerStandIn
         /// </summary>
         private static string InlineFunctions(string sql)
         {
-            foreach (var function in Functions)
+            foreach (var function in Functions.Values)
             {
                 Match call;
-                while ((call = new Regex(@"(?:\[?dbo\]?\.)?\[?\b" + function.Key + @"\]?\s*\(", RegexOptions.IgnoreCase).Match(sql)).Success)
+                while ((call = function.Call.Match(sql)).Success)
                 {
                     var arguments = new List<string>();
                     var end = call.Index + call.Length;
@@ -92,9 +97,9 @@ namespace SqlServerStandIn
                                 break;
                         }
                     }
-                    var body = function.Value.Value;
-                    for (var i = 0; i < function.Value.Key.Length; i++)
-                        body = Regex.Replace(body, "@" + function.Value.Key[i] + @"\b", "(" + arguments[i].Replace("$", "$$") + ")", RegexOptions.IgnoreCase);
+                    var body = function.Body;
+                    for (var i = 0; i < function.Parameters.Length; i++)
+                        body = Regex.Replace(body, "@" + function.Parameters[i] + @"\b", "(" + arguments[i].Replace("$", "$$") + ")", RegexOptions.IgnoreCase);
                     sql = sql.Substring(0, call.Index) + body + sql.Substring(end + 1);
                 }
             }
@@ -165,6 +170,18 @@ namespace SqlServerStandIn
             for (var m = regex.Match(text); m.Success; m = m.NextMatch())
                 last = m;
             return last;
+        }
+
+        /// <summary>
+        /// Встроенная табличная функция схемы
+        /// </summary>
+        private class Function
+        {
+            public Regex Call;
+
+            public string[] Parameters;
+
+            public string Body;
         }
 
         private static KeyValuePair<Regex, string> Rule(string pattern, string replacement)
