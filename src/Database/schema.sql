@@ -65,6 +65,14 @@ CREATE TABLE [dbo].[InspectorSet] (
 )
 GO
 
+-- Инспекция видит заявления ЕПГУ с кодами инспекций, сопоставленными ей
+CREATE TABLE [dbo].[EPGUInspectorateMappingSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id]),
+    [InspectorateCode] INT NULL
+)
+GO
+
 CREATE TABLE [dbo].[EPGUOfficeWorkSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [Inspectorate_Id] BIGINT NOT NULL REFERENCES [dbo].[InspectorateSet] ([Id]),
@@ -330,10 +338,8 @@ CREATE VIEW [dbo].[vwGASUReport] AS
 SELECT Id, MessageId, CreateDate FROM [dbo].[GASUReportSet]
 GO
 
--- Подразделения ЕПГУ, чьи заявления видит инспекция: код подразделения — его номер
 CREATE VIEW [dbo].[vwEPGUInspectorateMapping] AS
-SELECT w.Id, w.Inspectorate_Id, CASE WHEN w.UnitNumber NOT LIKE '%[^0-9]%' THEN CAST(w.UnitNumber AS INT) END AS InspectorateCode, w.UnitNumber
-FROM [dbo].[EPGUOfficeWorkSet] w
+SELECT Id, Inspectorate_Id, InspectorateCode FROM [dbo].[EPGUInspectorateMappingSet]
 GO
 
 -- Инспекторы, которых можно назначить ответственными, по видам услуг личного кабинета

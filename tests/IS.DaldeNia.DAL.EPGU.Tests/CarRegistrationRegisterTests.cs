@@ -48,7 +48,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Statement("P-4", new DateTime(2024, 1, 4), 1, notFromPortal: true, inspectorate: 99, createdInspectorate: 12);
             Statement("P-5", new DateTime(2024, 1, 5), 10);
             Statement("P-6", new DateTime(2024, 1, 6), 1, serviceType: 771);
-            _unitOfWork.ExecuteCommand("INSERT INTO EPGUOfficeWorkSet (Inspectorate_Id, UnitNumber) VALUES (1, '012'), (1, '013'), (2, '014')");
+            _unitOfWork.ExecuteCommand("INSERT INTO EPGUInspectorateMappingSet (Inspectorate_Id, InspectorateCode) VALUES (1, 12), (1, 13), (2, 14)");
 
             Assert.Equal(new[] { "P-4", "P-3", "P-2", "P-1" }, PguIds(_register.GetAll()));
 

@@ -98,12 +98,12 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void InspectorateMapping_View()
         {
             _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 10)");
-            _unitOfWork.ExecuteCommand("INSERT INTO EPGUOfficeWorkSet (Inspectorate_Id, UnitNumber) VALUES (1, '013'), (1, '01А')");
+            _unitOfWork.ExecuteCommand("INSERT INTO EPGUInspectorateMappingSet (Inspectorate_Id, InspectorateCode) VALUES (1, 13)");
 
-            var mappings = new EPGUInspectorateMappingViewNewDAO(_unitOfWork).GetAll();
+            var mapping = new EPGUInspectorateMappingViewNewDAO(_unitOfWork).GetAll().Single();
 
-            Assert.Equal(new int?[] { 13, null }, mappings.Select(x => x.InspectorateCode).ToArray());
-            Assert.Equal(1, mappings[0].Inspectorate_Id);
+            Assert.Equal(13, mapping.InspectorateCode);
+            Assert.Equal(1, mapping.Inspectorate_Id);
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace IS.DaldeNia.DAL.EPGU
 {
     public class EPGUInspectorateMappingViewNewDAO : AbstractViewDAO<EPGUInspectorateMappingView>
     {
-        public EPGUInspectorateMappingViewNewDAO(Platform.DAL.Common.UnitOfWorkBase unitOfWork) : base(unitOfWork)
+        public EPGUInspectorateMappingViewNewDAO(UnitOfWork unitOfWork) : base(unitOfWork)
         {
         }
 
