@@ -163,6 +163,11 @@ CREATE TABLE [dbo].[EPGUCarCheckupStatementSet] (
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
     [CustomClaimNumber] NVARCHAR(MAX) NULL,
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [LeftImplementationPeriod] DECIMAL(18, 2) NULL,
+    [Delo] NVARCHAR(MAX) NULL,
     [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
     [LastEPGUStatementStatus_Id] BIGINT NULL,
     [PositiveDecision_Id] BIGINT NULL,
@@ -200,7 +205,11 @@ CREATE TABLE [dbo].[EPGUAttractionStatementSet] (
 GO
 
 CREATE TABLE [dbo].[PersonSet] (
-    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Number] BIGINT NULL,
+    [Name] NVARCHAR(MAX) NULL,
+    [Address] NVARCHAR(MAX) NULL,
+    [Inspectorate_Id] BIGINT NULL
 )
 GO
 
@@ -285,7 +294,9 @@ CREATE TABLE [dbo].[CarSet] (
     [IsArchive] BIT NOT NULL DEFAULT 0,
     [IsDeleted] BIT NOT NULL DEFAULT 0,
     [IsInMortgage] BIT NOT NULL DEFAULT 0,
-    [IsInLeasing] BIT NOT NULL DEFAULT 0
+    [IsInLeasing] BIT NOT NULL DEFAULT 0,
+    [Person_Id] BIGINT NULL REFERENCES [dbo].[PersonSet] ([Id]),
+    [NextCheckupDate] DATETIME NULL
 )
 GO
 
@@ -296,6 +307,71 @@ CREATE TABLE [dbo].[CarConstraintRegisterSet] (
     [Mark] NVARCHAR(MAX) NULL,
     [OwnerName] NVARCHAR(MAX) NULL,
     [DateRemoval] DATETIME NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUCarCheckupPaymentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarCheckupStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarCheckupStatementSet] ([Id]),
+    [Code] NVARCHAR(MAX) NULL,
+    [GISGMPPayment_Id] BIGINT NULL REFERENCES [dbo].[GISGMPPaymentSet] ([Id])
+)
+GO
+
+CREATE TABLE [dbo].[EPGUCheckupCarSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarCheckupStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarCheckupStatementSet] ([Id]),
+    [Code] NVARCHAR(MAX) NULL,
+    [CarName] NVARCHAR(MAX) NULL,
+    [GrzFromOperation] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUCheckupTrakMashSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarCheckupStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarCheckupStatementSet] ([Id]),
+    [Code] NVARCHAR(MAX) NULL,
+    [TrakMashIssueDate] DATETIME NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUCarCheckupStatementResultSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCarCheckupStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCarCheckupStatementSet] ([Id])
+)
+GO
+
+CREATE TABLE [dbo].[EPGUCheckupCarResultSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCheckupCar_Id] BIGINT NULL REFERENCES [dbo].[EPGUCheckupCarSet] ([Id])
+)
+GO
+
+CREATE TABLE [dbo].[EPGUTechnicalEstimationSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [Delo] NVARCHAR(MAX) NULL
+)
+GO
+
+-- Аттракционы на учёте
+CREATE TABLE [dbo].[AttractionSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Number] NVARCHAR(MAX) NULL,
+    [Person_Id] BIGINT NULL REFERENCES [dbo].[PersonSet] ([Id]),
+    [NextCheckupDate] DATETIME NULL
+)
+GO
+
+CREATE TABLE [dbo].[PreventionNoticeSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Person_Id] BIGINT NOT NULL REFERENCES [dbo].[PersonSet] ([Id]),
+    [LastNoticeDatetime] DATETIME NULL
 )
 GO
 
@@ -388,4 +464,80 @@ RETURNS TABLE AS RETURN (
         AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
         AND (@Delo IS NULL OR s.Delo = @Delo)
 )
+GO
+
+-- Заявления на технический осмотр: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUCarCheckupStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUCarCheckupStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Заявления на техническую экспертизу: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUTechnicalEstimation] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUTechnicalEstimationSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+CREATE VIEW [dbo].[vwEPGUCheckupCar] AS
+SELECT c.Id, c.EPGUCarCheckupStatement_Id, s.PguId, c.CarName, c.GrzFromOperation
+FROM [dbo].[EPGUCheckupCarSet] c
+LEFT JOIN [dbo].[EPGUCarCheckupStatementSet] s ON s.Id = c.EPGUCarCheckupStatement_Id
+GO
+
+-- Отчёт по заявлениям на технический осмотр инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUCarCheckupStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUCarCheckupStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Отчёт по заявлениям на техническую экспертизу инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUTechnicalEstimationReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUTechnicalEstimationSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Владельцы ТС (не в архиве и не удалённых), срок технического осмотра которых наступил
+CREATE VIEW [dbo].[vwCarCheckupPrevention] AS
+SELECT p.Id, p.Number AS PersonNumber, p.Name AS PersonName, p.Address, p.Inspectorate_Id
+FROM [dbo].[PersonSet] p
+WHERE EXISTS (SELECT c.Id FROM [dbo].[CarSet] c WHERE c.Person_Id = p.Id AND c.IsArchive = 0 AND c.IsDeleted = 0 AND c.NextCheckupDate <= GETDATE())
+GO
+
+CREATE VIEW [dbo].[vwCarCheckupPreventionForNotice] AS
+SELECT c.Id, p.Number AS PersonNumber, c.Number, c.NextCheckupDate
+FROM [dbo].[CarSet] c
+JOIN [dbo].[PersonSet] p ON p.Id = c.Person_Id
+WHERE c.IsArchive = 0 AND c.IsDeleted = 0 AND c.NextCheckupDate <= GETDATE()
+GO
+
+-- Владельцы аттракционов, срок технического осмотра которых наступил
+CREATE VIEW [dbo].[vwAttractionCheckupPrevention] AS
+SELECT p.Id, p.Number AS PersonNumber, p.Name AS PersonName, p.Address, p.Inspectorate_Id
+FROM [dbo].[PersonSet] p
+WHERE EXISTS (SELECT a.Id FROM [dbo].[AttractionSet] a WHERE a.Person_Id = p.Id AND a.NextCheckupDate <= GETDATE())
+GO
+
+CREATE VIEW [dbo].[vwAttractionCheckupPreventionForNotice] AS
+SELECT a.Id, p.Number AS PersonNumber, a.Number, a.NextCheckupDate
+FROM [dbo].[AttractionSet] a
+JOIN [dbo].[PersonSet] p ON p.Id = a.Person_Id
+WHERE a.NextCheckupDate <= GETDATE()
 GO

@@ -110,5 +110,29 @@ namespace IS.DaldeNia.Core.Data.Consts
         public const string Total = "Total";
 
         public const string OwnershipLegalityDocument = "OwnershipLegalityDocument";
+
+        public const string Medical = "Medical";
+
+        public const string DocumentConfirmingAgreementToDrive = "DocumentConfirmingAgreementToDrive";
+
+        public const string EPGUCheckupTrakMash = "EPGUCheckupTrakMash";
+
+        public const string DriversCertificate = "DriversCertificate";
+
+        public const string DocumentConfirmingAgreementToDriveStatement = "DocumentConfirmingAgreementToDriveStatement";
+
+        public const string SvrStatement = "SvrStatement";
+
+        public const string OsagoStatement = "OsagoStatement";
+
+        public const string PsmStatement = "PsmStatement";
+
+        public const string TrakMashStatement = "TrakMashStatement";
+
+        public const string TransitStatement = "TransitStatement";
+
+        public const string Snils = "Snils";
+
+        public const string TrakMash = "TrakMash";
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using IS.DaldeNia.Platform.Core.Data;
 
 namespace IS.DaldeNia.Core.Data
@@ -8,8 +10,17 @@ namespace IS.DaldeNia.Core.Data
     /// </summary>
     public class EPGUCarCheckupStatement : DomainObject
     {
+        public string PguId { get; set; }
+
         public DateTime? StatementDate { get; set; }
 
         public string CustomClaimNumber { get; set; }
+
+        public long? PositiveDecision_Id { get; set; }
+
+        public long? NegativeDecision_Id { get; set; }
+
+        [ForeignKey("EPGUCarCheckupStatement_Id")]
+        public ICollection<EPGUCarCheckupPayment> EPGUCarCheckupPayment { get; set; }
     }
 }

@@ -9,6 +9,8 @@ namespace IS.DaldeNia.Platform.Core.Data.Consts
 
         public const string RegisterEPGUCarRegistrationStatement = "Реестр заявлений ЕПГУ на регистрацию ТС";
 
+        public const string RegisterEPGUTechnicalEstimation = "Реестр заявлений ЕПГУ на техническую экспертизу";
+
         public const string RegisterEPGUStatementStatusHistory = "История состояний заявления ЕПГУ";
     }
 }

@@ -69,6 +69,22 @@ namespace IS.DaldeNia.Platform.DAL.Common
         }
 
         /// <summary>
+        /// Страница page (с 1) по limit строк запроса в порядке sort
+        /// </summary>
+        protected string GetPaging(string query, int page, int limit, string sort)
+        {
+            return GetPagingWithIndex(query, (page - 1) * limit, limit, sort);
+        }
+
+        /// <summary>
+        /// Число строк запроса
+        /// </summary>
+        protected ITotalCounter GetCount(string query)
+        {
+            return _unitOfWork.ExecuteQueryWithoutBuildQuery<TotalCounterBase>("SELECT COUNT(*) AS Count FROM (" + query + ") t").First();
+        }
+
+        /// <summary>
         /// Страница запроса: строки с номером RowIndex от start + 1 до start + limit в порядке sort
         /// </summary>
         protected string GetPagingWithIndex(string query, int start, int limit, string sort)

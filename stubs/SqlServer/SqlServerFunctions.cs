@@ -20,6 +20,7 @@ namespace SqlServerStandIn
             connection.CreateFunction("charindex", (string find, string value) => find == null || value == null ? (int?)null : value.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1);
             connection.CreateFunction("len", (string value) => value?.TrimEnd(' ').Length);
             connection.CreateFunction("sysdatetime", () => Date(DateTime.Now));
+            connection.CreateFunction("getdate", () => Date(DateTime.Now));
             // DATEPART(year, d) приходит как datepart('year', d), CONVERT(varchar, d, 104) — как convert_varchar(d, 104)
             connection.CreateFunction("datepart", (string part, string value) => value == null ? (int?)null : DatePart(part, DateTime.Parse(value, CultureInfo.InvariantCulture)));
             connection.CreateFunction("convert_varchar", (string value, int style) => value == null ? null : style == 104 ? DateTime.Parse(value, CultureInfo.InvariantCulture).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : value);

@@ -2,7 +2,6 @@ using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.EPGU;
 using IS.DaldeNia.DAL.EPGU.Interface;
 using IS.DaldeNia.Platform.Core.Data;
-using IS.DaldeNia.Platform.Core.Logging;
 using IS.DaldeNia.Platform.DAL.Common;
 using System;
 using System.Linq;

@@ -8,8 +8,6 @@ using IS.DaldeNia.Core.Data.Consts;
 using IS.DaldeNia.Platform.Core;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Consts;
-using IS.DaldeNia.Platform.Core.Data.Filter;
-using IS.DaldeNia.Platform.Core.Data.SearchCriteria;
 using IS.DaldeNia.Platform.DAL.Common;
 using IS.DaldeNia.DAL.EPGU;
 using IS.DaldeNia.Platform.Common;
@@ -161,8 +159,8 @@ namespace IS.DaldeNia.DAL.EPGU
       {
         //Сразу забиваем забиваем заявление если это Ярославль - дейсвтия пользователя не проходят подтверждения
         _unitOfWork.DbSet<EPGUTechnicalEstimation>().Remove(_unitOfWork.DbSet<EPGUTechnicalEstimation>().First(x => x.Id == entity.Id));
-        Operation operation = _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
-        if (operation != null) _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
+        Platform.Core.Data.Operation operation = _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
+        if (operation != null) _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
       }
       _unitOfWork.SaveChanges();
     }

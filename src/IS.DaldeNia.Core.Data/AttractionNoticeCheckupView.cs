@@ -1,0 +1,17 @@
+using System;
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Аттракцион владельца для уведомления о техническом осмотре
+    /// </summary>
+    public class AttractionNoticeCheckupView : DomainObject
+    {
+        public long PersonNumber { get; set; }
+
+        public string Number { get; set; }
+
+        public DateTime? NextCheckupDate { get; set; }
+    }
+}

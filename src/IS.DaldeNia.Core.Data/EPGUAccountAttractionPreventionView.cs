@@ -1,0 +1,18 @@
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Владелец аттракциона, которому пора на технический осмотр
+    /// </summary>
+    public class EPGUAccountAttractionPreventionView : DomainObject
+    {
+        public long PersonNumber { get; set; }
+
+        public string PersonName { get; set; }
+
+        public string Address { get; set; }
+
+        public long? Inspectorate_Id { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Платёж по заявлению на технический осмотр
+    /// </summary>
+    public class EPGUCarCheckupPayment : DomainObject
+    {
+        public long? EPGUCarCheckupStatement_Id { get; set; }
+
+        public string Code { get; set; }
+
+        public long? GISGMPPayment_Id { get; set; }
+
+        [ForeignKey("GISGMPPayment_Id")]
+        public GISGMPPayment GISGMPPayment { get; set; }
+    }
+}
