@@ -22,12 +22,6 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             _other = CarRegistration("P-2");
         }
 
-        private long Insert(string table, string columns, params object[] values)
-        {
-            _unitOfWork.ExecuteCommand("INSERT INTO " + table + " (" + columns + ") VALUES (" + string.Join(", ", values.Select((x, i) => "{" + i + "}")) + ")", values);
-            return _unitOfWork.ExecuteQuery<long>("SELECT MAX(Id) FROM " + table).Single();
-        }
-
         private void Photocopy(long objectId, string objectType)
         {
             Insert("EPGUPhotocopySet", "Object_Id, ObjectType", objectId, objectType);

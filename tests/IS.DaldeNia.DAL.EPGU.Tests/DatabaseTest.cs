@@ -73,6 +73,15 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             return _unitOfWork.ExecuteQuery<long>("SELECT MAX(Id) FROM EPGUCarRegistrationStatementSet").Single();
         }
 
+        /// <summary>
+        /// Вставляет строку и возвращает её Id
+        /// </summary>
+        protected long Insert(string table, string columns, params object[] values)
+        {
+            _unitOfWork.ExecuteCommand("INSERT INTO " + table + " (" + columns + ") VALUES (" + string.Join(", ", values.Select((x, i) => "{" + i + "}")) + ")", values);
+            return _unitOfWork.ExecuteQuery<long>("SELECT MAX(Id) FROM " + table).Single();
+        }
+
         protected static long[] Ids<T>(IEnumerable<T> items) where T : DomainObject
         {
             return items.Select(x => x.Id).OrderBy(x => x).ToArray();
