@@ -14,7 +14,8 @@ namespace SqlServerStandIn
         private static readonly Regex Literal = new Regex(@"(\bN)?'(?:[^']|'')*'");
         private static readonly Regex Placeholder = new Regex("\u0001(\\d+)\u0002");
         private static readonly Regex Top = new Regex(@"\bSELECT\s+TOP\s*\(\s*(\d+)\s*\)", RegexOptions.IgnoreCase);
-        private static readonly Regex Group = new Regex("\u0003(\\d+)\u0004");
+        private static readonly Regex Group = new Regex("[\u0003\u0005](\\d+)[\u0004\u0006]");
+        private static readonly Regex Case = new Regex(@"\bCASE\b((?:(?!\bCASE\b).)*?)\bEND\b", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex Boundary = new Regex(@",|;|<>|<=|>=|=|<|>|\b(?:SELECT|FROM|WHERE|AND|OR|AS|THEN|ELSE|WHEN|CASE|END|ON|JOIN|BETWEEN|IN|LIKE|NOT|IS|ORDER|BY|GROUP|HAVING|UNION|SET|VALUES)\b", RegexOptions.IgnoreCase);
         private static readonly Regex FunctionDefinition = new Regex(@"^(?:\s*--[^\n]*\n)*\s*CREATE\s+FUNCTION\s+(?:\[dbo\]\.)?\[?(\w+)\]?\s*\((.*?)\)\s*RETURNS\s+TABLE\s+AS\s+RETURN\s*(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly ConcurrentDictionary<string, Function> Functions = new ConcurrentDictionary<string, Function>(System.StringComparer.OrdinalIgnoreCase);
@@ -107,7 +108,8 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// + между строками → ||: в цепочке слагаемых, где есть строковый литерал (вложенные скобки — отдельно)
+        /// + между строками → ||: в цепочке слагаемых, где есть строковый литерал или CASE со строковым результатом
+        /// (вложенные скобки и CASE … END — отдельно)
         /// </summary>
         private static string Concatenation(string code)
         {
@@ -127,16 +129,32 @@ namespace SqlServerStandIn
                     top.Append(code[i]);
             }
             var text = depth > 0 ? top + code.Substring(start) : top.ToString();
+            Match block;
+            while ((block = Case.Match(text)).Success)
+            {
+                var inner = block.Groups[1].Value;
+                groups.Add("CASE" + Chains(inner) + "END");
+                var marker = inner.Contains('\u0001') || inner.Contains('\u0005') ? "\u0005{0}\u0006" : "\u0003{0}\u0004";
+                text = text.Substring(0, block.Index) + string.Format(marker, groups.Count - 1) + text.Substring(block.Index + block.Length);
+            }
+            text = Chains(text);
+            while (Group.IsMatch(text))
+                text = Group.Replace(text, m => groups[int.Parse(m.Groups[1].Value)]);
+            return text;
+        }
+
+        private static string Chains(string text)
+        {
             var result = new StringBuilder();
             var last = 0;
             foreach (var boundary in Boundary.Matches(text).Cast<Match>().Concat(new[] { Match.Empty }))
             {
                 var end = boundary == Match.Empty ? text.Length : boundary.Index;
                 var segment = text.Substring(last, end - last);
-                result.Append(segment.Contains('\u0001') ? segment.Replace("+", "||") : segment).Append(boundary.Value);
+                result.Append(segment.Contains('\u0001') || segment.Contains('\u0005') ? segment.Replace("+", "||") : segment).Append(boundary.Value);
                 last = end + boundary.Length;
             }
-            return Group.Replace(result.ToString(), m => groups[int.Parse(m.Groups[1].Value)]);
+            return result.ToString();
         }
 
         /// <summary>

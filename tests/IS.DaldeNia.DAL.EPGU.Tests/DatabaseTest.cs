@@ -30,6 +30,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             _dao = new EPGUStatementStatusTypeDAO(_unitOfWork);
             Current.RegionCode = 0;
             Current.InspectorateCode = 0;
+            Current.WorkplaceCode = 0;
             Current.Inspectorate_Id = null;
             Current.Inspector = null;
         }
