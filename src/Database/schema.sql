@@ -181,6 +181,16 @@ GO
 CREATE TABLE [dbo].[EPGUCertificateIssueStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [LeftImplementationPeriod] DECIMAL(18, 2) NULL,
+    [Delo] NVARCHAR(MAX) NULL,
+    [FullName] NVARCHAR(MAX) NULL,
+    [CustomPguId] NVARCHAR(MAX) NULL,
+    [ProtocolNumbers] NVARCHAR(MAX) NULL,
+    [EducationInstitushionId] BIGINT NULL,
     [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
     [LastEPGUStatementStatus_Id] BIGINT NULL,
     [PositiveDecision_Id] BIGINT NULL,
@@ -375,6 +385,80 @@ CREATE TABLE [dbo].[PreventionNoticeSet] (
 )
 GO
 
+CREATE TABLE [dbo].[EPGUTempCertificateIssueStatementSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [LeftImplementationPeriod] DECIMAL(18, 2) NULL,
+    [Delo] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUTimeResolutionIssueStatementSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [Delo] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUEducationLicenseStatementSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [Delo] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUCertificateIssuePaymentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCertificateIssueStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCertificateIssueStatementSet] ([Id]),
+    [Code] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUDocumentChangePersonalDataSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Object_Id] BIGINT NOT NULL,
+    [IssueDate] DATETIME NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUEducationDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUCertificateIssueStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCertificateIssueStatementSet] ([Id]),
+    [EducationDocumentType] INT NULL,
+    [IssueDate] DATETIME NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUEducationInfoSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUEducationLicenseStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUEducationLicenseStatementSet] ([Id]),
+    [Code] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUTempEducationDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUTempCertificateIssueStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUTempCertificateIssueStatementSet] ([Id]),
+    [Code] NVARCHAR(MAX) NULL,
+    [EducationDocumentType] INT NULL
+)
+GO
+
 -- Заявления всех групп услуг
 CREATE VIEW [dbo].[vwEPGUStatement] AS
 SELECT s.Id, s.PguId, s.UpdateTimestamp, t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup
@@ -540,4 +624,106 @@ SELECT a.Id, p.Number AS PersonNumber, a.Number, a.NextCheckupDate
 FROM [dbo].[AttractionSet] a
 JOIN [dbo].[PersonSet] p ON p.Id = a.Person_Id
 WHERE a.NextCheckupDate <= GETDATE()
+GO
+
+-- Заявления на выдачу удостоверений: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUCertificateIssueStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
+    s.LeftImplementationPeriod, s.FullName, s.CustomPguId, s.ProtocolNumbers, s.EducationInstitushionId, t.ServiceCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS RequestStatusCode,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUCertificateIssueStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Заявления на выдачу временных удостоверений: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUTempCertificateIssueStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUTempCertificateIssueStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Заявления на выдачу временных разрешений: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUTimeResolutionIssueStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUTimeResolutionIssueStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Заявления на выдачу заключений образовательным организациям: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUEducationLicenseStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUEducationLicenseStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Отчёт по заявлениям на выдачу удостоверений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUCertificateIssueStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUCertificateIssueStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Отчёт по заявлениям на выдачу удостоверений, временных удостоверений и временных разрешений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUCertificateAllStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM (
+        SELECT Id, PguId, StatementDate, Inspectorate, Delo FROM [dbo].[EPGUCertificateIssueStatementSet]
+        UNION ALL SELECT Id, PguId, StatementDate, Inspectorate, Delo FROM [dbo].[EPGUTempCertificateIssueStatementSet]
+        UNION ALL SELECT Id, PguId, StatementDate, Inspectorate, Delo FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
+    ) s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Отчёт по заявлениям на выдачу временных удостоверений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUTempCertificateIssueStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUTempCertificateIssueStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Отчёт по заявлениям на выдачу временных разрешений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUTimeResolutionIssueStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUTimeResolutionIssueStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Отчёт по заявлениям на выдачу заключений образовательным организациям инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUEducationLicenseStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUEducationLicenseStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
 GO

@@ -134,5 +134,71 @@ namespace IS.DaldeNia.Core.Data.Consts
         public const string Snils = "Snils";
 
         public const string TrakMash = "TrakMash";
+
+        public const string CertificateAnotherState = "CertificateAnotherState";
+
+        public const string CertificationEmployment = "CertificationEmployment";
+
+        public const string ChangePersonalData = "ChangePersonalData";
+
+        public const string Charter = "Charter";
+
+        public const string DeprivationInfo = "DeprivationInfo";
+
+        public const string DocumentConfirmingRegistration = "DocumentConfirmingRegistration";
+
+        public const string DriversLicense = "DriversLicense";
+
+        public const string EducationDocument = "EducationDocument";
+
+        public const string EducationDocumentStatement = "EducationDocumentStatement";
+
+        public const string EducationLicense = "EducationLicense";
+
+        public const string EducationProgram = "EducationProgram";
+
+        public const string EducationProtocol = "EducationProtocol";
+
+        public const string EducationalMaterialIndustrial = "EducationalMaterialIndustrial";
+
+        public const string EducationalMaterialTheoretical = "EducationalMaterialTheoretical";
+
+        public const string EmpoweredPhoto = "EmpoweredPhoto";
+
+        public const string EmpoweredWithoutPowerDocument = "EmpoweredWithoutPowerDocument";
+
+        public const string ExamProtocol = "ExamProtocol";
+
+        public const string ExamRegister = "ExamRegister";
+
+        public const string InfoEducationalInstitution = "InfoEducationalInstitution";
+
+        public const string LiteratureInfo = "LiteratureInfo";
+
+        public const string ManagementInfo = "ManagementInfo";
+
+        public const string MaterialBase = "MaterialBase";
+
+        public const string NationalCertificate = "NationalCertificate";
+
+        public const string NationalCertificateTranslate = "NationalCertificateTranslate";
+
+        public const string PaymentOfServiceGostax = "PaymentOfServiceGostax";
+
+        public const string PaymentOfServiceTax = "PaymentOfServiceTax";
+
+        public const string PersonalCard = "PersonalCard";
+
+        public const string PersonnelInfo = "PersonnelInfo";
+
+        public const string Photo = "Photo";
+
+        public const string RegisteredEGRP = "RegisteredEGRP";
+
+        public const string RegistrationCertificate = "RegistrationCertificate";
+
+        public const string UnregisteredEGRP = "UnregisteredEGRP";
+
+        public const string WriteOffEGRP = "WriteOffEGRP";
     }
 }

@@ -283,10 +283,10 @@ namespace IS.DaldeNia.DAL.EPGU
 			{
 				_unitOfWork.DbSet<EPGUCertificateIssueStatement>().Remove(_unitOfWork.DbSet<EPGUCertificateIssueStatement>().First(x => x.Id == entity.Id));
 
-				Operation operation = _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
+				Platform.Core.Data.Operation operation = _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
 				if (operation != null)
 				{
-					_unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
+					_unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
 				}
 			}
 			_unitOfWork.SaveChanges();

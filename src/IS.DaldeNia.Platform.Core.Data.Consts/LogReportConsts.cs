@@ -11,6 +11,14 @@ namespace IS.DaldeNia.Platform.Core.Data.Consts
 
         public const string RegisterEPGUTechnicalEstimation = "Реестр заявлений ЕПГУ на техническую экспертизу";
 
+        public const string RegisterEPGUCertificateIssueStatement = "Реестр заявлений ЕПГУ на выдачу удостоверений";
+
+        public const string RegisterEPGUTempCertificateIssueStatement = "Реестр заявлений ЕПГУ на выдачу временных удостоверений";
+
+        public const string RegisterEPGUTimeResolutionIssueStatement = "Реестр заявлений ЕПГУ на выдачу временных разрешений";
+
+        public const string RegisterEPGUEducationLicenseStatement = "Реестр заявлений ЕПГУ на выдачу заключений образовательным организациям";
+
         public const string RegisterEPGUStatementStatusHistory = "История состояний заявления ЕПГУ";
     }
 }

@@ -108,9 +108,9 @@ namespace IS.DaldeNia.DAL.EPGU
             else
             {
                 _unitOfWork.DbSet<EPGUTimeResolutionIssueStatement>().Remove(_unitOfWork.DbSet<EPGUTimeResolutionIssueStatement>().First(x => x.Id == entity.Id));
-                var op = _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
+                var op = _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
                 if (op != null)
-                    _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.Id == op.Id).EPGUStatement_Id = null;
+                    _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == op.Id).EPGUStatement_Id = null;
             }
 
             _unitOfWork.SaveChanges();

@@ -1,0 +1,14 @@
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Платёж по заявлению на выдачу удостоверения
+    /// </summary>
+    public class EPGUCertificateIssuePayment : DomainObject
+    {
+        public long? EPGUCertificateIssueStatement_Id { get; set; }
+
+        public string Code { get; set; }
+    }
+}
