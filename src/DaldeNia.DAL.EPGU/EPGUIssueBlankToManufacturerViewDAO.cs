@@ -1,9 +1,7 @@
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Consts;
-using IS.DaldeNia.Core.Data.DTO;
 using IS.DaldeNia.Platform.DAL.Common;
 using IS.DaldeNia.DAL.Operation;
-using IS.DaldeNia.Platform.Core.Data.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

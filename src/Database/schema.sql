@@ -204,6 +204,13 @@ GO
 CREATE TABLE [dbo].[EPGUAttractionStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [CustomClaimNumber] NVARCHAR(MAX) NULL,
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [LeftImplementationPeriod] DECIMAL(18, 2) NULL,
+    [Delo] NVARCHAR(MAX) NULL,
     [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
     [LastEPGUStatementStatus_Id] BIGINT NULL,
     [PositiveDecision_Id] BIGINT NULL,
@@ -456,6 +463,80 @@ CREATE TABLE [dbo].[EPGUTempEducationDocumentSet] (
     [EPGUTempCertificateIssueStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUTempCertificateIssueStatementSet] ([Id]),
     [Code] NVARCHAR(MAX) NULL,
     [EducationDocumentType] INT NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUIssueBlankToManufacturerSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [Delo] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUMortgageStatementSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [Delo] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUPretentionComissionSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [StatementDate] DATETIME NULL,
+    [EPGUServiceType_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceTypeSet] ([Id]),
+    [NotFromPortal] BIT NULL,
+    [Inspectorate] INT NULL,
+    [CreatedInspectorate] INT NULL,
+    [Delo] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUAttractionDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUAttractionStatement_Id] BIGINT NULL,
+    [Code] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUIssueBlankToManufacturerPSMSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUIssueBlankToManufacturerId] BIGINT NULL,
+    [Code] NVARCHAR(MAX) NULL,
+    [Serie] NVARCHAR(MAX) NULL,
+    [Number] NVARCHAR(MAX) NULL,
+    [Notation] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUMortgagedCarSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUMortgageStatement_Id] BIGINT NULL,
+    [CarName] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUMortgageStopDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUMortgageStatement_Id] BIGINT NULL,
+    [MortgageStopDocumentType] INT NULL
+)
+GO
+
+CREATE TABLE [dbo].[EPGUOwnershipComissionDocumentSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [EPGUPretentionComission_Id] BIGINT NULL,
+    [OwnershipDocumentType] INT NULL
 )
 GO
 
@@ -721,6 +802,78 @@ CREATE FUNCTION [dbo].[fnEPGUEducationLicenseStatementReport] (@Inspectorate_Id 
 RETURNS TABLE AS RETURN (
     SELECT s.Id, s.PguId, s.StatementDate
     FROM [dbo].[EPGUEducationLicenseStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Заявления на регистрацию аттракционов: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUAttractionStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUAttractionStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Заявления на выдачу бланков изготовителям: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUIssueBlankToManufacturer] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUIssueBlankToManufacturerSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Заявления о залоге: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUMortgageStatement] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUMortgageStatementSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Заявления в претензионную комиссию: состояние — последнее по дате
+CREATE VIEW [dbo].[vwEPGUPretentionComission] AS
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
+    t.RegionCode AS ServiceTypeRegionCode,
+    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
+FROM [dbo].[EPGUPretentionComissionSet] s
+LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+GO
+
+-- Отчёт по заявлениям на регистрацию аттракционов инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUAttractionStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUAttractionStatementSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Отчёт по заявлениям на выдачу бланков изготовителям инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUIssueBlankToManufacturerReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUIssueBlankToManufacturerSet] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
+GO
+
+-- Отчёт по заявлениям в претензионную комиссию инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+CREATE FUNCTION [dbo].[fnEPGUPretentionComissionReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[EPGUPretentionComissionSet] s
     LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
     WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
         AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)

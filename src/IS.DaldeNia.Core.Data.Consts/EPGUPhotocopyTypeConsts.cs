@@ -200,5 +200,31 @@ namespace IS.DaldeNia.Core.Data.Consts
         public const string UnregisteredEGRP = "UnregisteredEGRP";
 
         public const string WriteOffEGRP = "WriteOffEGRP";
+
+        public const string DecisionOnPuttingIntoProduction = "DecisionOnPuttingIntoProduction";
+
+        public const string DocumentOnConformityAssessment = "DocumentOnConformityAssessment";
+
+        public const string FSSPConstraint = "FSSPConstraint";
+
+        public const string MaintenanceInstructions = "MaintenanceInstructions";
+
+        public const string Manual = "Manual";
+
+        public const string MortgageAcceptance = "MortgageAcceptance";
+
+        public const string MortgageAgreement = "MortgageAgreement";
+
+        public const string MortgageCertificate = "MortgageCertificate";
+
+        public const string MortgageeEmpoweredIdentityDocument = "MortgageeEmpoweredIdentityDocument";
+
+        public const string MortgageeEmpoweredPower = "MortgageeEmpoweredPower";
+
+        public const string OwnershipComissionDocument = "OwnershipComissionDocument";
+
+        public const string ServiceBook = "ServiceBook";
+
+        public const string StopMortgageDocument = "StopMortgageDocument";
     }
 }

@@ -19,6 +19,14 @@ namespace IS.DaldeNia.Platform.Core.Data.Consts
 
         public const string RegisterEPGUEducationLicenseStatement = "Реестр заявлений ЕПГУ на выдачу заключений образовательным организациям";
 
+        public const string RegisterEPGUAttractionStatement = "Реестр заявлений ЕПГУ на регистрацию аттракционов";
+
+        public const string RegisterEPGUIssueBlankToManufacturer = "Реестр заявлений ЕПГУ на выдачу бланков изготовителям";
+
+        public const string RegisterEPGUMortgageStatement = "Реестр заявлений ЕПГУ о залоге";
+
+        public const string RegisterEPGUPretentionComission = "Реестр заявлений ЕПГУ в претензионную комиссию";
+
         public const string RegisterEPGUStatementStatusHistory = "История состояний заявления ЕПГУ";
     }
 }

@@ -5,8 +5,12 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// <summary>
     /// Текущий пользователь: задаётся программой после входа
     /// </summary>
-    public static class Current
+    public class Current
     {
+        protected Current()
+        {
+        }
+
         /// <summary>
         /// Код региона пользователя
         /// </summary>

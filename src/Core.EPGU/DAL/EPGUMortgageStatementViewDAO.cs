@@ -254,8 +254,8 @@ namespace IS.DaldeNia.DAL.EPGU
             else
             {
                 _unitOfWork.DbSet<EPGUMortgageStatement>().Remove(_unitOfWork.DbSet<EPGUMortgageStatement>().First(x => x.Id == entity.Id));
-                var operation = _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
-                if (operation != null) _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
+                var operation = _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
+                if (operation != null) _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
             }
             _unitOfWork.SaveChanges();
         }

@@ -185,10 +185,10 @@ namespace IS.DaldeNia.DAL.EPGU
                 _unitOfWork.DbSet<EPGUAttractionStatement>().Remove(_unitOfWork.DbSet<EPGUAttractionStatement>()
                        .First(x => x.Id == entity.Id));
 
-                var operation = _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
+                var operation = _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
                 if (operation != null)
                 {
-                    _unitOfWork.DbSet<Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
+                    _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
                 }
             }
             _unitOfWork.SaveChanges();

@@ -6,7 +6,6 @@ using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.DAL.Common;
 using IS.DaldeNia.Platform.Core;
 using IS.DaldeNia.DAL.EPGU.Interface;
-using IS.DaldeNia.Platform.Core.DataInterface;
 
 namespace IS.DaldeNia.DAL.EPGU
 {

@@ -1,0 +1,24 @@
+using System;
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Заявление ЕПГУ на регистрацию аттракциона
+    /// </summary>
+    public class EPGUAttractionStatement : DomainObject
+    {
+        public string PguId { get; set; }
+
+        public DateTime? StatementDate { get; set; }
+
+        /// <summary>
+        /// Системный номер заявления
+        /// </summary>
+        public string CustomClaimNumber { get; set; }
+
+        public long? PositiveDecision_Id { get; set; }
+
+        public long? NegativeDecision_Id { get; set; }
+    }
+}
