@@ -540,6 +540,47 @@ CREATE TABLE [dbo].[EPGUOwnershipComissionDocumentSet] (
 )
 GO
 
+CREATE TABLE [dbo].[SchedulePlaceSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id]),
+    [Name] NVARCHAR(MAX) NULL,
+    [IsActive] BIT NOT NULL DEFAULT 1
+)
+GO
+
+CREATE TABLE [dbo].[SlotServiceTypeSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [CodeForForm] BIGINT NOT NULL,
+    [Duration] INT NULL
+)
+GO
+
+-- Слоты записи на приём; Status — Free или Booked
+CREATE TABLE [dbo].[SlotsScheduleSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [SlotsId] UNIQUEIDENTIFIER NOT NULL,
+    [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id]),
+    [SchedulePlace_Id] BIGINT NULL REFERENCES [dbo].[SchedulePlaceSet] ([Id]),
+    [ServiceType_Id] BIGINT NULL REFERENCES [dbo].[SlotServiceTypeSet] ([Id]),
+    [VisitTime] DATETIME NULL,
+    [Duration] INT NULL,
+    [Status] NVARCHAR(MAX) NULL,
+    [PguId] NVARCHAR(MAX) NULL,
+    [PrebookDate] DATETIME NULL,
+    [BookId] NVARCHAR(MAX) NULL,
+    [EsiaId] NVARCHAR(MAX) NULL
+)
+GO
+
+CREATE TABLE [dbo].[CheckupScheduleSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id]),
+    [StartDate] DATETIME NULL,
+    [Duration] INT NULL,
+    [PguId] NVARCHAR(MAX) NULL
+)
+GO
+
 -- Заявления всех групп услуг
 CREATE VIEW [dbo].[vwEPGUStatement] AS
 SELECT s.Id, s.PguId, s.UpdateTimestamp, t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup
@@ -879,4 +920,10 @@ RETURNS TABLE AS RETURN (
         AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
         AND (@Delo IS NULL OR s.Delo = @Delo)
 )
+GO
+
+CREATE VIEW [dbo].[vwEPGUSlotsSchedule] AS
+SELECT s.Id, s.Inspectorate_Id, s.ServiceType_Id, s.VisitTime, s.Status, s.PguId, p.Name AS SchedulePlaceName
+FROM [dbo].[SlotsScheduleSet] s
+LEFT JOIN [dbo].[SchedulePlaceSet] p ON p.Id = s.SchedulePlace_Id
 GO

@@ -21,8 +21,13 @@ namespace SqlServerStandIn
             connection.CreateFunction("len", (string value) => value?.TrimEnd(' ').Length);
             connection.CreateFunction("sysdatetime", () => Date(DateTime.Now));
             connection.CreateFunction("getdate", () => Date(DateTime.Now));
-            // DATEPART(year, d) приходит как datepart('year', d), CONVERT(varchar, d, 104) — как convert_varchar(d, 104)
+            // DATEPART(year, d) и DATEADD(minute, n, d) приходят как datepart('year', d) и dateadd('minute', n, d),
+            // CONVERT(varchar, d, 104) — как convert_varchar(d, 104)
             connection.CreateFunction("datepart", (string part, string value) => value == null ? (int?)null : DatePart(part, DateTime.Parse(value, CultureInfo.InvariantCulture)));
+            connection.CreateFunction("year", (string value) => value == null ? (int?)null : DatePart("year", DateTime.Parse(value, CultureInfo.InvariantCulture)));
+            connection.CreateFunction("month", (string value) => value == null ? (int?)null : DatePart("month", DateTime.Parse(value, CultureInfo.InvariantCulture)));
+            connection.CreateFunction("day", (string value) => value == null ? (int?)null : DatePart("day", DateTime.Parse(value, CultureInfo.InvariantCulture)));
+            connection.CreateFunction("dateadd", (string part, double number, string value) => value == null ? null : Date(DateAdd(part, number, DateTime.Parse(value, CultureInfo.InvariantCulture))));
             connection.CreateFunction("convert_varchar", (string value, int style) => value == null ? null : style == 104 ? DateTime.Parse(value, CultureInfo.InvariantCulture).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : value);
         }
 
@@ -32,6 +37,13 @@ namespace SqlServerStandIn
         public static string Date(DateTime value)
         {
             return value.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture);
+        }
+
+        private static DateTime DateAdd(string part, double number, DateTime date)
+        {
+            if (!string.Equals(part, "minute", StringComparison.OrdinalIgnoreCase))
+                throw new NotSupportedException("DATEADD " + part);
+            return date.AddMinutes(number);
         }
 
         private static int DatePart(string part, DateTime date)

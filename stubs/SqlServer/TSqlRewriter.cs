@@ -31,6 +31,7 @@ namespace SqlServerStandIn
             Rule(@"\bINSERT\s+(?!INTO\b)", "INSERT INTO "),
             Rule(@"\bDELETE\s+(?!FROM\b)", "DELETE FROM "),
             Rule(@"\bDATEPART\s*\(\s*(\w+)\s*,", "datepart('$1',"),
+            Rule(@"\bDATEADD\s*\(\s*(\w+)\s*,", "dateadd('$1',"),
             Rule(@"\bCONVERT\s*\(\s*N?VARCHAR\s*(?:\(\s*\d+\s*\))?\s*,", "convert_varchar("),
         };
 
