@@ -1,6 +1,5 @@
 // Заменитель SQL Server (stand-in): службы провайдера EF6. Манифест и текст команд — от SqlProviderServices
 // (T-SQL, токен "2008"), команда исполняется в SQLite.
-using System;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
@@ -42,11 +41,7 @@ namespace SqlServerStandIn
                 var source = _sqlServer.CreateCommand();
                 var command = new SqliteCommand(source.CommandText);
                 foreach (DbParameter parameter in source.Parameters)
-                {
-                    // даты — в том же виде, что и литералы BuildQueryString: SQLite сравнивает их как текст
-                    var value = parameter.Value is DateTime ? SqlServerFunctions.Date((DateTime)parameter.Value) : parameter.Value;
-                    command.Parameters.Add(new SqliteParameter(parameter.ParameterName, value) { Direction = parameter.Direction });
-                }
+                    command.Parameters.Add(new SqliteParameter(parameter.ParameterName, parameter.Value) { Direction = parameter.Direction });
                 return command;
             }
         }

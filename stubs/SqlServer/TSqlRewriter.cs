@@ -208,9 +208,16 @@ namespace SqlServerStandIn
             return new KeyValuePair<Regex, string>(new Regex(pattern, RegexOptions.IgnoreCase), replacement);
         }
 
+        /// <summary>
+        /// Текст — в SQLite; даты параметров — в тот же вид, что и литералы BuildQueryString: SQLite сравнивает их как текст
+        /// (EF задаёт значения параметров после создания команды, поэтому здесь, перед выполнением)
+        /// </summary>
         private static void Rewrite(DbCommand command)
         {
             command.CommandText = Translate(command.CommandText);
+            foreach (DbParameter parameter in command.Parameters)
+                if (parameter.Value is System.DateTime)
+                    parameter.Value = SqlServerFunctions.Date((System.DateTime)parameter.Value);
         }
 
         public void NonQueryExecuting(DbCommand command, DbCommandInterceptionContext<int> interceptionContext)
