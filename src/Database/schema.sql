@@ -140,6 +140,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUCarRegistrationStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
     [CustomClaimNumber] NVARCHAR(MAX) NULL,
@@ -160,6 +161,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUCarCheckupStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
     [CustomClaimNumber] NVARCHAR(MAX) NULL,
@@ -180,6 +182,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUCertificateIssueStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
     [NotFromPortal] BIT NULL,
@@ -203,6 +206,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUAttractionStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
     [CustomClaimNumber] NVARCHAR(MAX) NULL,
@@ -581,16 +585,44 @@ CREATE TABLE [dbo].[CheckupScheduleSet] (
 )
 GO
 
--- Заявления всех групп услуг
+CREATE TABLE [dbo].[EPGUMailSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL
+)
+GO
+
+-- Записи заявителей на экзамены
+CREATE TABLE [dbo].[ExamineeExamSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [Exam_Id] BIGINT NULL,
+    [InstitutionExam_Id] BIGINT NULL,
+    [Institution_Guid] UNIQUEIDENTIFIER NULL,
+    [IsActive] BIT NOT NULL DEFAULT 1
+)
+GO
+
+-- Заявления всех групп услуг: последнее состояние и время записи на приём
 CREATE VIEW [dbo].[vwEPGUStatement] AS
-SELECT s.Id, s.PguId, s.UpdateTimestamp, t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup
+SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.ResponsibleInspector_Id, s.UpdateTimestamp,
+    t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup, t.ServiceCode, t.Name AS ServiceTypeName, st.StatusCode, st.StatusChangeDate,
+    (SELECT MIN(sl.VisitTime) FROM [dbo].[SlotsScheduleSet] sl WHERE sl.PguId = s.PguId) AS SlotDateTime
 FROM (
-    SELECT Id, PguId, EPGUServiceType_Id, UpdateTimestamp FROM [dbo].[EPGUCarRegistrationStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, UpdateTimestamp FROM [dbo].[EPGUCarCheckupStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, UpdateTimestamp FROM [dbo].[EPGUCertificateIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, UpdateTimestamp FROM [dbo].[EPGUAttractionStatementSet]
+    SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUCarRegistrationStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUCarCheckupStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUAttractionStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUTempCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUEducationLicenseStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUTechnicalEstimationSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUMortgageStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUPretentionComissionSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUIssueBlankToManufacturerSet]
 ) s
 LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+LEFT JOIN [dbo].[EPGUStatementStatusSet] st ON st.Id =
+    (SELECT TOP (1) x.Id FROM [dbo].[EPGUStatementStatusSet] x WHERE x.Object_Id = s.PguId ORDER BY x.StatusChangeDate DESC, x.Id DESC)
 GO
 
 CREATE VIEW [dbo].[vwEPGUStatementExport] AS
@@ -926,4 +958,21 @@ CREATE VIEW [dbo].[vwEPGUSlotsSchedule] AS
 SELECT s.Id, s.Inspectorate_Id, s.ServiceType_Id, s.VisitTime, s.Status, s.PguId, p.Name AS SchedulePlaceName
 FROM [dbo].[SlotsScheduleSet] s
 LEFT JOIN [dbo].[SchedulePlaceSet] p ON p.Id = s.SchedulePlace_Id
+GO
+
+-- Записи на экзамены заявителей Московской области
+CREATE VIEW [dbo].[vwExamineeExam50] AS
+SELECT Id, PguId, Exam_Id, InstitutionExam_Id, Institution_Guid, IsActive FROM [dbo].[ExamineeExamSet]
+GO
+
+-- Платежи по заявлениям
+CREATE VIEW [dbo].[vwEPGUPayment] AS
+SELECT p.Id, s.PguId, p.Code, p.GISGMPPayment_Id FROM [dbo].[EPGUCarRegistrationPaymentSet] p JOIN [dbo].[EPGUCarRegistrationStatementSet] s ON s.Id = p.EPGUCarRegistrationStatement_Id
+UNION ALL SELECT p.Id, s.PguId, p.Code, p.GISGMPPayment_Id FROM [dbo].[EPGUCarCheckupPaymentSet] p JOIN [dbo].[EPGUCarCheckupStatementSet] s ON s.Id = p.EPGUCarCheckupStatement_Id
+UNION ALL SELECT p.Id, s.PguId, p.Code, NULL FROM [dbo].[EPGUCertificateIssuePaymentSet] p JOIN [dbo].[EPGUCertificateIssueStatementSet] s ON s.Id = p.EPGUCertificateIssueStatement_Id
+GO
+
+-- Заявления личных кабинетов по ответственным инспекторам
+CREATE VIEW [dbo].[vwEPGUAccountStatementsByResponsibleInspectors] AS
+SELECT Id, PguId, StatementDate, ResponsibleInspector_Id FROM [dbo].[vwEPGUStatement] WHERE ResponsibleInspector_Id IS NOT NULL
 GO
