@@ -976,3 +976,134 @@ GO
 CREATE VIEW [dbo].[vwEPGUAccountStatementsByResponsibleInspectors] AS
 SELECT Id, PguId, StatementDate, ResponsibleInspector_Id FROM [dbo].[vwEPGUStatement] WHERE ResponsibleInspector_Id IS NOT NULL
 GO
+
+-- Отчёты по заявлениям ЕПГУ региона @RegionCode (инспекции @InspectorateCode или всех при NULL) за период:
+-- @HandAdd — заявления, внесённые вручную, @FromPortal — поступившие с портала
+
+-- по видам услуг
+CREATE FUNCTION [dbo].[fnReportEpguStatementByType] (@RegionCode INT, @InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME, @HandAdd BIT, @FromPortal BIT)
+RETURNS TABLE AS RETURN (
+    SELECT s.ServiceTypeName AS Name, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    WHERE s.ServiceTypeRegionCode = @RegionCode AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND ((@HandAdd = 1 AND s.NotFromPortal = 1) OR (@FromPortal = 1 AND COALESCE(s.NotFromPortal, 0) = 0))
+    GROUP BY s.ServiceTypeName
+)
+GO
+
+-- по инспекциям, группы услуг @ServiceGroup_Id или всех при NULL
+CREATE FUNCTION [dbo].[fnReportEpguStatementByInspectorate] (@RegionCode INT, @InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME, @HandAdd BIT, @FromPortal BIT, @ServiceGroup_Id BIGINT)
+RETURNS TABLE AS RETURN (
+    SELECT s.Inspectorate AS Code, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    WHERE s.ServiceTypeRegionCode = @RegionCode AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND ((@HandAdd = 1 AND s.NotFromPortal = 1) OR (@FromPortal = 1 AND COALESCE(s.NotFromPortal, 0) = 0))
+        AND (@ServiceGroup_Id IS NULL OR s.ServiceGroup = @ServiceGroup_Id)
+    GROUP BY s.Inspectorate
+)
+GO
+
+-- по инспекциям Московской области: регистрация ТС, выдача и замена удостоверений
+CREATE FUNCTION [dbo].[fnReportEpguStatementByInspectorate50] (@RegionCode INT, @InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME, @HandAdd BIT, @FromPortal BIT, @Registration BIT, @Certificate BIT, @CertificateEdit BIT)
+RETURNS TABLE AS RETURN (
+    SELECT s.Inspectorate AS Code, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    WHERE s.ServiceTypeRegionCode = @RegionCode AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND ((@HandAdd = 1 AND s.NotFromPortal = 1) OR (@FromPortal = 1 AND COALESCE(s.NotFromPortal, 0) = 0))
+        AND ((@Registration = 1 AND s.ServiceGroup = 1) OR (@Certificate = 1 AND s.ServiceCode = 'CertificateIssueNew') OR (@CertificateEdit = 1 AND s.ServiceCode = 'CertificateIssueChange'))
+    GROUP BY s.Inspectorate
+)
+GO
+
+-- Москвы по инспекциям
+CREATE FUNCTION [dbo].[fnReportEpguStatementByInspectorateMoscow] (@RegionCode INT, @InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME, @HandAdd BIT, @FromPortal BIT, @ServiceGroup_Id BIGINT)
+RETURNS TABLE AS RETURN (
+    SELECT s.Inspectorate AS Code, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    WHERE s.ServiceTypeRegionCode = @RegionCode AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND ((@HandAdd = 1 AND s.NotFromPortal = 1) OR (@FromPortal = 1 AND COALESCE(s.NotFromPortal, 0) = 0))
+        AND (@ServiceGroup_Id IS NULL OR s.ServiceGroup = @ServiceGroup_Id)
+    GROUP BY s.Inspectorate
+)
+GO
+
+-- Москвы по ответственным инспекторам
+CREATE FUNCTION [dbo].[fnReportEpguStatementByInspectorMoscow] (@RegionCode INT, @InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME, @HandAdd BIT, @FromPortal BIT, @ServiceGroup_Id BIGINT)
+RETURNS TABLE AS RETURN (
+    SELECT CAST(s.ResponsibleInspector_Id AS INT) AS Code, i.FullName AS Name, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    JOIN [dbo].[InspectorSet] i ON i.Id = s.ResponsibleInspector_Id
+    WHERE s.ServiceTypeRegionCode = @RegionCode AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND ((@HandAdd = 1 AND s.NotFromPortal = 1) OR (@FromPortal = 1 AND COALESCE(s.NotFromPortal, 0) = 0))
+        AND (@ServiceGroup_Id IS NULL OR s.ServiceGroup = @ServiceGroup_Id)
+    GROUP BY s.ResponsibleInspector_Id, i.FullName
+)
+GO
+
+-- Москвы по видам услуг
+CREATE FUNCTION [dbo].[fnReportEpguStatementByTypeMoscow] (@RegionCode INT, @InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME, @HandAdd BIT, @FromPortal BIT, @ServiceGroup_Id BIGINT)
+RETURNS TABLE AS RETURN (
+    SELECT s.ServiceTypeName, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    WHERE s.ServiceTypeRegionCode = @RegionCode AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND ((@HandAdd = 1 AND s.NotFromPortal = 1) OR (@FromPortal = 1 AND COALESCE(s.NotFromPortal, 0) = 0))
+        AND (@ServiceGroup_Id IS NULL OR s.ServiceGroup = @ServiceGroup_Id)
+    GROUP BY s.ServiceTypeName
+)
+GO
+
+-- Москвы по видам услуг и последним состояниям
+CREATE FUNCTION [dbo].[fnReportEpguStatementByStatusMoscow] (@RegionCode INT, @InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME, @HandAdd BIT, @FromPortal BIT, @ServiceGroup_Id BIGINT)
+RETURNS TABLE AS RETURN (
+    SELECT s.ServiceTypeName, t.OrderNumber, t.Name AS StatusName, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    JOIN [dbo].[EPGUStatementStatusTypeSet] t ON t.Id = s.StatusCode
+    WHERE s.ServiceTypeRegionCode = @RegionCode AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND ((@HandAdd = 1 AND s.NotFromPortal = 1) OR (@FromPortal = 1 AND COALESCE(s.NotFromPortal, 0) = 0))
+        AND (@ServiceGroup_Id IS NULL OR s.ServiceGroup = @ServiceGroup_Id)
+    GROUP BY s.ServiceTypeName, t.OrderNumber, t.Name
+)
+GO
+
+-- Запросы СМЭВ по заявлениям инспекции (или всех при NULL) за период, по группам и видам услуг
+CREATE FUNCTION [dbo].[fnEPGUSmevQuestionReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME)
+RETURNS TABLE AS RETURN (
+    SELECT s.ServiceGroup, s.ServiceTypeName AS ServiceCodeName, COUNT(*) AS Count
+    FROM [dbo].[EPGUTextMessageSet] m
+    JOIN [dbo].[vwEPGUStatement] s ON s.PguId = m.PguId
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE m.SmevQuestion_Id IS NOT NULL AND (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR m.MessageDate >= @BeginDate) AND (@EndDate IS NULL OR m.MessageDate <= @EndDate)
+    GROUP BY s.ServiceGroup, s.ServiceTypeName
+)
+GO
+
+-- Заявления Ярославской области инспекции (или всех при NULL) за период по видам услуг
+CREATE FUNCTION [dbo].[fnReportEpguStatement76] (@InspectorateCode INT, @BeginDate DATETIME, @EndDate DATETIME)
+RETURNS TABLE AS RETURN (
+    SELECT s.ServiceTypeName, COUNT(*) AS Count
+    FROM [dbo].[vwEPGUStatement] s
+    WHERE s.ServiceTypeRegionCode = 76 AND (@InspectorateCode IS NULL OR s.Inspectorate = @InspectorateCode)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+    GROUP BY s.ServiceTypeName
+)
+GO
+
+-- Заявления инспекции (или всех при NULL) за период, по которым проведены операции
+CREATE FUNCTION [dbo].[fnGetOperationEPGUStatementByInspectorate] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME)
+RETURNS TABLE AS RETURN (
+    SELECT o.Id AS Operation_Id, s.PguId, s.StatementDate
+    FROM [dbo].[OperationSet] o
+    JOIN [dbo].[vwEPGUStatement] s ON s.PguId = o.EPGUStatement_Id
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+)
+GO

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace IS.DaldeNia.Platform.Common
@@ -17,6 +19,15 @@ namespace IS.DaldeNia.Platform.Common
             for (var current = exception; current != null; current = current.InnerException)
                 message.AppendLine(current.Message);
             return message.ToString().TrimEnd();
+        }
+
+        /// <summary>
+        /// Имя вызвавшего метода
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetCurrentMethodName()
+        {
+            return new StackFrame(1).GetMethod().Name;
         }
     }
 }
