@@ -602,6 +602,25 @@ CREATE TABLE [dbo].[ExamineeExamSet] (
 )
 GO
 
+-- Регион, для которого развёрнута база
+CREATE TABLE [dbo].[DbVersionSet] (
+    [Id] BIGINT NOT NULL PRIMARY KEY,
+    [RegionCode] INT NULL
+)
+GO
+
+-- Отправки на портал заявлений, внесённых вручную: Statement_Id — заявление группы услуг EPGUServiceGroup_Id
+CREATE TABLE [dbo].[EPGUSentStatementSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Statement_Id] BIGINT NULL,
+    [EPGUServiceGroup_Id] BIGINT NULL REFERENCES [dbo].[EPGUServiceGroupSet] ([Id]),
+    [LastEPGUStatementStatus_Id] BIGINT NULL,
+    [SendStatus] NVARCHAR(MAX) NULL,
+    [SMEVQuestion_Id] BIGINT NULL,
+    [CreateDate] DATETIME NULL
+)
+GO
+
 -- Заявления всех групп услуг: последнее состояние и время записи на приём
 CREATE VIEW [dbo].[vwEPGUStatement] AS
 SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.ResponsibleInspector_Id, s.UpdateTimestamp,
@@ -1106,4 +1125,10 @@ RETURNS TABLE AS RETURN (
     WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
         AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
 )
+GO
+
+CREATE VIEW [dbo].[vwEPGUSentStatement] AS
+SELECT ss.Id, v.PguId, ss.SendStatus, ss.CreateDate
+FROM [dbo].[EPGUSentStatementSet] ss
+LEFT JOIN [dbo].[vwEPGUStatement] v ON v.Id = ss.Statement_Id AND v.ServiceGroup = ss.EPGUServiceGroup_Id
 GO

@@ -6,7 +6,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на регистрацию аттракциона
     /// </summary>
-    public class EPGUAttractionStatement : DomainObject
+    public class EPGUAttractionStatement : DomainObject, IEPGUStatementWithPerson
     {
         public string PguId { get; set; }
 
@@ -20,5 +20,12 @@ namespace IS.DaldeNia.Core.Data
         public long? PositiveDecision_Id { get; set; }
 
         public long? NegativeDecision_Id { get; set; }
+
+        /// <summary>
+        /// Внесено вручную, а не поступило с портала
+        /// </summary>
+        public bool? NotFromPortal { get; set; }
+
+        public long? LastEPGUStatementStatus_Id { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на технический осмотр
     /// </summary>
-    public class EPGUCarCheckupStatement : DomainObject
+    public class EPGUCarCheckupStatement : DomainObject, IEPGUStatementWithPerson
     {
         public string PguId { get; set; }
 
@@ -22,5 +22,12 @@ namespace IS.DaldeNia.Core.Data
 
         [ForeignKey("EPGUCarCheckupStatement_Id")]
         public ICollection<EPGUCarCheckupPayment> EPGUCarCheckupPayment { get; set; }
+
+        /// <summary>
+        /// Внесено вручную, а не поступило с портала
+        /// </summary>
+        public bool? NotFromPortal { get; set; }
+
+        public long? LastEPGUStatementStatus_Id { get; set; }
     }
 }

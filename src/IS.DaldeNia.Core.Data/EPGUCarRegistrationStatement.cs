@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на регистрацию ТС
     /// </summary>
-    public class EPGUCarRegistrationStatement : DomainObject
+    public class EPGUCarRegistrationStatement : DomainObject, IEPGUStatementWithPerson
     {
         public string PguId { get; set; }
 
@@ -25,5 +25,12 @@ namespace IS.DaldeNia.Core.Data
 
         [ForeignKey("EPGUCarRegistrationStatement_Id")]
         public ICollection<EPGUCarRegistrationPayment> EPGUCarRegistrationPayment { get; set; }
+
+        /// <summary>
+        /// Внесено вручную, а не поступило с портала
+        /// </summary>
+        public bool? NotFromPortal { get; set; }
+
+        public long? LastEPGUStatementStatus_Id { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using IS.DaldeNia.Platform.Core.Data;
 
 namespace IS.DaldeNia.Core.Data
@@ -5,8 +6,17 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на выдачу удостоверения тракториста-машиниста
     /// </summary>
-    public class EPGUCertificateIssueStatement : DomainObject
+    public class EPGUCertificateIssueStatement : DomainObject, IEPGUStatementWithPerson
     {
         public string PguId { get; set; }
+
+        public DateTime? StatementDate { get; set; }
+
+        /// <summary>
+        /// Внесено вручную, а не поступило с портала
+        /// </summary>
+        public bool? NotFromPortal { get; set; }
+
+        public long? LastEPGUStatementStatus_Id { get; set; }
     }
 }

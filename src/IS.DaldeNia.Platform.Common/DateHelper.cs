@@ -7,6 +7,11 @@ namespace IS.DaldeNia.Platform.Common
     /// </summary>
     public static class DateHelper
     {
+        /// <summary>
+        /// Начало учёта в системе: дата «с» реестров по умолчанию
+        /// </summary>
+        public static readonly DateTime TaltatorBeginDate = new DateTime(2000, 1, 1);
+
         public static DateTime? StartOfDay(this DateTime? date)
         {
             return date?.Date;

@@ -27,6 +27,8 @@ namespace IS.DaldeNia.Platform.Core.Data.Consts
 
         public const string RegisterEPGUPretentionComission = "Реестр заявлений ЕПГУ в претензионную комиссию";
 
+        public const string RegisterSentStatement = "Реестр заявлений, отправленных на ЕПГУ";
+
         public const string RegisterEPGUStatementStatusHistory = "История состояний заявления ЕПГУ";
     }
 }
