@@ -54,7 +54,8 @@ GO
 
 CREATE TABLE [dbo].[InspectorateSet] (
     [Id] BIGINT NOT NULL PRIMARY KEY,
-    [Code] INT NULL
+    [Code] INT NULL,
+    [RegionCode] INT NULL
 )
 GO
 
@@ -140,6 +141,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUCarRegistrationStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [MFC] NVARCHAR(MAX) NULL,
     [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
@@ -161,6 +163,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUCarCheckupStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [MFC] NVARCHAR(MAX) NULL,
     [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
@@ -182,6 +185,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUCertificateIssueStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [MFC] NVARCHAR(MAX) NULL,
     [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
@@ -206,6 +210,7 @@ GO
 
 CREATE TABLE [dbo].[EPGUAttractionStatementSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [MFC] NVARCHAR(MAX) NULL,
     [ResponsibleInspector_Id] BIGINT NULL,
     [PguId] NVARCHAR(MAX) NULL,
     [StatementDate] DATETIME NULL,
@@ -624,24 +629,26 @@ GO
 -- Заявления всех групп услуг: последнее состояние и время записи на приём
 CREATE VIEW [dbo].[vwEPGUStatement] AS
 SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.ResponsibleInspector_Id, s.UpdateTimestamp,
-    t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup, t.ServiceCode, t.Name AS ServiceTypeName, st.StatusCode, st.StatusChangeDate,
+    s.LeftImplementationPeriod, s.MFC, t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup, t.ServiceCode, t.Name AS ServiceTypeName,
+    st.StatusCode, st.StatusChangeDate, stt.Code, stt.ReasonCode, stt.PrefixCode,
     (SELECT MIN(sl.VisitTime) FROM [dbo].[SlotsScheduleSet] sl WHERE sl.PguId = s.PguId) AS SlotDateTime
 FROM (
-    SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUCarRegistrationStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUCarCheckupStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUCertificateIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp FROM [dbo].[EPGUAttractionStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUTempCertificateIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUEducationLicenseStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUTechnicalEstimationSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUMortgageStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUPretentionComissionSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL FROM [dbo].[EPGUIssueBlankToManufacturerSet]
+    SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUCarRegistrationStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUCarCheckupStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUAttractionStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, LeftImplementationPeriod, NULL FROM [dbo].[EPGUTempCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUEducationLicenseStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUTechnicalEstimationSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUMortgageStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUPretentionComissionSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUIssueBlankToManufacturerSet]
 ) s
 LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
 LEFT JOIN [dbo].[EPGUStatementStatusSet] st ON st.Id =
     (SELECT TOP (1) x.Id FROM [dbo].[EPGUStatementStatusSet] x WHERE x.Object_Id = s.PguId ORDER BY x.StatusChangeDate DESC, x.Id DESC)
+LEFT JOIN [dbo].[EPGUStatementStatusTypeSet] stt ON stt.Id = st.StatusCode
 GO
 
 CREATE VIEW [dbo].[vwEPGUStatementExport] AS

@@ -7,5 +7,8 @@ namespace IS.DaldeNia.Core.Data
     /// </summary>
     public class Inspectorate : DomainObject
     {
+        public int? Code { get; set; }
+
+        public int? RegionCode { get; set; }
     }
 }

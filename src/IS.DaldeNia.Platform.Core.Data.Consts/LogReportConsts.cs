@@ -29,6 +29,8 @@ namespace IS.DaldeNia.Platform.Core.Data.Consts
 
         public const string RegisterSentStatement = "Реестр заявлений, отправленных на ЕПГУ";
 
+        public const string RegisterEPGUStatement = "Сводный реестр заявлений ЕПГУ";
+
         public const string RegisterEPGUStatementStatusHistory = "История состояний заявления ЕПГУ";
     }
 }

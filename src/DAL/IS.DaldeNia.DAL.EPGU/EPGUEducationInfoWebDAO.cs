@@ -1,4 +1,5 @@
 using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Builder;
 using IS.DaldeNia.DAL.EPGU;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure;
