@@ -626,6 +626,21 @@ CREATE TABLE [dbo].[EPGUSentStatementSet] (
 )
 GO
 
+CREATE TABLE [dbo].[RoleSet] (
+    [Id] BIGINT NOT NULL PRIMARY KEY,
+    [Name] NVARCHAR(MAX) NULL
+)
+GO
+
+-- Роли инспекторов; DelegatedBy_Id — инспектор, передавший роль
+CREATE TABLE [dbo].[InspectorRoleSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Inspector_Id] BIGINT NOT NULL REFERENCES [dbo].[InspectorSet] ([Id]),
+    [Role_Id] BIGINT NULL REFERENCES [dbo].[RoleSet] ([Id]),
+    [DelegatedBy_Id] BIGINT NULL
+)
+GO
+
 -- Заявления всех групп услуг: последнее состояние и время записи на приём
 CREATE VIEW [dbo].[vwEPGUStatement] AS
 SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.ResponsibleInspector_Id, s.UpdateTimestamp,
@@ -1138,4 +1153,34 @@ CREATE VIEW [dbo].[vwEPGUSentStatement] AS
 SELECT ss.Id, v.PguId, ss.SendStatus, ss.CreateDate
 FROM [dbo].[EPGUSentStatementSet] ss
 LEFT JOIN [dbo].[vwEPGUStatement] v ON v.Id = ss.Statement_Id AND v.ServiceGroup = ss.EPGUServiceGroup_Id
+GO
+
+-- Заявления личного кабинета: регистрация ТС и технический осмотр; срок — по дням до окончания срока исполнения
+CREATE VIEW [dbo].[vwEPGUAccountCarStatement] AS
+SELECT Id, PguId, StatementDate, Inspectorate, ResponsibleInspector_Id, Code, ReasonCode, PrefixCode,
+    CAST(CASE WHEN LeftImplementationPeriod < 0 THEN 1 ELSE 0 END AS BIT) AS Overdue,
+    CAST(CASE WHEN LeftImplementationPeriod = 0 THEN 1 ELSE 0 END AS BIT) AS DeadlineToday,
+    CAST(CASE WHEN LeftImplementationPeriod = 1 THEN 1 ELSE 0 END AS BIT) AS DeadlineTomarrow
+FROM [dbo].[vwEPGUStatement]
+WHERE ServiceGroup IN (1, 2)
+GO
+
+-- Заявления личного кабинета: выдача удостоверений; срок — по дням до окончания срока исполнения
+CREATE VIEW [dbo].[vwEPGUAccountCertificateIssueStatement] AS
+SELECT Id, PguId, StatementDate, Inspectorate, ResponsibleInspector_Id, Code, ReasonCode, PrefixCode,
+    CAST(CASE WHEN LeftImplementationPeriod < 0 THEN 1 ELSE 0 END AS BIT) AS Overdue,
+    CAST(CASE WHEN LeftImplementationPeriod = 0 THEN 1 ELSE 0 END AS BIT) AS DeadlineToday,
+    CAST(CASE WHEN LeftImplementationPeriod = 1 THEN 1 ELSE 0 END AS BIT) AS DeadlineTomarrow
+FROM [dbo].[vwEPGUStatement]
+WHERE ServiceGroup IN (4)
+GO
+
+-- Заявления личного кабинета: регистрация аттракционов; срок — по дням до окончания срока исполнения
+CREATE VIEW [dbo].[vwEPGUAccountAttractionStatement] AS
+SELECT Id, PguId, StatementDate, Inspectorate, ResponsibleInspector_Id, Code, ReasonCode, PrefixCode,
+    CAST(CASE WHEN LeftImplementationPeriod < 0 THEN 1 ELSE 0 END AS BIT) AS Overdue,
+    CAST(CASE WHEN LeftImplementationPeriod = 0 THEN 1 ELSE 0 END AS BIT) AS DeadlineToday,
+    CAST(CASE WHEN LeftImplementationPeriod = 1 THEN 1 ELSE 0 END AS BIT) AS DeadlineTomarrow
+FROM [dbo].[vwEPGUStatement]
+WHERE ServiceGroup IN (11)
 GO

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations.Schema;
 using IS.DaldeNia.Platform.Core.Data;
 
 namespace IS.DaldeNia.Core.Data
@@ -6,7 +7,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на регистрацию аттракциона
     /// </summary>
-    public class EPGUAttractionStatement : DomainObject, IEPGUStatementWithPerson
+    public class EPGUAttractionStatement : DomainObject, IEPGUStatementWithPerson, IEPGUResponsibleInspector
     {
         public string PguId { get; set; }
 
@@ -27,5 +28,10 @@ namespace IS.DaldeNia.Core.Data
         public bool? NotFromPortal { get; set; }
 
         public long? LastEPGUStatementStatus_Id { get; set; }
+
+        public long? ResponsibleInspector_Id { get; set; }
+
+        [ForeignKey("ResponsibleInspector_Id")]
+        public Inspector ResponsibleInspector { get; set; }
     }
 }

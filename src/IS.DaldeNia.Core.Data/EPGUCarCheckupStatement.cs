@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на технический осмотр
     /// </summary>
-    public class EPGUCarCheckupStatement : DomainObject, IEPGUStatementWithPerson
+    public class EPGUCarCheckupStatement : DomainObject, IEPGUStatementWithPerson, IEPGUResponsibleInspector
     {
         public string PguId { get; set; }
 
@@ -29,5 +29,10 @@ namespace IS.DaldeNia.Core.Data
         public bool? NotFromPortal { get; set; }
 
         public long? LastEPGUStatementStatus_Id { get; set; }
+
+        public long? ResponsibleInspector_Id { get; set; }
+
+        [ForeignKey("ResponsibleInspector_Id")]
+        public Inspector ResponsibleInspector { get; set; }
     }
 }

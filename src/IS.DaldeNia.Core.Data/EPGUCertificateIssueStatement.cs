@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations.Schema;
 using IS.DaldeNia.Platform.Core.Data;
 
 namespace IS.DaldeNia.Core.Data
@@ -6,7 +7,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на выдачу удостоверения тракториста-машиниста
     /// </summary>
-    public class EPGUCertificateIssueStatement : DomainObject, IEPGUStatementWithPerson
+    public class EPGUCertificateIssueStatement : DomainObject, IEPGUStatementWithPerson, IEPGUResponsibleInspector
     {
         public string PguId { get; set; }
 
@@ -18,5 +19,10 @@ namespace IS.DaldeNia.Core.Data
         public bool? NotFromPortal { get; set; }
 
         public long? LastEPGUStatementStatus_Id { get; set; }
+
+        public long? ResponsibleInspector_Id { get; set; }
+
+        [ForeignKey("ResponsibleInspector_Id")]
+        public Inspector ResponsibleInspector { get; set; }
     }
 }

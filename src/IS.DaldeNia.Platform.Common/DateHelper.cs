@@ -12,14 +12,24 @@ namespace IS.DaldeNia.Platform.Common
         /// </summary>
         public static readonly DateTime TaltatorBeginDate = new DateTime(2000, 1, 1);
 
+        public static DateTime StartOfDay(this DateTime date)
+        {
+            return date.Date;
+        }
+
+        public static DateTime EndOfDay(this DateTime date)
+        {
+            return date.Date.AddDays(1).AddMilliseconds(-1);
+        }
+
         public static DateTime? StartOfDay(this DateTime? date)
         {
-            return date?.Date;
+            return date?.StartOfDay();
         }
 
         public static DateTime? EndOfDay(this DateTime? date)
         {
-            return date?.Date.AddDays(1).AddMilliseconds(-1);
+            return date?.EndOfDay();
         }
     }
 }

@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Platform.DAL.Common.DAL.Abstract
     /// <summary>
     /// Базовый DAO представления: строки запроса GetMainQueryString
     /// </summary>
-    public abstract class AbstractViewDAO<T> : AbstractDAO<T> where T : DomainObject, new()
+    public abstract class AbstractViewDAO<T> : AbstractDAO<T> where T : DomainObject
     {
         protected AbstractViewDAO(UnitOfWorkBase unitOfWork)
             : base(unitOfWork)

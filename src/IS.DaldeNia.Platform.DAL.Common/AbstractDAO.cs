@@ -9,7 +9,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// <summary>
     /// Базовый DAO сущности
     /// </summary>
-    public abstract class AbstractDAO<T> : IAbstractDAO<T> where T : DomainObject, new()
+    public abstract class AbstractDAO<T> : IAbstractDAO<T> where T : DomainObject
     {
         protected readonly UnitOfWorkBase _unitOfWork;
 
@@ -39,7 +39,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
         /// </summary>
         public T Create()
         {
-            return DbSet.Add(new T());
+            return DbSet.Add(DbSet.Create());
         }
 
         public virtual T GetById(long id)

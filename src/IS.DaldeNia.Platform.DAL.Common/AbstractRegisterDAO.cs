@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// <summary>
     /// Базовый DAO реестра: строки представления viewName в порядке orderBy
     /// </summary>
-    public abstract class AbstractRegisterDAO<T> : AbstractDAO<T> where T : DomainObject, new()
+    public abstract class AbstractRegisterDAO<T> : AbstractDAO<T> where T : DomainObject
     {
         protected AbstractRegisterDAO(UnitOfWorkBase unitOfWork)
             : base(unitOfWork)

@@ -5,7 +5,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// <summary>
     /// DAO сущности
     /// </summary>
-    public interface IAbstractDAO<T> where T : DomainObject, new()
+    public interface IAbstractDAO<T> where T : DomainObject
     {
         T GetById(long id);
     }

@@ -4,7 +4,6 @@ using System.Linq;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Consts;
 using IS.DaldeNia.Platform.Core.Data.Consts;
-using IS.DaldeNia.Platform.Core.Data.Exceptions;
 using IS.DaldeNia.Platform.DAL.Common;
 
 namespace IS.DaldeNia.DAL.EPGU

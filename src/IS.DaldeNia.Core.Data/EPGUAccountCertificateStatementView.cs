@@ -1,0 +1,19 @@
+using System;
+using IS.DaldeNia.Platform.Core.Data;
+
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Заявление на выдачу удостоверения в личном кабинете
+    /// </summary>
+    public class EPGUAccountCertificateStatementView : DomainObject
+    {
+        public string PguId { get; set; }
+
+        public DateTime? StatementDate { get; set; }
+
+        public long? ResponsibleInspector_Id { get; set; }
+
+        public int? Code { get; set; }
+    }
+}
