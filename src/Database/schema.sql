@@ -641,29 +641,43 @@ CREATE TABLE [dbo].[InspectorRoleSet] (
 )
 GO
 
--- Заявления всех групп услуг: последнее состояние и время записи на приём
+-- Заявления всех групп услуг (StatementType — класс заявления): последнее состояние и время записи на приём
 CREATE VIEW [dbo].[vwEPGUStatement] AS
 SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.ResponsibleInspector_Id, s.UpdateTimestamp,
-    s.LeftImplementationPeriod, s.MFC, t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup, t.ServiceCode, t.Name AS ServiceTypeName,
+    s.LeftImplementationPeriod, s.MFC, s.Delo, s.StatementType, t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup, t.ServiceCode, t.Name AS ServiceTypeName,
     st.StatusCode, st.StatusChangeDate, stt.Code, stt.ReasonCode, stt.PrefixCode,
     (SELECT MIN(sl.VisitTime) FROM [dbo].[SlotsScheduleSet] sl WHERE sl.PguId = s.PguId) AS SlotDateTime
 FROM (
-    SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUCarRegistrationStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUCarCheckupStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUCertificateIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC FROM [dbo].[EPGUAttractionStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, LeftImplementationPeriod, NULL FROM [dbo].[EPGUTempCertificateIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUEducationLicenseStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUTechnicalEstimationSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUMortgageStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUPretentionComissionSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL FROM [dbo].[EPGUIssueBlankToManufacturerSet]
+    SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo,
+        'EPGUCarRegistrationStatement' AS StatementType FROM [dbo].[EPGUCarRegistrationStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, 'EPGUCarCheckupStatement' FROM [dbo].[EPGUCarCheckupStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, 'EPGUCertificateIssueStatement' FROM [dbo].[EPGUCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, 'EPGUAttractionStatement' FROM [dbo].[EPGUAttractionStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, LeftImplementationPeriod, NULL, Delo, 'EPGUTempCertificateIssueStatement' FROM [dbo].[EPGUTempCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUTimeResolutionIssueStatement' FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUEducationLicenseStatement' FROM [dbo].[EPGUEducationLicenseStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUTechnicalEstimation' FROM [dbo].[EPGUTechnicalEstimationSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUMortgageStatement' FROM [dbo].[EPGUMortgageStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUPretentionComission' FROM [dbo].[EPGUPretentionComissionSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUIssueBlankToManufacturer' FROM [dbo].[EPGUIssueBlankToManufacturerSet]
 ) s
 LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
 LEFT JOIN [dbo].[EPGUStatementStatusSet] st ON st.Id =
     (SELECT TOP (1) x.Id FROM [dbo].[EPGUStatementStatusSet] x WHERE x.Object_Id = s.PguId ORDER BY x.StatusChangeDate DESC, x.Id DESC)
 LEFT JOIN [dbo].[EPGUStatementStatusTypeSet] stt ON stt.Id = st.StatusCode
+GO
+
+-- Отчёт по заявлениям класса @StatementType инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL);
+-- отчёты fnEPGU…Report — он же для своего класса заявлений
+CREATE FUNCTION [dbo].[fnEPGUStatementReport] (@StatementType NVARCHAR(MAX), @Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
+RETURNS TABLE AS RETURN (
+    SELECT s.Id, s.PguId, s.StatementDate
+    FROM [dbo].[vwEPGUStatement] s
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    WHERE s.StatementType = @StatementType AND (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
+        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
+        AND (@Delo IS NULL OR s.Delo = @Delo)
+)
 GO
 
 CREATE VIEW [dbo].[vwEPGUStatementExport] AS
@@ -714,13 +728,9 @@ CREATE VIEW [dbo].[vwEPGUAccountResponsibleInspectors] AS
 SELECT Id, FullName AS Name, Inspectorate_Id FROM [dbo].[InspectorSet]
 GO
 
--- Заявления на регистрацию ТС: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUCarRegistrationStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUCarRegistrationStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUCarRegistrationStatement'
 GO
 
 -- ТС учёта на дату: без архивных и удалённых при @IsArchive = 0 и @IsDeleted = 0; ограничение — по записи реестра ограничений
@@ -733,34 +743,18 @@ RETURNS TABLE AS RETURN (
 )
 GO
 
--- Отчёт по заявлениям на регистрацию ТС инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUCarRegistrationStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUCarRegistrationStatementSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUCarRegistrationStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Заявления на технический осмотр: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUCarCheckupStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUCarCheckupStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUCarCheckupStatement'
 GO
 
--- Заявления на техническую экспертизу: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUTechnicalEstimation] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUTechnicalEstimationSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUTechnicalEstimation'
 GO
 
 CREATE VIEW [dbo].[vwEPGUCheckupCar] AS
@@ -769,28 +763,12 @@ FROM [dbo].[EPGUCheckupCarSet] c
 LEFT JOIN [dbo].[EPGUCarCheckupStatementSet] s ON s.Id = c.EPGUCarCheckupStatement_Id
 GO
 
--- Отчёт по заявлениям на технический осмотр инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUCarCheckupStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUCarCheckupStatementSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUCarCheckupStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Отчёт по заявлениям на техническую экспертизу инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUTechnicalEstimationReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUTechnicalEstimationSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUTechnicalEstimation', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
 -- Владельцы ТС (не в архиве и не удалённых), срок технического осмотра которых наступил
@@ -821,178 +799,84 @@ JOIN [dbo].[PersonSet] p ON p.Id = a.Person_Id
 WHERE a.NextCheckupDate <= GETDATE()
 GO
 
--- Заявления на выдачу удостоверений: состояние — последнее по дате
+-- Реестр заявлений на выдачу удостоверений с заявителем, протоколами экзаменов и образовательной организацией
 CREATE VIEW [dbo].[vwEPGUCertificateIssueStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
-    s.LeftImplementationPeriod, s.FullName, s.CustomPguId, s.ProtocolNumbers, s.EducationInstitushionId, t.ServiceCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS RequestStatusCode,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUCertificateIssueStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT v.*, c.FullName, c.CustomPguId, c.ProtocolNumbers, c.EducationInstitushionId, v.StatusCode AS RequestStatusCode
+FROM [dbo].[vwEPGUStatement] v
+JOIN [dbo].[EPGUCertificateIssueStatementSet] c ON c.Id = v.Id
+WHERE v.StatementType = 'EPGUCertificateIssueStatement'
 GO
 
--- Заявления на выдачу временных удостоверений: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUTempCertificateIssueStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUTempCertificateIssueStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUTempCertificateIssueStatement'
 GO
 
--- Заявления на выдачу временных разрешений: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUTimeResolutionIssueStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUTimeResolutionIssueStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUTimeResolutionIssueStatement'
 GO
 
--- Заявления на выдачу заключений образовательным организациям: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUEducationLicenseStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUEducationLicenseStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUEducationLicenseStatement'
 GO
 
--- Отчёт по заявлениям на выдачу удостоверений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUCertificateIssueStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUCertificateIssueStatementSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUCertificateIssueStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Отчёт по заявлениям на выдачу удостоверений, временных удостоверений и временных разрешений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
+-- Отчёт по заявлениям на выдачу удостоверений, временных удостоверений и временных разрешений
 CREATE FUNCTION [dbo].[fnEPGUCertificateAllStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
 RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM (
-        SELECT Id, PguId, StatementDate, Inspectorate, Delo FROM [dbo].[EPGUCertificateIssueStatementSet]
-        UNION ALL SELECT Id, PguId, StatementDate, Inspectorate, Delo FROM [dbo].[EPGUTempCertificateIssueStatementSet]
-        UNION ALL SELECT Id, PguId, StatementDate, Inspectorate, Delo FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
-    ) s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
+    SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUCertificateIssueStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo)
+    UNION ALL SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUTempCertificateIssueStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo)
+    UNION ALL SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUTimeResolutionIssueStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo)
 )
 GO
 
--- Отчёт по заявлениям на выдачу временных удостоверений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUTempCertificateIssueStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUTempCertificateIssueStatementSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUTempCertificateIssueStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Отчёт по заявлениям на выдачу временных разрешений инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUTimeResolutionIssueStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUTimeResolutionIssueStatementSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUTimeResolutionIssueStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Отчёт по заявлениям на выдачу заключений образовательным организациям инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUEducationLicenseStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUEducationLicenseStatementSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUEducationLicenseStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Заявления на регистрацию аттракционов: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUAttractionStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.LeftImplementationPeriod,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUAttractionStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUAttractionStatement'
 GO
 
--- Заявления на выдачу бланков изготовителям: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUIssueBlankToManufacturer] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUIssueBlankToManufacturerSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUIssueBlankToManufacturer'
 GO
 
--- Заявления о залоге: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUMortgageStatement] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUMortgageStatementSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUMortgageStatement'
 GO
 
--- Заявления в претензионную комиссию: состояние — последнее по дате
+-- Реестр заявлений одной группы услуг
 CREATE VIEW [dbo].[vwEPGUPretentionComission] AS
-SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate,
-    t.RegionCode AS ServiceTypeRegionCode,
-    (SELECT TOP (1) st.StatusCode FROM [dbo].[EPGUStatementStatusSet] st WHERE st.Object_Id = s.PguId ORDER BY st.StatusChangeDate DESC, st.Id DESC) AS StatusCode
-FROM [dbo].[EPGUPretentionComissionSet] s
-LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
+SELECT * FROM [dbo].[vwEPGUStatement] WHERE StatementType = 'EPGUPretentionComission'
 GO
 
--- Отчёт по заявлениям на регистрацию аттракционов инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUAttractionStatementReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUAttractionStatementSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUAttractionStatement', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Отчёт по заявлениям на выдачу бланков изготовителям инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUIssueBlankToManufacturerReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUIssueBlankToManufacturerSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUIssueBlankToManufacturer', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
--- Отчёт по заявлениям в претензионную комиссию инспекции (или всех при NULL) за период, по номеру дела (или всех при NULL)
 CREATE FUNCTION [dbo].[fnEPGUPretentionComissionReport] (@Inspectorate_Id BIGINT, @BeginDate DATETIME, @EndDate DATETIME, @Delo NVARCHAR(MAX))
-RETURNS TABLE AS RETURN (
-    SELECT s.Id, s.PguId, s.StatementDate
-    FROM [dbo].[EPGUPretentionComissionSet] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
-    WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
-        AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
-        AND (@Delo IS NULL OR s.Delo = @Delo)
-)
+RETURNS TABLE AS RETURN (SELECT * FROM [dbo].[fnEPGUStatementReport](N'EPGUPretentionComission', @Inspectorate_Id, @BeginDate, @EndDate, @Delo))
 GO
 
 CREATE VIEW [dbo].[vwEPGUSlotsSchedule] AS

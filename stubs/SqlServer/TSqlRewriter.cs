@@ -72,37 +72,42 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// fnИмя(аргументы) → (тело функции с аргументами на месте параметров)
+        /// fnИмя(аргументы) → (тело функции с аргументами на месте параметров); тело может вызывать другие функции
         /// </summary>
         private static string InlineFunctions(string sql)
         {
-            foreach (var function in Functions.Values)
+            for (var inlined = true; inlined;)
             {
-                Match call;
-                while ((call = function.Call.Match(sql)).Success)
+                inlined = false;
+                foreach (var function in Functions.Values)
                 {
-                    var arguments = new List<string>();
-                    var end = call.Index + call.Length;
-                    var start = end;
-                    for (int depth = 0, quoted = 0; ; end++)
+                    Match call;
+                    while ((call = function.Call.Match(sql)).Success)
                     {
-                        var c = sql[end];
-                        if (c == '\'')
-                            quoted ^= 1;
-                        else if (quoted == 0 && c == '(')
-                            depth++;
-                        else if (quoted == 0 && (c == ',' && depth == 0 || c == ')' && depth-- == 0))
+                        var arguments = new List<string>();
+                        var end = call.Index + call.Length;
+                        var start = end;
+                        for (int depth = 0, quoted = 0; ; end++)
                         {
-                            arguments.Add(sql.Substring(start, end - start).Trim());
-                            start = end + 1;
-                            if (c == ')')
-                                break;
+                            var c = sql[end];
+                            if (c == '\'')
+                                quoted ^= 1;
+                            else if (quoted == 0 && c == '(')
+                                depth++;
+                            else if (quoted == 0 && (c == ',' && depth == 0 || c == ')' && depth-- == 0))
+                            {
+                                arguments.Add(sql.Substring(start, end - start).Trim());
+                                start = end + 1;
+                                if (c == ')')
+                                    break;
+                            }
                         }
+                        var body = function.Body;
+                        for (var i = 0; i < function.Parameters.Length; i++)
+                            body = Regex.Replace(body, "@" + function.Parameters[i] + @"\b", "(" + arguments[i].Replace("$", "$$") + ")", RegexOptions.IgnoreCase);
+                        sql = sql.Substring(0, call.Index) + body + sql.Substring(end + 1);
+                        inlined = true;
                     }
-                    var body = function.Body;
-                    for (var i = 0; i < function.Parameters.Length; i++)
-                        body = Regex.Replace(body, "@" + function.Parameters[i] + @"\b", "(" + arguments[i].Replace("$", "$$") + ")", RegexOptions.IgnoreCase);
-                    sql = sql.Substring(0, call.Index) + body + sql.Substring(end + 1);
                 }
             }
             return sql;
