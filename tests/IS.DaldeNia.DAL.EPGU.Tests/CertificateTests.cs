@@ -25,13 +25,6 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Current.Inspector = new Inspector { Id = 5, FullName = "Иванов И. И." };
         }
 
-        private long Statement(string table, string pguId, DateTime date, long serviceType = 504, long status = 1, bool notFromPortal = false, int inspectorate = 12)
-        {
-            var id = Insert(table, "PguId, StatementDate, EPGUServiceType_Id, NotFromPortal, Inspectorate, Delo", pguId, date, serviceType, notFromPortal, inspectorate, "D-" + pguId);
-            Status(pguId, status, date);
-            return id;
-        }
-
         private long Certificate(string pguId, DateTime date, long serviceType = 504, long status = 1, bool notFromPortal = false, int inspectorate = 12)
         {
             return Statement("EPGUCertificateIssueStatementSet", pguId, date, serviceType, status, notFromPortal, inspectorate);
@@ -92,9 +85,9 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void CertificateReports_OneKindAndAllKinds()
         {
             Certificate("P-1", new DateTime(2024, 1, 1));
-            Statement("EPGUTempCertificateIssueStatementSet", "T-1", new DateTime(2024, 1, 2));
-            Statement("EPGUTimeResolutionIssueStatementSet", "R-1", new DateTime(2024, 1, 3));
-            Statement("EPGUTimeResolutionIssueStatementSet", "R-2", new DateTime(2024, 2, 3));
+            Statement("EPGUTempCertificateIssueStatementSet", "T-1", new DateTime(2024, 1, 2), 504);
+            Statement("EPGUTimeResolutionIssueStatementSet", "R-1", new DateTime(2024, 1, 3), 504);
+            Statement("EPGUTimeResolutionIssueStatementSet", "R-2", new DateTime(2024, 2, 3), 504);
             var register = new EPGUCertificateIssueStatementViewDAO(_unitOfWork);
 
             Assert.Equal(new[] { "P-1" }, PguIds(register.GetReport(1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), null), x => x.PguId));
@@ -128,8 +121,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void TempCertificates_StatementsNumbersAndRegister()
         {
-            var id = Statement("EPGUTempCertificateIssueStatementSet", "*TE5001200000004", new DateTime(2024, 1, 1));
-            Statement("EPGUTempCertificateIssueStatementSet", "T-2", new DateTime(2024, 1, 5), status: 10);
+            var id = Statement("EPGUTempCertificateIssueStatementSet", "*TE5001200000004", new DateTime(2024, 1, 1), 504);
+            Statement("EPGUTempCertificateIssueStatementSet", "T-2", new DateTime(2024, 1, 5), 504, status: 10);
             Insert("EPGUPhotocopySet", "Object_Id, ObjectType", id, "EPGUTempCertificateIssueStatementPersonalCard");
             var dao = new EPGUTempCertificateIssueStatementDAO(_unitOfWork);
             var register = new EPGUTempCertificateIssueStatementViewDAO(_unitOfWork);
@@ -155,8 +148,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             ServiceType(766, "TimeResolution", 76);
             var year = DateTime.Now.Year;
             Current.RegionCode = 76;
-            Statement("EPGUCertificateIssueStatementSet", "[" + year + "] 04-12-00/3", DateTime.Now, notFromPortal: true, inspectorate: 4);
-            Statement("EPGUTempCertificateIssueStatementSet", "[" + year + "] 04-12-00/7", DateTime.Now, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUCertificateIssueStatementSet", "[" + year + "] 04-12-00/3", DateTime.Now, 504, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUTempCertificateIssueStatementSet", "[" + year + "] 04-12-00/7", DateTime.Now, 504, notFromPortal: true, inspectorate: 4);
             var resolution = Statement("EPGUTimeResolutionIssueStatementSet", "[" + year + "] 04-12-00/5", DateTime.Now, 766, notFromPortal: true, inspectorate: 4);
             var temp = new EPGUTempCertificateIssueStatementDAO(_unitOfWork);
             var resolutions = new EPGUTimeResolutionIssueStatementDAO(_unitOfWork);
@@ -171,7 +164,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void TimeResolutions_NumbersAndRegister()
         {
             ServiceType(766, "TimeResolution", 76);
-            var id = Statement("EPGUTimeResolutionIssueStatementSet", "*TI5001200000009", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUTimeResolutionIssueStatementSet", "*TI5001200000009", new DateTime(2024, 1, 1), 504);
             Statement("EPGUTimeResolutionIssueStatementSet", "R-2", new DateTime(2024, 1, 5), 766);
             var dao = new EPGUTimeResolutionIssueStatementDAO(_unitOfWork);
             var register = new EPGUTimeResolutionIssueStatementViewDAO(_unitOfWork);
@@ -199,7 +192,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
                 Option(107, service.Uri);
                 var number = new PguAgent().SendStatement(false, DateTime.Now, null, null, null, null, null, null, null, null, null, null, null, "Автошкола", null, "102",
                     null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, "EducationLicense");
-                var id = Statement("EPGUEducationLicenseStatementSet", "*" + number, new DateTime(2024, 1, 1));
+                var id = Statement("EPGUEducationLicenseStatementSet", "*" + number, new DateTime(2024, 1, 1), 504);
                 Insert("EPGUEducationInfoSet", "EPGUEducationLicenseStatement_Id, Code", id, "B");
                 Insert("EPGUEducationInfoSet", "EPGUEducationLicenseStatement_Id, Code", id, "A");
                 var dao = new EPGUEducationLicenseStatementDAO(_unitOfWork);
@@ -227,8 +220,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void DocumentsAndPayments_OfStatement_ListedPagedAndCounted()
         {
             var certificate = Certificate("P-1", new DateTime(2024, 1, 1));
-            var license = Statement("EPGUEducationLicenseStatementSet", "E-1", new DateTime(2024, 1, 1));
-            var temp = Statement("EPGUTempCertificateIssueStatementSet", "T-1", new DateTime(2024, 1, 1));
+            var license = Statement("EPGUEducationLicenseStatementSet", "E-1", new DateTime(2024, 1, 1), 504);
+            var temp = Statement("EPGUTempCertificateIssueStatementSet", "T-1", new DateTime(2024, 1, 1), 504);
             Insert("EPGUEducationDocumentSet", "EPGUCertificateIssueStatement_Id, EducationDocumentType", certificate, 1);
             Insert("EPGUEducationDocumentSet", "EPGUCertificateIssueStatement_Id, EducationDocumentType", certificate, 2);
             Insert("EPGUEducationInfoSet", "EPGUEducationLicenseStatement_Id, Code", license, "I-1");

@@ -83,6 +83,16 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             return _unitOfWork.ExecuteQuery<long>("SELECT MAX(Id) FROM " + table).Single();
         }
 
+        /// <summary>
+        /// Заявление таблицы table с делом "D-" + pguId и состоянием status на дату заявления; возвращает его Id
+        /// </summary>
+        protected long Statement(string table, string pguId, DateTime date, long serviceType, long status = 1, bool notFromPortal = false, int inspectorate = 12)
+        {
+            var id = Insert(table, "PguId, StatementDate, EPGUServiceType_Id, NotFromPortal, Inspectorate, Delo", pguId, date, serviceType, notFromPortal, inspectorate, "D-" + pguId);
+            Status(pguId, status, date);
+            return id;
+        }
+
         protected static long[] Ids<T>(IEnumerable<T> items) where T : DomainObject
         {
             return items.Select(x => x.Id).OrderBy(x => x).ToArray();

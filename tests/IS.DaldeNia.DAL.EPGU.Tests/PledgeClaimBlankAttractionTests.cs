@@ -28,13 +28,6 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Current.Inspector = new Inspector { Id = 5, FullName = "Иванов И. И." };
         }
 
-        private long Statement(string table, string pguId, DateTime date, long serviceType = 506, long status = 1, bool notFromPortal = false, int inspectorate = 12)
-        {
-            var id = Insert(table, "PguId, StatementDate, EPGUServiceType_Id, NotFromPortal, Inspectorate, Delo", pguId, date, serviceType, notFromPortal, inspectorate, "D-" + pguId);
-            Status(pguId, status, date);
-            return id;
-        }
-
         private string Pgu76(string number)
         {
             return "[" + _year + "] 04-12-00/" + number;
@@ -48,7 +41,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void Pledges_StatementsNumbersRegisterCarsStopDocumentsAndDelete()
         {
-            var id = Statement("EPGUMortgageStatementSet", "*MO5001200000002", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUMortgageStatementSet", "*MO5001200000002", new DateTime(2024, 1, 1), 506);
             Statement("EPGUMortgageStatementSet", Pgu76("4"), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
             var car = Insert("EPGUMortgagedCarSet", "EPGUMortgageStatement_Id, CarName", id, "МТЗ-82");
             Insert("EPGUMortgagedCarSet", "EPGUMortgageStatement_Id, CarName", id, "ДТ-75");
@@ -82,7 +75,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void PledgeStopDocuments_ListedGotAndDeletedWithPhotocopies()
         {
-            var id = Statement("EPGUMortgageStatementSet", "M-1", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUMortgageStatementSet", "M-1", new DateTime(2024, 1, 1), 506);
             var stop = Insert("EPGUMortgageStopDocumentSet", "EPGUMortgageStatement_Id, MortgageStopDocumentType", id, 1);
             Insert("EPGUMortgageStopDocumentSet", "EPGUMortgageStatement_Id, MortgageStopDocumentType", id, 2);
             Insert("EPGUPhotocopySet", "Object_Id, ObjectType", stop, "EPGUMortgageStatementStopMortgageDocument");
@@ -99,7 +92,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void ClaimCommissions_StatementsNumbersRegisterDocumentsReportAndDelete()
         {
-            var id = Statement("EPGUPretentionComissionSet", "*PR5001200000007", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUPretentionComissionSet", "*PR5001200000007", new DateTime(2024, 1, 1), 506);
             Statement("EPGUPretentionComissionSet", Pgu76("9"), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
             var document = Insert("EPGUOwnershipComissionDocumentSet", "EPGUPretentionComission_Id, OwnershipDocumentType", id, 1);
             Insert("EPGUOwnershipComissionDocumentSet", "EPGUPretentionComission_Id, OwnershipDocumentType", id, 2);
@@ -132,7 +125,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void BlanksToManufacturers_StatementsNumbersRegisterReportAndDelete()
         {
-            var id = Statement("EPGUIssueBlankToManufacturerSet", "*IB5001200000001", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUIssueBlankToManufacturerSet", "*IB5001200000001", new DateTime(2024, 1, 1), 506);
             var blank76 = Statement("EPGUIssueBlankToManufacturerSet", Pgu76("2"), new DateTime(2024, 1, 5), 766, notFromPortal: true);
             _unitOfWork.ExecuteCommand("UPDATE EPGUIssueBlankToManufacturerSet SET CreatedInspectorate = 4 WHERE Id = {0}", blank76);
             Insert("EPGUIssueBlankToManufacturerPSMSet", "EPGUIssueBlankToManufacturerId, Code", id, "1");
@@ -159,7 +152,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void BlankPsm_AddedChangedListedAndPaged()
         {
-            var id = Statement("EPGUIssueBlankToManufacturerSet", "B-1", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUIssueBlankToManufacturerSet", "B-1", new DateTime(2024, 1, 1), 506);
             var dao = new EPGUIssueBlankToManufacturerPSMWebDAO(_unitOfWork);
 
             dao.ChangeOrAdd(new EPGUIssueBlankToManufacturerPSM { EPGUIssueBlankToManufacturerId = id, Code = "A", Serie = "ВЕ", Number = "1" });
@@ -181,7 +174,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void Attractions_StatementsNumbersCustomNumberAndAnswer()
         {
-            var id = Statement("EPGUAttractionStatementSet", "*AT5001200000011", DateTime.Now);
+            var id = Statement("EPGUAttractionStatementSet", "*AT5001200000011", DateTime.Now, 506);
             _unitOfWork.ExecuteCommand("UPDATE EPGUAttractionStatementSet SET CustomClaimNumber = '000000041' WHERE Id = {0}", id);
             Statement("EPGUAttractionStatementSet", Pgu76("6"), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
             var dao = new EPGUAttractionStatementDAO(_unitOfWork);
@@ -208,8 +201,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
                 Option(107, service.Uri);
                 var number = new PguAgent().SendStatement(false, DateTime.Now, null, null, null, null, null, null, null, null, null, null, null, "Парк", null, "103",
                     null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, "Attraction");
-                var id = Statement("EPGUAttractionStatementSet", "*" + number, DateTime.Now.AddDays(-2));
-                Statement("EPGUAttractionStatementSet", "A-2", DateTime.Now.AddDays(-1), status: 3);
+                var id = Statement("EPGUAttractionStatementSet", "*" + number, DateTime.Now.AddDays(-2), 506);
+                Statement("EPGUAttractionStatementSet", "A-2", DateTime.Now.AddDays(-1), 506, status: 3);
                 _unitOfWork.ExecuteCommand("UPDATE EPGUAttractionStatementSet SET LeftImplementationPeriod = 20 WHERE Id = {0}", id);
                 Insert("EPGUAttractionDocumentSet", "EPGUAttractionStatement_Id, Code", id, "D1");
                 var register = new EPGUAttractionStatementViewDAO(_unitOfWork);
@@ -230,7 +223,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         [Fact]
         public void AttractionDocuments_ListedAndPaged()
         {
-            var id = Statement("EPGUAttractionStatementSet", "A-1", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUAttractionStatementSet", "A-1", new DateTime(2024, 1, 1), 506);
             Insert("EPGUAttractionDocumentSet", "EPGUAttractionStatement_Id, Code", id, "D1");
             Insert("EPGUAttractionDocumentSet", "EPGUAttractionStatement_Id, Code", id, "D2");
             var dao = new EPGUAttractionDocumentWebDAO(_unitOfWork);

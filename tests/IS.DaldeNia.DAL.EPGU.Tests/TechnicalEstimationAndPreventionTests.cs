@@ -12,19 +12,12 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
     /// </summary>
     public class TechnicalEstimationAndPreventionTests : DatabaseTest
     {
-        private long Estimation(string pguId, DateTime date, long serviceType = 503, bool notFromPortal = false, int inspectorate = 12, long status = 1)
-        {
-            var id = Insert("EPGUTechnicalEstimationSet", "PguId, StatementDate, EPGUServiceType_Id, NotFromPortal, Inspectorate, Delo", pguId, date, serviceType, notFromPortal, inspectorate, "D-" + pguId);
-            Status(pguId, status, date);
-            return id;
-        }
-
         [Fact]
         public void TechnicalEstimation_ByIdPguId_AndNumbers()
         {
             ServiceType(503, "TechnicalEstimation", 50);
             StatusTypes(1);
-            var id = Estimation("*TC5001201000003", new DateTime(2024, 1, 1));
+            var id = Statement("EPGUTechnicalEstimationSet", "*TC5001201000003", new DateTime(2024, 1, 1), 503);
             var dao = new EPGUTechnicalEstimationDAO(_unitOfWork);
             Current.RegionCode = 50;
             Current.InspectorateCode = 12;
@@ -36,7 +29,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
 
             Current.RegionCode = 76;
             var year = DateTime.Now.Year;
-            Estimation("[" + year + "] 04-12-00/3", new DateTime(2024, 1, 1), notFromPortal: true, inspectorate: 4);
+            Statement("EPGUTechnicalEstimationSet", "[" + year + "] 04-12-00/3", new DateTime(2024, 1, 1), 503, notFromPortal: true, inspectorate: 4);
             Assert.Equal("[" + year + "] 04-12-00/4", dao.GetEPGUStatementPguId76(4, "12", null));
             Assert.Equal(7601200000001, dao.GetEPGUTechnicalEstimationPguId());
         }
@@ -49,8 +42,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 12)");
             Current.RegionCode = 50;
             Current.Inspector = new Inspector { Id = 5 };
-            var first = Estimation("P-1", new DateTime(2024, 1, 1));
-            Estimation("P-2", new DateTime(2024, 1, 5), inspectorate: 13);
+            var first = Statement("EPGUTechnicalEstimationSet", "P-1", new DateTime(2024, 1, 1), 503);
+            Statement("EPGUTechnicalEstimationSet", "P-2", new DateTime(2024, 1, 5), 503, inspectorate: 13);
             var document = Insert("EPGUOwnershipLegalityDocumentSet", "EPGUTechnicalEstimation_Id, OwnershipDocumentType", first, 1);
             Insert("EPGUPhotocopySet", "Object_Id, ObjectType", document, "EPGUTechnicalEstimationOwnershipLegalityDocument");
             Insert("EPGUPhotocopySet", "Object_Id, ObjectType", first, "EPGUTechnicalEstimationSnils");
