@@ -9,13 +9,11 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// <summary>
     /// Базовый DAO сущности
     /// </summary>
-    public abstract class AbstractDAO<T> : IAbstractDAO<T> where T : DomainObject
+    public abstract class AbstractDAO<T> : AbstractDAO, IAbstractDAO<T> where T : DomainObject
     {
-        protected readonly UnitOfWorkBase _unitOfWork;
-
         protected AbstractDAO(UnitOfWorkBase unitOfWork)
+            : base(unitOfWork)
         {
-            _unitOfWork = unitOfWork;
         }
 
         /// <summary>
