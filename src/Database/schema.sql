@@ -48,7 +48,9 @@ CREATE TABLE [dbo].[EPGUServiceTypeSet] (
     [ServiceCode] NVARCHAR(MAX) NULL,
     [RegionCode] INT NOT NULL,
     [ServiceGroup] BIGINT NULL REFERENCES [dbo].[EPGUServiceGroupSet] ([Id]),
-    [PaidActionType_Id] BIGINT NULL REFERENCES [dbo].[PaidActionTypeSet] ([Id])
+    [PaidActionType_Id] BIGINT NULL REFERENCES [dbo].[PaidActionTypeSet] ([Id]),
+    [IsAutoCharge] BIT NULL,
+    [ShortDescription] NVARCHAR(MAX) NULL
 )
 GO
 
@@ -62,7 +64,8 @@ GO
 CREATE TABLE [dbo].[InspectorSet] (
     [Id] BIGINT NOT NULL PRIMARY KEY,
     [FullName] NVARCHAR(MAX) NULL,
-    [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id])
+    [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id]),
+    [IsAdministrator] BIT NOT NULL DEFAULT 0
 )
 GO
 
@@ -157,7 +160,19 @@ CREATE TABLE [dbo].[EPGUCarRegistrationStatementSet] (
     [NegativeDecision_Id] BIGINT NULL,
     [AgreementByDepartmentChief] BIT NULL,
     [AgreementByInspectionChief] BIT NULL,
-    [UpdateTimestamp] BIGINT NULL
+    [UpdateTimestamp] BIGINT NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL,
+    [TypePGU] INT NULL,
+    [RequestResultUSMT] NVARCHAR(MAX) NULL,
+    [RequestStatusCodeUSMT] INT NULL,
+    [AddressOfInspection] NVARCHAR(MAX) NULL,
+    [ServiceCode] NVARCHAR(MAX) NULL
 )
 GO
 
@@ -179,7 +194,16 @@ CREATE TABLE [dbo].[EPGUCarCheckupStatementSet] (
     [NegativeDecision_Id] BIGINT NULL,
     [AgreementByDepartmentChief] BIT NULL,
     [AgreementByInspectionChief] BIT NULL,
-    [UpdateTimestamp] BIGINT NULL
+    [UpdateTimestamp] BIGINT NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL,
+    [TypePGU] INT NULL,
+    [AddressOfInspection] NVARCHAR(MAX) NULL
 )
 GO
 
@@ -204,7 +228,44 @@ CREATE TABLE [dbo].[EPGUCertificateIssueStatementSet] (
     [NegativeDecision_Id] BIGINT NULL,
     [AgreementByDepartmentChief] BIT NULL,
     [AgreementByInspectionChief] BIT NULL,
-    [UpdateTimestamp] BIGINT NULL
+    [UpdateTimestamp] BIGINT NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL,
+    [TypePGU] INT NULL,
+    [RequestResultUSMT] NVARCHAR(MAX) NULL,
+    [RequestStatusCodeUSMT] INT NULL,
+    [ServiceCode] NVARCHAR(MAX) NULL,
+    [CustomClaimNumber] NVARCHAR(MAX) NULL,
+    [RequestResultDeprivation] NVARCHAR(MAX) NULL,
+    [RequestStatusCodeDeprivation] TINYINT NULL,
+    [TheoryAI] BIT NULL,
+    [PracticeAI] BIT NULL,
+    [TheoryAII] BIT NULL,
+    [PracticeAII] BIT NULL,
+    [TheoryAIII] BIT NULL,
+    [PracticeAIII] BIT NULL,
+    [TheoryAIV] BIT NULL,
+    [PracticeAIV] BIT NULL,
+    [TheoryBOperationOfCar] BIT NULL,
+    [TheoryBSafeExploitation] BIT NULL,
+    [PracticeB] BIT NULL,
+    [TheoryCOperationOfCar] BIT NULL,
+    [TheoryCSafeExploitation] BIT NULL,
+    [PracticeC] BIT NULL,
+    [TheoryDOperationOfCar] BIT NULL,
+    [TheoryDSafeExploitation] BIT NULL,
+    [PracticeD] BIT NULL,
+    [TheoryEOperationOfCar] BIT NULL,
+    [TheoryESafeExploitation] BIT NULL,
+    [PracticeE] BIT NULL,
+    [TheoryFOperationOfCar] BIT NULL,
+    [TheoryFSafeExploitation] BIT NULL,
+    [PracticeF] BIT NULL
 )
 GO
 
@@ -226,7 +287,15 @@ CREATE TABLE [dbo].[EPGUAttractionStatementSet] (
     [NegativeDecision_Id] BIGINT NULL,
     [AgreementByDepartmentChief] BIT NULL,
     [AgreementByInspectionChief] BIT NULL,
-    [UpdateTimestamp] BIGINT NULL
+    [UpdateTimestamp] BIGINT NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL,
+    [TypePGU] INT NULL
 )
 GO
 
@@ -381,7 +450,14 @@ CREATE TABLE [dbo].[EPGUTechnicalEstimationSet] (
     [NotFromPortal] BIT NULL,
     [Inspectorate] INT NULL,
     [CreatedInspectorate] INT NULL,
-    [Delo] NVARCHAR(MAX) NULL
+    [Delo] NVARCHAR(MAX) NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL
 )
 GO
 
@@ -410,7 +486,14 @@ CREATE TABLE [dbo].[EPGUTempCertificateIssueStatementSet] (
     [Inspectorate] INT NULL,
     [CreatedInspectorate] INT NULL,
     [LeftImplementationPeriod] DECIMAL(18, 2) NULL,
-    [Delo] NVARCHAR(MAX) NULL
+    [Delo] NVARCHAR(MAX) NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL
 )
 GO
 
@@ -422,7 +505,14 @@ CREATE TABLE [dbo].[EPGUTimeResolutionIssueStatementSet] (
     [NotFromPortal] BIT NULL,
     [Inspectorate] INT NULL,
     [CreatedInspectorate] INT NULL,
-    [Delo] NVARCHAR(MAX) NULL
+    [Delo] NVARCHAR(MAX) NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL
 )
 GO
 
@@ -434,14 +524,22 @@ CREATE TABLE [dbo].[EPGUEducationLicenseStatementSet] (
     [NotFromPortal] BIT NULL,
     [Inspectorate] INT NULL,
     [CreatedInspectorate] INT NULL,
-    [Delo] NVARCHAR(MAX) NULL
+    [Delo] NVARCHAR(MAX) NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL
 )
 GO
 
 CREATE TABLE [dbo].[EPGUCertificateIssuePaymentSet] (
     [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     [EPGUCertificateIssueStatement_Id] BIGINT NULL REFERENCES [dbo].[EPGUCertificateIssueStatementSet] ([Id]),
-    [Code] NVARCHAR(MAX) NULL
+    [Code] NVARCHAR(MAX) NULL,
+    [GISGMPPayment_Id] BIGINT NULL REFERENCES [dbo].[GISGMPPaymentSet] ([Id])
 )
 GO
 
@@ -483,7 +581,14 @@ CREATE TABLE [dbo].[EPGUIssueBlankToManufacturerSet] (
     [NotFromPortal] BIT NULL,
     [Inspectorate] INT NULL,
     [CreatedInspectorate] INT NULL,
-    [Delo] NVARCHAR(MAX) NULL
+    [Delo] NVARCHAR(MAX) NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL
 )
 GO
 
@@ -495,7 +600,14 @@ CREATE TABLE [dbo].[EPGUMortgageStatementSet] (
     [NotFromPortal] BIT NULL,
     [Inspectorate] INT NULL,
     [CreatedInspectorate] INT NULL,
-    [Delo] NVARCHAR(MAX) NULL
+    [Delo] NVARCHAR(MAX) NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL
 )
 GO
 
@@ -507,7 +619,14 @@ CREATE TABLE [dbo].[EPGUPretentionComissionSet] (
     [NotFromPortal] BIT NULL,
     [Inspectorate] INT NULL,
     [CreatedInspectorate] INT NULL,
-    [Delo] NVARCHAR(MAX) NULL
+    [Delo] NVARCHAR(MAX) NULL,
+    [IsPhysical] BIT NULL,
+    [PhysicalFirstname] NVARCHAR(MAX) NULL,
+    [PhysicalSurname] NVARCHAR(MAX) NULL,
+    [PhysicalPersonGroup] INT NULL,
+    [PhysicalBirthDate] DATETIME NULL,
+    [JuridicalInn] NVARCHAR(MAX) NULL,
+    [SlotDatetime] DATETIME NULL
 )
 GO
 
@@ -641,25 +760,54 @@ CREATE TABLE [dbo].[InspectorRoleSet] (
 )
 GO
 
+CREATE TABLE [dbo].[OperationTypeSet] (
+    [Id] BIGINT NOT NULL PRIMARY KEY,
+    [Name] NVARCHAR(MAX) NULL
+)
+GO
+
+-- Сообщения обмена с УСМТ: EventType_Id 1 — R01 (учёт ТС), 4 — R04 (удостоверение); ResultXml — ответ
+CREATE TABLE [dbo].[USMTInformationMessageSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PguId] NVARCHAR(MAX) NULL,
+    [MessageId] NVARCHAR(MAX) NULL,
+    [EventType_Id] INT NULL,
+    [ResultEventType] NVARCHAR(MAX) NULL,
+    [ResultText] NVARCHAR(MAX) NULL,
+    [ResultXml] NVARCHAR(MAX) NULL
+)
+GO
+
+-- Выданные удостоверения; Categories — категории через запятую
+CREATE TABLE [dbo].[CertificateSet] (
+    [Id] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Fullname] NVARCHAR(MAX) NULL,
+    [BirthDate] DATETIME NULL,
+    [Categories] NVARCHAR(MAX) NULL,
+    [Inspectorate_Id] BIGINT NULL REFERENCES [dbo].[InspectorateSet] ([Id])
+)
+GO
+
 -- Заявления всех групп услуг (StatementType — класс заявления): последнее состояние и время записи на приём
 CREATE VIEW [dbo].[vwEPGUStatement] AS
 SELECT s.Id, s.PguId, s.StatementDate, s.NotFromPortal, s.Inspectorate, s.CreatedInspectorate, s.ResponsibleInspector_Id, s.UpdateTimestamp,
-    s.LeftImplementationPeriod, s.MFC, s.Delo, s.StatementType, t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup, t.ServiceCode, t.Name AS ServiceTypeName,
-    st.StatusCode, st.StatusChangeDate, stt.Code, stt.ReasonCode, stt.PrefixCode,
+    s.LeftImplementationPeriod, s.MFC, s.Delo, s.TypePGU, s.StatementType, s.EPGUServiceType_Id AS ServiceType_Id, s.EPGUServiceType_Id AS ServiceTypeId,
+    t.RegionCode AS ServiceTypeRegionCode, t.ServiceGroup, t.ServiceCode, t.Name AS ServiceTypeName,
+    st.StatusCode, st.StatusChangeDate, stt.Code, stt.Code AS StatusTypeCode, stt.ReasonCode, stt.PrefixCode, stt.OrderNumber,
     (SELECT MIN(sl.VisitTime) FROM [dbo].[SlotsScheduleSet] sl WHERE sl.PguId = s.PguId) AS SlotDateTime
 FROM (
-    SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo,
+    SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, TypePGU,
         'EPGUCarRegistrationStatement' AS StatementType FROM [dbo].[EPGUCarRegistrationStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, 'EPGUCarCheckupStatement' FROM [dbo].[EPGUCarCheckupStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, 'EPGUCertificateIssueStatement' FROM [dbo].[EPGUCertificateIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, 'EPGUAttractionStatement' FROM [dbo].[EPGUAttractionStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, LeftImplementationPeriod, NULL, Delo, 'EPGUTempCertificateIssueStatement' FROM [dbo].[EPGUTempCertificateIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUTimeResolutionIssueStatement' FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUEducationLicenseStatement' FROM [dbo].[EPGUEducationLicenseStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUTechnicalEstimation' FROM [dbo].[EPGUTechnicalEstimationSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUMortgageStatement' FROM [dbo].[EPGUMortgageStatementSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUPretentionComission' FROM [dbo].[EPGUPretentionComissionSet]
-    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, 'EPGUIssueBlankToManufacturer' FROM [dbo].[EPGUIssueBlankToManufacturerSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, TypePGU, 'EPGUCarCheckupStatement' FROM [dbo].[EPGUCarCheckupStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, TypePGU, 'EPGUCertificateIssueStatement' FROM [dbo].[EPGUCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, ResponsibleInspector_Id, UpdateTimestamp, LeftImplementationPeriod, MFC, Delo, TypePGU, 'EPGUAttractionStatement' FROM [dbo].[EPGUAttractionStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, LeftImplementationPeriod, NULL, Delo, NULL, 'EPGUTempCertificateIssueStatement' FROM [dbo].[EPGUTempCertificateIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, NULL, 'EPGUTimeResolutionIssueStatement' FROM [dbo].[EPGUTimeResolutionIssueStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, NULL, 'EPGUEducationLicenseStatement' FROM [dbo].[EPGUEducationLicenseStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, NULL, 'EPGUTechnicalEstimation' FROM [dbo].[EPGUTechnicalEstimationSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, NULL, 'EPGUMortgageStatement' FROM [dbo].[EPGUMortgageStatementSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, NULL, 'EPGUPretentionComission' FROM [dbo].[EPGUPretentionComissionSet]
+    UNION ALL SELECT Id, PguId, EPGUServiceType_Id, StatementDate, NotFromPortal, Inspectorate, CreatedInspectorate, NULL, NULL, NULL, NULL, Delo, NULL, 'EPGUIssueBlankToManufacturer' FROM [dbo].[EPGUIssueBlankToManufacturerSet]
 ) s
 LEFT JOIN [dbo].[EPGUServiceTypeSet] t ON t.Id = s.EPGUServiceType_Id
 LEFT JOIN [dbo].[EPGUStatementStatusSet] st ON st.Id =
@@ -1067,4 +1215,9 @@ SELECT Id, PguId, StatementDate, Inspectorate, ResponsibleInspector_Id, Code, Re
     CAST(CASE WHEN LeftImplementationPeriod = 1 THEN 1 ELSE 0 END AS BIT) AS DeadlineTomarrow
 FROM [dbo].[vwEPGUStatement]
 WHERE ServiceGroup IN (11)
+GO
+
+-- Реестр выданных удостоверений
+CREATE VIEW [dbo].[vwRegisterCertificate] AS
+SELECT Id, Fullname, BirthDate, Categories, Inspectorate_Id FROM [dbo].[CertificateSet]
 GO

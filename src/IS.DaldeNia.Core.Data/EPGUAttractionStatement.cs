@@ -7,7 +7,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на регистрацию аттракциона
     /// </summary>
-    public class EPGUAttractionStatement : DomainObject, IEPGUStatementWithPerson, IEPGUResponsibleInspector
+    public class EPGUAttractionStatement : DomainObject, IEPGUStatement, IEPGUStatementWithPerson, IEPGUResponsibleInspector
     {
         public string PguId { get; set; }
 
@@ -33,5 +33,22 @@ namespace IS.DaldeNia.Core.Data
 
         [ForeignKey("ResponsibleInspector_Id")]
         public Inspector ResponsibleInspector { get; set; }
+
+        public bool? IsPhysical { get; set; }
+
+        public string PhysicalFirstname { get; set; }
+
+        public string PhysicalSurname { get; set; }
+
+        public int? PhysicalPersonGroup { get; set; }
+
+        public DateTime? PhysicalBirthDate { get; set; }
+
+        public string JuridicalInn { get; set; }
+
+        /// <summary>
+        /// Время записи на приём
+        /// </summary>
+        public DateTime? SlotDatetime { get; set; }
     }
 }

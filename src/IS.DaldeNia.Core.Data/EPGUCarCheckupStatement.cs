@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на технический осмотр
     /// </summary>
-    public class EPGUCarCheckupStatement : DomainObject, IEPGUStatementWithPerson, IEPGUResponsibleInspector
+    public class EPGUCarCheckupStatement : DomainObject, IEPGUStatement, IEPGUStatementWithPerson, IEPGUResponsibleInspector
     {
         public string PguId { get; set; }
 
@@ -34,5 +34,26 @@ namespace IS.DaldeNia.Core.Data
 
         [ForeignKey("ResponsibleInspector_Id")]
         public Inspector ResponsibleInspector { get; set; }
+
+        public bool? IsPhysical { get; set; }
+
+        public string PhysicalFirstname { get; set; }
+
+        public string PhysicalSurname { get; set; }
+
+        public int? PhysicalPersonGroup { get; set; }
+
+        public DateTime? PhysicalBirthDate { get; set; }
+
+        public string JuridicalInn { get; set; }
+
+        /// <summary>
+        /// Время записи на приём
+        /// </summary>
+        public DateTime? SlotDatetime { get; set; }
+
+        public string AddressOfInspection { get; set; }
+
+        public int? Inspectorate { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace IS.DaldeNia.Core.Data
     /// <summary>
     /// Заявление ЕПГУ на регистрацию ТС
     /// </summary>
-    public class EPGUCarRegistrationStatement : DomainObject, IEPGUStatementWithPerson, IEPGUResponsibleInspector
+    public class EPGUCarRegistrationStatement : DomainObject, IEPGUStatement, IEPGUStatementWithPerson, IEPGUResponsibleInspector
     {
         public string PguId { get; set; }
 
@@ -37,5 +37,41 @@ namespace IS.DaldeNia.Core.Data
 
         [ForeignKey("ResponsibleInspector_Id")]
         public Inspector ResponsibleInspector { get; set; }
+
+        public bool? IsPhysical { get; set; }
+
+        public string PhysicalFirstname { get; set; }
+
+        public string PhysicalSurname { get; set; }
+
+        public int? PhysicalPersonGroup { get; set; }
+
+        public DateTime? PhysicalBirthDate { get; set; }
+
+        public string JuridicalInn { get; set; }
+
+        /// <summary>
+        /// Время записи на приём
+        /// </summary>
+        public DateTime? SlotDatetime { get; set; }
+
+        /// <summary>
+        /// Итог проверки по УСМТ: текст#номер сообщения
+        /// </summary>
+        public string RequestResultUSMT { get; set; }
+
+        /// <summary>
+        /// Код итога проверки по УСМТ: 1 — в обработке, 2 — без замечаний, 3 — есть замечания или ошибка
+        /// </summary>
+        public int? RequestStatusCodeUSMT { get; set; }
+
+        public string AddressOfInspection { get; set; }
+
+        public int? Inspectorate { get; set; }
+
+        /// <summary>
+        /// Код услуги заявления
+        /// </summary>
+        public string ServiceCode { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using IS.DaldeNia.Platform.Core.Data;
 
 namespace IS.DaldeNia.Core.Data
@@ -10,5 +11,10 @@ namespace IS.DaldeNia.Core.Data
         public long? EPGUCertificateIssueStatement_Id { get; set; }
 
         public string Code { get; set; }
+
+        public long? GISGMPPayment_Id { get; set; }
+
+        [ForeignKey("GISGMPPayment_Id")]
+        public GISGMPPayment GISGMPPayment { get; set; }
     }
 }

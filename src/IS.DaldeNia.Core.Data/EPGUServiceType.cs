@@ -26,5 +26,12 @@ namespace IS.DaldeNia.Core.Data
 
         [ForeignKey("PaidActionType_Id")]
         public PaidActionType PaidActionType { get; set; }
+
+        /// <summary>
+        /// Плата взимается автоматически
+        /// </summary>
+        public bool? IsAutoCharge { get; set; }
+
+        public string ShortDescription { get; set; }
     }
 }

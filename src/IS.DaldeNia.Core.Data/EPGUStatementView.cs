@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations.Schema;
 using IS.DaldeNia.Platform.Core.Data;
 
 namespace IS.DaldeNia.Core.Data
@@ -25,5 +26,26 @@ namespace IS.DaldeNia.Core.Data
         public string PrefixCode { get; set; }
 
         public string MFC { get; set; }
+
+        public bool? NotFromPortal { get; set; }
+
+        /// <summary>
+        /// Вид портала: 1 или пусто — региональный портал
+        /// </summary>
+        public int? TypePGU { get; set; }
+
+        public long? ServiceType_Id { get; set; }
+
+        public long? ServiceTypeId { get; set; }
+
+        public int? StatusTypeCode { get; set; }
+
+        public int? OrderNumber { get; set; }
+
+        /// <summary>
+        /// Примечание отказа для печати реестра (не из представления)
+        /// </summary>
+        [NotMapped]
+        public string StatusNote { get; set; }
     }
 }

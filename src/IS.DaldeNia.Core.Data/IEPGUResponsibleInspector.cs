@@ -1,3 +1,5 @@
+using IS.DaldeNia.Platform.Core.Data;
+
 namespace IS.DaldeNia.Core.Data
 {
     /// <summary>

@@ -1,4 +1,4 @@
-using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Platform.Core.Data;
 
 namespace IS.DaldeNia.Platform.DAL.Common
 {

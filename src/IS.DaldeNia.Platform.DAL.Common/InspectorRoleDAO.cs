@@ -10,6 +10,11 @@ namespace IS.DaldeNia.Platform.DAL.Common
     /// </summary>
     public class InspectorRoleDAO : AbstractDAO<InspectorRole>
     {
+        /// <summary>
+        /// Роль работы с заявлениями ПГУ
+        /// </summary>
+        public const string PguRoleName = "ПГУ";
+
         public InspectorRoleDAO(UnitOfWorkBase unitOfWork)
             : base(unitOfWork)
         {
@@ -21,6 +26,14 @@ namespace IS.DaldeNia.Platform.DAL.Common
         public List<InspectorRole> GetRoleWithDelegated(long inspectorId)
         {
             return DbSet.Include(x => x.Role).Where(x => x.Inspector_Id == inspectorId).ToList();
+        }
+
+        /// <summary>
+        /// Роли ПГУ инспектора
+        /// </summary>
+        public List<InspectorRole> GetRolePguByInspectorId(long inspectorId)
+        {
+            return DbSet.Where(x => x.Inspector_Id == inspectorId && x.Role.Name == PguRoleName).ToList();
         }
     }
 }

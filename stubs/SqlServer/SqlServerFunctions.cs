@@ -19,6 +19,7 @@ namespace SqlServerStandIn
             connection.CreateFunction("like", (string pattern, string value, string escape) => Like(pattern, value, escape));
             connection.CreateFunction("charindex", (string find, string value) => find == null || value == null ? (int?)null : value.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1);
             connection.CreateFunction("len", (string value) => value?.TrimEnd(' ').Length);
+            connection.CreateFunction("upper", (string value) => value?.ToUpperInvariant());
             connection.CreateFunction("sysdatetime", () => Date(DateTime.Now));
             connection.CreateFunction("getdate", () => Date(DateTime.Now));
             // DATEPART(year, d) и DATEADD(minute, n, d) приходят как datepart('year', d) и dateadd('minute', n, d),

@@ -33,6 +33,7 @@ namespace SqlServerStandIn
             Rule(@"\bDATEPART\s*\(\s*(\w+)\s*,", "datepart('$1',"),
             Rule(@"\bDATEADD\s*\(\s*(\w+)\s*,", "dateadd('$1',"),
             Rule(@"\bCONVERT\s*\(\s*N?VARCHAR\s*(?:\(\s*\d+\s*\))?\s*,", "convert_varchar("),
+            Rule(@"\bISNULL\s*\(", "ifnull("),
         };
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.DAL.EPGU.Interface;
 using IS.DaldeNia.Platform.DAL.Common;

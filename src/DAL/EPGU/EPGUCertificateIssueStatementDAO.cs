@@ -5,8 +5,6 @@ using System.Linq;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.EPGU.Helper;
 using IS.DaldeNia.DAL.EPGU.Interface;
-using IS.DaldeNia.DAL.GISGMP;
-using IS.DaldeNia.DAL.GISGMP.Interface;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.DAL.Common;
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
-using IS.DaldeNia.Platform.Core.Data;
+using IS.DaldeNia.Core.Data;
 
-namespace IS.DaldeNia.Core.Data
+namespace IS.DaldeNia.Platform.Core.Data
 {
     /// <summary>
     /// Инспектор
@@ -10,6 +10,8 @@ namespace IS.DaldeNia.Core.Data
     public class Inspector : DomainObject
     {
         public string FullName { get; set; }
+
+        public bool IsAdministrator { get; set; }
 
         public long? Inspectorate_Id { get; set; }
 

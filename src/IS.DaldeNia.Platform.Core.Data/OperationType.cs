@@ -1,0 +1,10 @@
+namespace IS.DaldeNia.Platform.Core.Data
+{
+    /// <summary>
+    /// Вид операции
+    /// </summary>
+    public class OperationType : DomainObject
+    {
+        public string Name { get; set; }
+    }
+}
