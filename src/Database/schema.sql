@@ -821,7 +821,7 @@ CREATE FUNCTION [dbo].[fnEPGUStatementReport] (@StatementType NVARCHAR(MAX), @In
 RETURNS TABLE AS RETURN (
     SELECT s.Id, s.PguId, s.StatementDate
     FROM [dbo].[vwEPGUStatement] s
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate AND i.RegionCode = s.ServiceTypeRegionCode
     WHERE s.StatementType = @StatementType AND (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
         AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
         AND (@Delo IS NULL OR s.Delo = @Delo)
@@ -1042,7 +1042,7 @@ GO
 CREATE VIEW [dbo].[vwEPGUPayment] AS
 SELECT p.Id, s.PguId, p.Code, p.GISGMPPayment_Id FROM [dbo].[EPGUCarRegistrationPaymentSet] p JOIN [dbo].[EPGUCarRegistrationStatementSet] s ON s.Id = p.EPGUCarRegistrationStatement_Id
 UNION ALL SELECT p.Id, s.PguId, p.Code, p.GISGMPPayment_Id FROM [dbo].[EPGUCarCheckupPaymentSet] p JOIN [dbo].[EPGUCarCheckupStatementSet] s ON s.Id = p.EPGUCarCheckupStatement_Id
-UNION ALL SELECT p.Id, s.PguId, p.Code, NULL FROM [dbo].[EPGUCertificateIssuePaymentSet] p JOIN [dbo].[EPGUCertificateIssueStatementSet] s ON s.Id = p.EPGUCertificateIssueStatement_Id
+UNION ALL SELECT p.Id, s.PguId, p.Code, p.GISGMPPayment_Id FROM [dbo].[EPGUCertificateIssuePaymentSet] p JOIN [dbo].[EPGUCertificateIssueStatementSet] s ON s.Id = p.EPGUCertificateIssueStatement_Id
 GO
 
 -- Заявления личных кабинетов по ответственным инспекторам

@@ -68,7 +68,7 @@ namespace IS.DaldeNia.Core.Data
         /// <summary>
         /// Экзамены по категориям, которые сдаёт заявитель
         /// </summary>
-public bool? TheoryAI { get; set; }
+        public bool? TheoryAI { get; set; }
 
         public bool? PracticeAI { get; set; }
 

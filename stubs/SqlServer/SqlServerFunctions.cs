@@ -28,7 +28,7 @@ namespace SqlServerStandIn
             connection.CreateFunction("year", (string value) => value == null ? (int?)null : DatePart("year", DateTime.Parse(value, CultureInfo.InvariantCulture)));
             connection.CreateFunction("month", (string value) => value == null ? (int?)null : DatePart("month", DateTime.Parse(value, CultureInfo.InvariantCulture)));
             connection.CreateFunction("day", (string value) => value == null ? (int?)null : DatePart("day", DateTime.Parse(value, CultureInfo.InvariantCulture)));
-            connection.CreateFunction("dateadd", (string part, double number, string value) => value == null ? null : Date(DateAdd(part, number, DateTime.Parse(value, CultureInfo.InvariantCulture))));
+            connection.CreateFunction("dateadd", (string part, double? number, string value) => value == null || number == null ? null : Date(DateAdd(part, number.Value, DateTime.Parse(value, CultureInfo.InvariantCulture))));
             connection.CreateFunction("convert_varchar", (string value, int style) => value == null ? null : style == 104 ? DateTime.Parse(value, CultureInfo.InvariantCulture).ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) : value);
         }
 

@@ -34,6 +34,8 @@ namespace SqlServerStandIn
             Rule(@"\bDATEADD\s*\(\s*(\w+)\s*,", "dateadd('$1',"),
             Rule(@"\bCONVERT\s*\(\s*N?VARCHAR\s*(?:\(\s*\d+\s*\))?\s*,", "convert_varchar("),
             Rule(@"\bISNULL\s*\(", "ifnull("),
+            // число, за которым сразу идёт слово («22GROUP»): SQL Server читает их как два слова
+            Rule(@"\b(\d+)(?=[A-Za-z_])", "$1 "),
         };
 
         /// <summary>

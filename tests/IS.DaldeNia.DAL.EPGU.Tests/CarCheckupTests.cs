@@ -89,7 +89,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void Register_AllDatesById_AndReport()
         {
             Current.RegionCode = 50;
-            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 12)");
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code, RegionCode) VALUES (1, 12, 50)");
             _unitOfWork.ExecuteCommand("INSERT INTO EPGUInspectorateMappingSet (Inspectorate_Id, InspectorateCode) VALUES (1, 13)");
             var first = Checkup("P-1", new DateTime(2024, 1, 1), leftImplementationPeriod: 3);
             Checkup("P-2", new DateTime(2024, 1, 2), inspectorate: 13, leftImplementationPeriod: 10);

@@ -22,7 +22,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             ServiceType(501, "CarRegistrationMain", 50);
             ServiceType(771, "CarRegistrationMain", 77);
             StatusTypes(1, 3, 10);
-            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 12), (2, 13), (3, 14)");
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code, RegionCode) VALUES (1, 12, 50), (2, 13, 50), (3, 14, 50)");
             _register = new EPGUCarRegistrationStatementViewDAO(_unitOfWork);
             Current.RegionCode = 50;
         }

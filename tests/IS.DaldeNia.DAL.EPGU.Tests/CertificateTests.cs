@@ -21,7 +21,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             ServiceType(505, "CertificateIssueChange", 50);
             ServiceType(764, "CertificateIssueNew", 76);
             StatusTypes(1, 54, 10);
-            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 12)");
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code, RegionCode) VALUES (1, 12, 50), (2, 12, 76)");
             Current.RegionCode = 50;
             Current.Inspector = new Inspector { Id = 5, FullName = "Иванов И. И." };
         }
@@ -89,10 +89,14 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Statement("EPGUTempCertificateIssueStatementSet", "T-1", new DateTime(2024, 1, 2), 504);
             Statement("EPGUTimeResolutionIssueStatementSet", "R-1", new DateTime(2024, 1, 3), 504);
             Statement("EPGUTimeResolutionIssueStatementSet", "R-2", new DateTime(2024, 2, 3), 504);
+            Certificate("P-3", new DateTime(2024, 1, 4), serviceType: 764);
             var register = new EPGUCertificateIssueStatementViewDAO(_unitOfWork);
 
             Assert.Equal(new[] { "P-1" }, PguIds(register.GetReport(1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), null), x => x.PguId));
+            Assert.Equal(new[] { "P-3" }, PguIds(register.GetReport(2, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), null), x => x.PguId));
             Assert.Equal(new[] { "P-1", "T-1", "R-1" }, PguIds(register.GetReportAll(1, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), null), x => x.PguId));
+            // инспекции с одним кодом в двух регионах: каждое заявление — один раз
+            Assert.Equal(new[] { "P-1", "T-1", "R-1", "P-3" }, PguIds(register.GetReportAll(null, new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), null), x => x.PguId));
         }
 
         [Fact]
@@ -226,8 +230,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Insert("EPGUEducationDocumentSet", "EPGUCertificateIssueStatement_Id, EducationDocumentType", certificate, 1);
             Insert("EPGUEducationDocumentSet", "EPGUCertificateIssueStatement_Id, EducationDocumentType", certificate, 2);
             Insert("EPGUEducationInfoSet", "EPGUEducationLicenseStatement_Id, Code", license, "I-1");
-            Insert("EPGUTempEducationDocumentSet", "EPGUTempCertificateIssueStatement_Id, Code", temp, "T-A");
-            Insert("EPGUTempEducationDocumentSet", "EPGUTempCertificateIssueStatement_Id, Code", temp, "T-B");
+            Insert("EPGUTempEducationDocumentSet", "EPGUTempCertificateIssueStatement_Id, Code, EducationDocumentType", temp, "T-A", 2);
+            Insert("EPGUTempEducationDocumentSet", "EPGUTempCertificateIssueStatement_Id, Code, EducationDocumentType", temp, "T-B", 1);
             Insert("EPGUDocumentChangePersonalDataSet", "Object_Id, IssueDate", certificate, new DateTime(2020, 1, 1));
             Insert("EPGUDocumentChangePersonalDataSet", "Object_Id, IssueDate", certificate, new DateTime(2021, 1, 1));
             Insert("EPGUCertificateIssuePaymentSet", "EPGUCertificateIssueStatement_Id, Code", certificate, "1");
@@ -243,6 +247,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal("I-1", infos.GetAllByStatementId(license, null, null, null).Single().Code);
             Assert.Single(infos.GetEducationInfos(license));
             Assert.Equal(new[] { "T-B", "T-A" }, new EPGUTempEducationDocumentWebDAO(_unitOfWork).GetAllByStatementId(temp, null, null, null).Select(x => x.Code).ToArray());
+            Assert.Equal(new[] { "T-B", "T-A" }, new EPGUTempEducationDocumentDAO(_unitOfWork).GetTempEducationDocuments(temp).Cast<EPGUTempEducationDocument>().Select(x => x.Code).ToArray());
             Assert.Equal(new[] { 2021, 2020 }, new EPGUDocumentChangePersonalDataWebDAO(_unitOfWork).GetAllByStatementId(certificate, null, null, null).Select(x => x.IssueDate.Value.Year).ToArray());
             Assert.Equal("1", new EPGUCertificateIssuePaymentWebDAO(_unitOfWork).GetAllByStatementId(certificate, null, null, null).Single().Code);
         }

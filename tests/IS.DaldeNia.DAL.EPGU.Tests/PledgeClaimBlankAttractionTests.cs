@@ -23,7 +23,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             ServiceType(506, "Service", 50);
             ServiceType(766, "Service", 76);
             StatusTypes(1, 3, 10);
-            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 12)");
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code, RegionCode) VALUES (1, 12, 50)");
             Current.RegionCode = 50;
             Current.InspectorateCode = 12;
             Current.Inspector = new Inspector { Id = 5, FullName = "Иванов И. И." };
@@ -77,12 +77,13 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void PledgeStopDocuments_ListedGotAndDeletedWithPhotocopies()
         {
             var id = Statement("EPGUMortgageStatementSet", "M-1", new DateTime(2024, 1, 1), 506);
-            var stop = Insert("EPGUMortgageStopDocumentSet", "EPGUMortgageStatement_Id, MortgageStopDocumentType", id, 1);
-            Insert("EPGUMortgageStopDocumentSet", "EPGUMortgageStatement_Id, MortgageStopDocumentType", id, 2);
+            var stop = Insert("EPGUMortgageStopDocumentSet", "EPGUMortgageStatement_Id, MortgageStopDocumentType", id, 2);
+            Insert("EPGUMortgageStopDocumentSet", "EPGUMortgageStatement_Id, MortgageStopDocumentType", id, 1);
             Insert("EPGUPhotocopySet", "Object_Id, ObjectType", stop, "EPGUMortgageStatementStopMortgageDocument");
             var dao = new EPGUMortgageStopDocumentDAO(_unitOfWork);
 
             Assert.Equal(2, dao.Get(id).Count);
+            Assert.Equal(new[] { stop + 1, stop }, dao.GetMortgageStopDocuments(id).Cast<EPGUMortgageStopDocument>().Select(x => x.Id).ToArray());
 
             dao.DeleteAndCommit(dao.GetById(stop));
 

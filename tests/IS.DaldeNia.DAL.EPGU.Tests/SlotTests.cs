@@ -64,6 +64,9 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Single(_slots.GetByDay(Day, 2, 2));
             var interval = _slots.GetInformationAboutSlotsByInterval(Day, Day.AddDays(2), 2, 1, 1);
             Assert.Equal(new[] { 2, 1 }, interval.Select(x => x.FreeSlots).ToArray());
+            var allPlaces = _slots.GetInformationAboutSlotsByInterval(Day, Day.AddDays(2), 2, 1, null);
+            Assert.Equal(new[] { 2, 1, 1 }, allPlaces.Select(x => x.FreeSlots).ToArray());
+            Assert.Equal(new[] { 1, 0, 0 }, allPlaces.Select(x => x.BusySlots).ToArray());
             Assert.Equal(2, _slots.GetByInterval(Day, Day.AddHours(12), 1, 2, 1).Count);
         }
 
@@ -189,6 +192,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             _unitOfWork.ExecuteCommand(insert, 1L, Day.AddHours(9), 30, "C-1");
             _unitOfWork.ExecuteCommand(insert, 2L, Day.AddHours(9), 30, "C-3");
             _unitOfWork.ExecuteCommand(insert, 1L, Day.AddDays(1), 30, "C-4");
+            _unitOfWork.ExecuteCommand(insert, 1L, Day.AddDays(-1), null, "C-5");
             var dao = new CheckupScheduleDAO(_unitOfWork);
 
             Assert.Equal(new[] { "C-1", "C-2" }, dao.GetByDay(Day).Select(x => x.PguId).ToArray());
@@ -199,7 +203,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(new[] { "C-2" }, dao.GetForCheckExists(Day.AddHours(10), 30).Select(x => x.PguId).ToArray());
 
             dao.DeleteByTime(Day.AddHours(9));
-            Assert.Equal(new[] { "C-2", "C-4" }, _unitOfWork.ExecuteQuery<string>("SELECT PguId FROM CheckupScheduleSet ORDER BY PguId").ToArray());
+            Assert.Equal(new[] { "C-2", "C-4", "C-5" }, _unitOfWork.ExecuteQuery<string>("SELECT PguId FROM CheckupScheduleSet ORDER BY PguId").ToArray());
         }
     }
 }

@@ -58,10 +58,12 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Insert("EPGUCarRegistrationPaymentSet", "EPGUCarRegistrationStatement_Id, Code, GISGMPPayment_Id", registration, "1", 3L);
             Insert("EPGUCarRegistrationPaymentSet", "EPGUCarRegistrationStatement_Id, Code", registration, "2");
             Insert("EPGUCarCheckupPaymentSet", "EPGUCarCheckupStatement_Id, Code, GISGMPPayment_Id", checkup, "3", 3L);
+            Insert("EPGUCertificateIssuePaymentSet", "EPGUCertificateIssueStatement_Id, Code, GISGMPPayment_Id", Insert("EPGUCertificateIssueStatementSet", "PguId", "I-1"), "4", 3L);
             var dao = new EPGUPaymentViewDAO(_unitOfWork);
 
             Assert.Equal(new[] { "1", "2" }, dao.GetByPguId("R-1").Select(x => x.Code).OrderBy(x => x).ToArray());
-            Assert.Equal(new[] { "R-1", "C-1" }, dao.GetByGISGMPPaymentId(3).Select(x => x.PguId).ToArray());
+            Assert.Equal(3, dao.GetByPguId("I-1").Single().GISGMPPayment_Id);
+            Assert.Equal(new[] { "R-1", "C-1", "I-1" }, dao.GetByGISGMPPaymentId(3).Select(x => x.PguId).ToArray());
             Assert.Equal("SELECT * FROM vwEPGUPayment WHERE PguId = 'O''Neil'", dao.QueryGetByPguId("O'Neil"));
             Assert.Equal("SELECT * FROM vwEPGUPayment WHERE GISGMPPayment_Id = 3", dao.QueryGetByGISGMPPaymentId(3));
         }

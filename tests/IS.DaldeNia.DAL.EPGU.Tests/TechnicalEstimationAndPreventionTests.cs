@@ -40,7 +40,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         {
             ServiceType(503, "TechnicalEstimation", 50);
             StatusTypes(1, 10);
-            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 12)");
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code, RegionCode) VALUES (1, 12, 50)");
             Current.RegionCode = 50;
             Current.Inspector = new Inspector { Id = 5 };
             var first = Statement("EPGUTechnicalEstimationSet", "P-1", new DateTime(2024, 1, 1), 503);

@@ -16,7 +16,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public IList GetMortgageStopDocuments(long mortgage_Id)
         {
-            return _unitOfWork.ExecuteQuery<EPGUOwnershipDocument>("SELECT * FROM EPGUMortgageStopDocumentSet WHERE EPGUMortgageStatement_Id=" + mortgage_Id + " ORDER BY MortgageStopDocumentType").ToList();
+            return _unitOfWork.ExecuteQuery<EPGUMortgageStopDocument>("SELECT * FROM EPGUMortgageStopDocumentSet WHERE EPGUMortgageStatement_Id=" + mortgage_Id + " ORDER BY MortgageStopDocumentType").ToList();
         }
 
         public override void DeleteAndCommit(EPGUMortgageStopDocument entity)

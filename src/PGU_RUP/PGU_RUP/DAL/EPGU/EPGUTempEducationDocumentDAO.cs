@@ -17,7 +17,7 @@ namespace IS.DaldeNia.DAL.EPGU
         public IList GetTempEducationDocuments(long operation_Id)
         {
             return
-                _unitOfWork.ExecuteQuery<EPGUEducationDocument>(
+                _unitOfWork.ExecuteQuery<EPGUTempEducationDocument>(
                 "SELECT * FROM EPGUTempEducationDocumentSet mcs WHERE mcs.EPGUTempCertificateIssueStatement_Id=" + operation_Id + " ORDER BY mcs.EducationDocumentType").ToList();
         }
 
