@@ -1151,7 +1151,7 @@ RETURNS TABLE AS RETURN (
     SELECT s.ServiceGroup, s.ServiceTypeName AS ServiceCodeName, COUNT(*) AS Count
     FROM [dbo].[EPGUTextMessageSet] m
     JOIN [dbo].[vwEPGUStatement] s ON s.PguId = m.PguId
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate AND i.RegionCode = s.ServiceTypeRegionCode
     WHERE m.SmevQuestion_Id IS NOT NULL AND (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
         AND (@BeginDate IS NULL OR m.MessageDate >= @BeginDate) AND (@EndDate IS NULL OR m.MessageDate <= @EndDate)
     GROUP BY s.ServiceGroup, s.ServiceTypeName
@@ -1175,7 +1175,7 @@ RETURNS TABLE AS RETURN (
     SELECT o.Id AS Operation_Id, s.PguId, s.StatementDate
     FROM [dbo].[OperationSet] o
     JOIN [dbo].[vwEPGUStatement] s ON s.PguId = o.EPGUStatement_Id
-    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate
+    LEFT JOIN [dbo].[InspectorateSet] i ON i.Code = s.Inspectorate AND i.RegionCode = s.ServiceTypeRegionCode
     WHERE (@Inspectorate_Id IS NULL OR i.Id = @Inspectorate_Id)
         AND (@BeginDate IS NULL OR s.StatementDate >= @BeginDate) AND (@EndDate IS NULL OR s.StatementDate <= @EndDate)
 )

@@ -21,7 +21,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             ServiceType(4, "CarRegistrationMain", 76, 1, "Регистрация ТС (76)");
             StatusType(1, "Принято", orderNumber: 1);
             StatusType(3, "Выполнено", orderNumber: 2);
-            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code) VALUES (1, 12), (2, 13)");
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code, RegionCode) VALUES (1, 12, 50), (2, 13, 50)");
             _unitOfWork.ExecuteCommand("INSERT INTO InspectorSet (Id, FullName) VALUES (5, 'Иванов')");
             Statement("EPGUCarRegistrationStatementSet", "R-1", 1, 12, false, 1, 5L);
             Statement("EPGUCarRegistrationStatementSet", "R-2", 1, 13, true, 3, 5L);
@@ -79,6 +79,16 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             var operation = _reports.ReportOperationStatement50(1, Begin, Begin).Single();
             Assert.Equal(9, operation.Operation_Id);
             Assert.Equal("R-1", operation.PguId);
+        }
+
+        [Fact]
+        public void SmevQuestionsAndOperations_SameCodeInAnotherRegion_CountedOnceInOwnRegion()
+        {
+            _unitOfWork.ExecuteCommand("INSERT INTO InspectorateSet (Id, Code, RegionCode) VALUES (3, 12, 76)");
+            Assert.Equal(new[] { "Выдача удостоверения:1", "Замена удостоверения:1" }, _reports.ReportEpguSmevQuestion(null, Begin, Begin).Select(x => x.ServiceCodeName + ":" + x.Count).ToArray());
+            Assert.Empty(_reports.ReportEpguSmevQuestion(3, Begin, Begin));
+            Assert.Equal("R-1", _reports.ReportOperationStatement50(null, Begin, Begin).Single().PguId);
+            Assert.Empty(_reports.ReportOperationStatement50(3, Begin, Begin));
         }
     }
 }
