@@ -240,7 +240,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 }
                 else
                 {
-                    return _unitOfWork.ExecuteQuery<EPGUStatementStatusType>($@"SELECT * FROM EPGUStatementStatusTypeSet WHERE Id in (81,22,4,80,79,25,23,70,3)").ToList();
+                    return _unitOfWork.ExecuteQuery<EPGUStatementStatusType>($@"SELECT * FROM EPGUStatementStatusTypeSet WHERE Id in (81,22,4,801,79,25,23,70,3)").ToList();
                 }
             }
 

@@ -21,18 +21,18 @@ namespace IS.DaldeNia.DAL.EPGU
         /// Получение БД id услуги по ее id в экспорте
         /// </summary>
         /// <returns></returns>
-        public long GetByIdCodeForForm(long code)
+        public long? GetByIdCodeForForm(long code)
         {
             return DbSet
                     .Where(x => x.CodeForForm == code)
-                    .FirstOrDefault().Id;
+                    .FirstOrDefault()?.Id;
         }
 
         public int GetByDurationCodeForForm(long code)
         {
             return DbSet
                    .Where(x => x.CodeForForm == code)
-                   .FirstOrDefault().Duration ?? 0;
+                   .FirstOrDefault()?.Duration ?? 0;
         }
 
         #endregion

@@ -317,7 +317,7 @@ namespace IS.DaldeNia.DAL.EPGU
 		{ 
 			long code;
 			var statusCodes = String.Join(", ", (status ?? String.Empty).Split(',')
-				.Where(s => long.TryParse(s.Trim(), out code)).Select(s => s.Trim()).ToArray());
+				.Where(s => long.TryParse(s.Trim(), out code)).Select(s => s.Trim()).DefaultIfEmpty("NULL").ToArray());
 			return _unitOfWork.ExecuteQuery<string>(String.Format(@"SELECT PguId FROM vwEPGUCertificateIssueStatement WHERE ServiceTypeRegionCode = {0} AND NotFromPortal<>1 AND StatusCode IN ({1}) AND StatementDate BETWEEN {2} ORDER BY StatementDate DESC", regionCode, statusCodes, "{0} AND {1}"), DateTime.Now.AddMonths(-3), DateTime.Now).ToList();
 		}
 

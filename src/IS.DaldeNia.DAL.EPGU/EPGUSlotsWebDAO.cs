@@ -14,7 +14,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public List<EPGUInformationAboutSlots> GetInformationAboutSlotsByInterval(DateTime date1, DateTime date2, long serviceTypeId, long inspectorateId, long? placeId)
         {
-            return _unitOfWork.ExecuteQuery<EPGUInformationAboutSlots>("SELECT VisitTime, COUNT(VisitTime) AS FreeSlots, (SELECT COUNT(Status) FROM SlotsScheduleSet WHERE VisitTime = s.VisitTime  AND Status = {0} AND Inspectorate_Id={3}" + (placeId.HasValue ? " AND SchedulePlace_Id = {5} " : string.Empty) + ")  AS BusySlots FROM SlotsScheduleSet s WHERE VisitTime BETWEEN {1} AND {2} AND Inspectorate_Id={3} AND ServiceType_Id={4}" + (placeId.HasValue ? " AND SchedulePlace_Id = {5} " : string.Empty) + "GROUP BY VisitTime ORDER BY VisitTime", Core.Data.Domain.EPGU.EPGUSlotsSheduleStatusConst.Bokked, date1, date2, inspectorateId, serviceTypeId, placeId).ToList();
+            return _unitOfWork.ExecuteQuery<EPGUInformationAboutSlots>("SELECT VisitTime, COUNT(VisitTime) AS FreeSlots, (SELECT COUNT(Status) FROM SlotsScheduleSet WHERE VisitTime = s.VisitTime  AND Status = {0} AND Inspectorate_Id={3}" + (placeId.HasValue ? " AND SchedulePlace_Id = {5} " : string.Empty) + ")  AS BusySlots FROM SlotsScheduleSet s WHERE VisitTime BETWEEN {1} AND {2} AND Inspectorate_Id={3} AND ServiceType_Id={4}" + (placeId.HasValue ? " AND SchedulePlace_Id = {5} " : string.Empty) + " GROUP BY VisitTime ORDER BY VisitTime", Core.Data.Domain.EPGU.EPGUSlotsSheduleStatusConst.Bokked, date1, date2, inspectorateId, serviceTypeId, placeId).ToList();
         }
 
         public void DeleteByDay(DateTime dt, long serviceType_id, long inspectorate_id, long? placeId)

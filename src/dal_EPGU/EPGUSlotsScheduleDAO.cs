@@ -23,7 +23,7 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             return _unitOfWork.ExecuteQuery<EPGUInformationAboutSlots>(
                 "SELECT VisitTime, COUNT(VisitTime) AS FreeSlots, " +
-                "(SELECT COUNT(Status) FROM SlotsScheduleSet WHERE VisitTime = s.VisitTime and Status = {0} AND ServiceType_Id = {4} AND Inspectorate_Id="+ Current.Inspectorate_Id+") "+
+                "(SELECT COUNT(Status) FROM SlotsScheduleSet WHERE VisitTime = s.VisitTime and Status = {0} AND ServiceType_Id = {4} AND Inspectorate_Id="+ Current.Inspectorate_Id + (placeId.HasValue ? " AND SchedulePlace_Id = {6}" : string.Empty) + ") "+
                 " AS BusySlots " +
                 "FROM SlotsScheduleSet s " +
                 " WHERE DAY(VisitTime) = {1} AND MONTH(VisitTime) = {2} AND YEAR(VisitTime) = {3} AND ServiceType_Id = {4} AND Inspectorate_Id=" + Current.Inspectorate_Id + (placeId.HasValue ? " AND SchedulePlace_Id = {6}" : string.Empty) +
@@ -175,7 +175,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 return
                     DbSet
                     .Where(x => x.VisitTime == dateTime
-                        && x.SchedulePlace_Id == inspectorateId)
+                        && x.Inspectorate_Id == inspectorateId)
                     .First();
             }
             catch(Exception ex)

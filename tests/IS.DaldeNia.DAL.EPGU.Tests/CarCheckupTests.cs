@@ -49,6 +49,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(other, dao.GetByPguId("P-2").Id);
             Assert.Null(_statements.GetByPguId("P-9"));
             Assert.Equal(id, _statements.GetIdByPguId("P-1"));
+            Assert.Null(_statements.GetIdByPguId("P-9"));
             Assert.Equal(new[] { id, other }, Ids(_statements.GetByIds(new List<long?> { id, other, 99 })));
             Assert.Empty(_statements.GetByIds(null));
         }
@@ -66,9 +67,13 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             var year = DateTime.Now.Year;
             Checkup("[" + year + "] 04-12-00/8", notFromPortal: true, inspectorate: 4);
             Checkup("[" + year + "] 04-13-00/9", notFromPortal: true, inspectorate: 4);
+            Checkup("[" + (year - 10) + "] 04-12-00/90", notFromPortal: true, inspectorate: 4);
+            Checkup("[" + year + "] 04-0-00/2", notFromPortal: true, inspectorate: 5);
             Assert.Equal("[" + year + "] 04-12-03/9", _statements.GetEPGUStatementPguId76(4, "12", "03"));
-            Assert.Equal("[" + year + "] 04-0-00/1", _statements.GetEPGUStatementPguId76(5, null, null));
+            Assert.Equal("[" + year + "] 04-0-00/3", _statements.GetEPGUStatementPguId76(5, null, null));
 
+            CarRegistration("R-0", DateTime.Now, customClaimNumber: "0000000010");
+            Assert.Equal("0000000011", dao.GetCustomNumber());
             Checkup("C-1", DateTime.Now, customClaimNumber: "0000000005");
             CarRegistration("R-1", DateTime.Now, customClaimNumber: "0000000020");
             Assert.Equal("0000000021", dao.GetCustomNumber());
@@ -172,6 +177,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(new[] { "A" }, cars.GetAllByStatementId(id, search, null, "Code: false").Select(x => x.Code).ToArray());
             Assert.Equal(3, cars.GetByStatementIds(new List<long?> { id, other }).Count);
             Assert.Equal("T1", tractors.Get(id).Single().Code);
+            Assert.Equal("T1", tractors.GetCheckupTrakMashs(id).Cast<EPGUCheckupTrakMash>().Single().Code);
             Assert.Equal(2, tractors.GetByStatementIds(new List<long?> { id, other }).Count);
             Assert.Empty(tractors.GetByStatementIds(new List<long?>()));
             Assert.Equal("T2", tractors.GetAllByStatementId(other, null, null, null).Single().Code);

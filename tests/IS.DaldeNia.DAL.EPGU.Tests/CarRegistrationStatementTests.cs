@@ -36,6 +36,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(id, ((IEPGUStatementDAO<EPGUCarRegistrationStatement>)_statements).GetByPguId("P-1").Id);
             Assert.Null(_statements.GetByPguId("P-9"));
             Assert.Equal(id, _statements.GetIdByPguId("P-1"));
+            Assert.Null(_statements.GetIdByPguId("P-9"));
         }
 
         [Fact]
@@ -64,9 +65,12 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             CarRegistration("[" + year + "] 04-12-00/12", notFromPortal: true, inspectorate: 4);
             CarRegistration("[" + year + "] 04-13-00/40", notFromPortal: true, inspectorate: 4);
             CarRegistration("[" + year + "] 04-12-00/50", notFromPortal: true, inspectorate: 5);
+            CarRegistration("[" + (year - 10) + "] 04-12-00/90", notFromPortal: true, inspectorate: 4);
+            CarRegistration("[" + year + "] 04-0-00/3", notFromPortal: true, inspectorate: 4);
 
             Assert.Equal("[" + year + "] 04-12-07/13", dao.GetEPGUStatementPguId76(4, "12", "07"));
             Assert.Equal("[" + year + "] 04-14-00/1", dao.GetEPGUStatementPguId76(4, "14", null));
+            Assert.Equal("[" + year + "] 04-0-00/4", dao.GetEPGUStatementPguId76(4, null, null));
 
             Current.RegionCode = 77;
             Assert.Equal(string.Empty, dao.GetEPGUStatementPguId76(4, "12", "07"));
@@ -76,6 +80,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         public void CustomNumber_NextAfterRegistrationsAndCheckupsOfThisYear()
         {
             Assert.Equal("0000000001", _statements.GetCustomNumber());
+            _unitOfWork.ExecuteCommand("INSERT INTO EPGUCarCheckupStatementSet (PguId, StatementDate, CustomClaimNumber) VALUES ('C-0', {0}, '0000000030')", DateTime.Now);
+            Assert.Equal("0000000031", _statements.GetCustomNumber());
 
             CarRegistration("P-1", DateTime.Now, customClaimNumber: "0000000041");
             CarRegistration("P-2", DateTime.Now.AddYears(-1), customClaimNumber: "0000000900");

@@ -238,6 +238,12 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             EPGUHelper.SetUSMTEPGUStatement("R-1");
             Assert.Equal("Регион 77: Ошибка#4?3&Регион 78: Запрос принят в обработку#9?1", Registration("R-1").RequestResultUSMT);
             Assert.Equal(1, Registration("R-1").RequestStatusCodeUSMT);
+
+            _unitOfWork.ExecuteCommand("UPDATE EPGUCarRegistrationStatementSet SET RequestResultUSMT = 'Регион 78: Запрос принят в обработку#5?1&Регион 77: Запрос принят в обработку#15?1'");
+            Usmt("R-1", 1, "Ошибка", null);
+            EPGUHelper.SetUSMTEPGUStatement("R-1");
+            Assert.Equal("Регион 78: Ошибка#5?3&Регион 77: Запрос принят в обработку#15?1", Registration("R-1").RequestResultUSMT);
+            Assert.Equal(1, Registration("R-1").RequestStatusCodeUSMT);
         }
 
         [Fact]

@@ -156,6 +156,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Statement("EPGUCertificateIssueStatementSet", "[" + year + "] 04-12-00/3", DateTime.Now, 504, notFromPortal: true, inspectorate: 4);
             Statement("EPGUTempCertificateIssueStatementSet", "[" + year + "] 04-12-00/7", DateTime.Now, 504, notFromPortal: true, inspectorate: 4);
             var resolution = Statement("EPGUTimeResolutionIssueStatementSet", "[" + year + "] 04-12-00/5", DateTime.Now, 766, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUTimeResolutionIssueStatementSet", "[" + (year - 10) + "] 04-12-00/90", DateTime.Now, 766, notFromPortal: true, inspectorate: 4);
             var temp = new EPGUTempCertificateIssueStatementDAO(_unitOfWork);
             var resolutions = new EPGUTimeResolutionIssueStatementDAO(_unitOfWork);
 

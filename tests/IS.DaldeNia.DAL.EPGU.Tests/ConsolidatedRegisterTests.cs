@@ -86,6 +86,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
                 null, null, false, false, false, 0, _inspectorate, selected, " AND IsSelection = 1").ToArray());
             Assert.Equal(new[] { _r1, _r2 }, _register.GetIdSelectItem(null, true, false, false, false, false, false, false, false, false, false, false, false, false, false, false,
                 null, null, false, false, false, 0, _inspectorate, null, null).OrderBy(x => x).ToArray());
+            Assert.Equal(new[] { _r2 }, _register.GetIdSelectItem(null, true, false, false, false, false, false, false, false, false, false, false, false, false, false, false,
+                null, null, false, false, false, 2, _inspectorate, null, null).ToArray());
         }
 
         [Fact]

@@ -34,6 +34,14 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             return "[" + _year + "] 04-12-00/" + number;
         }
 
+        /// <summary>
+        /// Номер региона 76 того же отдела и инспекции за год десятью годами раньше
+        /// </summary>
+        private string Pgu76TenYearsAgo()
+        {
+            return "[" + (DateTime.Now.Year - 10) + "] 04-12-00/90";
+        }
+
         private long Photocopies()
         {
             return _unitOfWork.ExecuteQuery<long>("SELECT COUNT(*) FROM EPGUPhotocopySet").Single();
@@ -44,6 +52,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         {
             var id = Statement("EPGUMortgageStatementSet", "*MO5001200000002", new DateTime(2024, 1, 1), 506);
             Statement("EPGUMortgageStatementSet", Pgu76("4"), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUMortgageStatementSet", "[" + _year + "] 04-0-00/2", new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
             var car = Insert("EPGUMortgagedCarSet", "EPGUMortgageStatement_Id, CarName", id, "МТЗ-82");
             Insert("EPGUMortgagedCarSet", "EPGUMortgageStatement_Id, CarName", id, "ДТ-75");
             var stop = Insert("EPGUMortgageStopDocumentSet", "EPGUMortgageStatement_Id, MortgageStopDocumentType", id, 1);
@@ -63,6 +72,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(2, new EPGUMortgagedCarDAO(_unitOfWork).Get(id).Count);
             Current.RegionCode = 76;
             Assert.Equal(Pgu76("5"), dao.GetEPGUStatementPguId76(4, "12", null));
+            Assert.Equal("[" + _year + "] 04-0-00/3", dao.GetEPGUStatementPguId76(4, null, null));
             Current.RegionCode = 50;
 
             register.DeleteAndCommit(register.GetById(id));
@@ -96,6 +106,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
         {
             var id = Statement("EPGUPretentionComissionSet", "*PR5001200000007", new DateTime(2024, 1, 1), 506);
             Statement("EPGUPretentionComissionSet", Pgu76("9"), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUPretentionComissionSet", Pgu76TenYearsAgo(), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
             var document = Insert("EPGUOwnershipComissionDocumentSet", "EPGUPretentionComission_Id, OwnershipDocumentType", id, 1);
             Insert("EPGUOwnershipComissionDocumentSet", "EPGUPretentionComission_Id, OwnershipDocumentType", id, 2);
             Insert("EPGUPhotocopySet", "Object_Id, ObjectType", document, "EPGUPretentionComissionOwnershipComissionDocument");
@@ -179,6 +190,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             var id = Statement("EPGUAttractionStatementSet", "*AT5001200000011", DateTime.Now, 506);
             _unitOfWork.ExecuteCommand("UPDATE EPGUAttractionStatementSet SET CustomClaimNumber = '000000041' WHERE Id = {0}", id);
             Statement("EPGUAttractionStatementSet", Pgu76("6"), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUAttractionStatementSet", Pgu76TenYearsAgo(), new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUAttractionStatementSet", "[" + _year + "] 04-0-00/2", new DateTime(2024, 1, 5), 766, notFromPortal: true, inspectorate: 4);
             var dao = new EPGUAttractionStatementDAO(_unitOfWork);
 
             Assert.Equal(id, dao.GetById(id).Id);
@@ -189,6 +202,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal("000000042", dao.GetCustomNumber());
             Current.RegionCode = 76;
             Assert.Equal(Pgu76("7"), dao.GetEPGUStatementPguId76(4, "12", null));
+            Assert.Equal("[" + _year + "] 04-0-00/3", dao.GetEPGUStatementPguId76(4, null, null));
 
             dao.UpdateAnswerByPguId(false, 21, "*AT5001200000011");
             using (var unitOfWork = new UnitOfWork())

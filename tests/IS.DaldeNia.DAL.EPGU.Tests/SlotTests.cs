@@ -68,6 +68,9 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(new[] { 2, 1, 1 }, allPlaces.Select(x => x.FreeSlots).ToArray());
             Assert.Equal(new[] { 1, 0, 0 }, allPlaces.Select(x => x.BusySlots).ToArray());
             Assert.Equal(2, _slots.GetByInterval(Day, Day.AddHours(12), 1, 2, 1).Count);
+
+            Slot(Day.AddHours(9), place: 2);
+            Assert.Equal(new[] { 0, 0 }, _slots.GetByDay(Day, 2, 2).Select(x => x.BusySlots).ToArray());
         }
 
         [Fact]
@@ -79,8 +82,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
 
             Assert.Equal(free, _slots.GetFreeSlotByTime(Day.AddHours(9), 2, 1).Id);
             Assert.Null(_slots.GetFreeSlotByTime(Day.AddHours(9), 2, 2));
-            Assert.Equal(free, _slots.GetSlotByTimeAndInspectorate(Day.AddHours(9), 2).Id);
-            Assert.Throws<Exception>(() => _slots.GetSlotByTimeAndInspectorate(Day.AddHours(9), 4));
+            Assert.Equal(booked, _slots.GetSlotByTimeAndInspectorate(Day.AddHours(9), 1).Id);
+            Assert.Throws<Exception>(() => _slots.GetSlotByTimeAndInspectorate(Day.AddHours(9), 2));
             Assert.Equal(booked, _slots.GetSlotByTimeAndSchedulePlace(Day.AddHours(9), 1).Id);
             Assert.Equal(booked, _slots.GetSlotBySlotId(Read(booked).SlotsId).Id);
             Assert.Equal(free, _slots.GetListSlotByBookId("B-1", Read(booked).SlotsId).Single().Id);
@@ -182,6 +185,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(new[] { "Окно", "Окно 1", "Окно 2" }, places.GetActive().Select(x => x.Name).ToArray());
             Assert.Equal(2, serviceTypes.GetByIdCodeForForm(2));
             Assert.Equal(15, serviceTypes.GetByDurationCodeForForm(1));
+            Assert.Null(serviceTypes.GetByIdCodeForForm(9));
+            Assert.Equal(0, serviceTypes.GetByDurationCodeForForm(9));
         }
 
         [Fact]
@@ -199,11 +204,14 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(new[] { "C-2" }, dao.GetByInterval(Day.AddHours(9).AddMinutes(30), Day.AddHours(12)).Select(x => x.PguId).ToArray());
             Assert.Equal(new[] { "C-1", "C-2" }, dao.GetByInterval(Day.AddHours(9).AddMinutes(29), Day.AddHours(12)).Select(x => x.PguId).OrderBy(x => x).ToArray());
             Assert.Equal("C-2", dao.GetPguIdByTime(Day.AddHours(10)));
+            Current.Inspectorate_Id = 2;
+            Assert.Equal("C-3", dao.GetPguIdByTime(Day.AddHours(9)));
+            Current.Inspectorate_Id = 1;
             Assert.Equal(Day.AddDays(1), dao.GetByPguId("C-4").StartDate);
             Assert.Equal(new[] { "C-2" }, dao.GetForCheckExists(Day.AddHours(10), 30).Select(x => x.PguId).ToArray());
 
             dao.DeleteByTime(Day.AddHours(9));
-            Assert.Equal(new[] { "C-2", "C-4", "C-5" }, _unitOfWork.ExecuteQuery<string>("SELECT PguId FROM CheckupScheduleSet ORDER BY PguId").ToArray());
+            Assert.Equal(new[] { "C-2", "C-3", "C-4", "C-5" }, _unitOfWork.ExecuteQuery<string>("SELECT PguId FROM CheckupScheduleSet ORDER BY PguId").ToArray());
         }
     }
 }

@@ -118,6 +118,8 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Status("P-1", 603, new DateTime(2024, 1, 3));
             Status("P-1", 602, new DateTime(2024, 1, 4, 10, 30, 0), "повторное");
             Status("P-2", 602, new DateTime(2024, 1, 2));
+            Status("P-3", 602, new DateTime(2024, 1, 2));
+            Status("P-3", 601, new DateTime(2024, 1, 3));
 
             var status = _dao.GetStatusesByPguIdFirstWithPrefix("P-1", "C");
 
@@ -125,6 +127,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(new DateTime(2024, 1, 4, 10, 30, 0), status.StatusChangeDate);
             Assert.Equal(602, status.StatusCode);
             Assert.Null(_dao.GetStatusesByPguIdFirstWithPrefix("P-2", "C"));
+            Assert.Null(_dao.GetStatusesByPguIdFirstWithPrefix("P-3", "C"));
         }
     }
 }

@@ -63,6 +63,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Assert.Equal(new long[] { 3, 4 }, Ids(_dao.GetForRegion50(70, "AttractionRegistrationInfo")));
             Assert.Equal(new long[] { 7 }, Ids(_dao.GetForRegion50(70, "AttractionRegistration")));
             Assert.Equal(new long[] { 3, 4, 7, 22, 23, 25, 57, 70, 79, 81, 801 }, Ids(_dao.GetForRegion50(null, "CarRegistrationMain", true)));
+            Assert.Equal(new long[] { 3, 4, 22, 23, 25, 70, 79, 81, 801 }, Ids(_dao.GetForRegion50(null, "AttractionRegistrationSvrChange", true)));
             Assert.Empty(_dao.GetForRegion50(1, "CarRegistrationMain"));
             Assert.Empty(_dao.GetForRegion50(79, "Unknown"));
         }

@@ -31,6 +31,7 @@ namespace IS.DaldeNia.DAL.EPGU.Tests
             Current.RegionCode = 76;
             var year = DateTime.Now.Year;
             Statement("EPGUTechnicalEstimationSet", "[" + year + "] 04-12-00/3", new DateTime(2024, 1, 1), 503, notFromPortal: true, inspectorate: 4);
+            Statement("EPGUTechnicalEstimationSet", "[" + (year - 10) + "] 04-12-00/90", new DateTime(2024, 1, 1), 503, notFromPortal: true, inspectorate: 4);
             Assert.Equal("[" + year + "] 04-12-00/4", dao.GetEPGUStatementPguId76(4, "12", null));
             Assert.Equal(7601200000001, dao.GetEPGUTechnicalEstimationPguId());
         }

@@ -94,22 +94,22 @@ namespace IS.DaldeNia.DAL.EPGU
             if (Current.RegionCode == 76)
             {
                 string query = @"Select PguId from (Select sst.PguId,sst.NotFromPortal,sst.Inspectorate FROM [dbo].[EPGUCertificateIssueStatementSet] sst UNION ALL SELECT sst2.PguId,sst2.NotFromPortal,sst2.Inspectorate FROM [dbo].[EPGUTempCertificateIssueStatementSet] sst2 UNION ALL SELECT sst3.PguId,sst3.NotFromPortal,sst3.Inspectorate FROM [dbo].[EPGUTimeResolutionIssueStatementSet] sst3) as PguIdAll where " +
-                "(PguIdAll.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%') AND (" +
+                "(PguIdAll.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%') AND (" +
                 "PguIdAll.PguId like '%-' + {1} + '-%') AND (PguIdAll.NotFromPortal=1) AND (PguIdAll.Inspectorate={0}) AND (CHARINDEX('/',PguIdAll.PguId)<>0) AND " +
-                "Not Exists (Select sstm.PguId FROM [dbo].[EPGUCertificateIssueStatementSet] sstm where sstm.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%' AND sstm.PguId like '%-' + {1} + '-%' AND sstm.NotFromPortal=1 AND sstm.Inspectorate={0} AND CHARINDEX('/',sstm.PguId)" +
+                "Not Exists (Select sstm.PguId FROM [dbo].[EPGUCertificateIssueStatementSet] sstm where sstm.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%' AND sstm.PguId like '%-' + {1} + '-%' AND sstm.NotFromPortal=1 AND sstm.Inspectorate={0} AND CHARINDEX('/',sstm.PguId)" +
                 "<>0 AND CAST(substring(sstm.PguId,CHARINDEX('/',sstm.PguId)+1,LEN(sstm.PguId)-CHARINDEX('/',sstm.PguId)) as int)" +
                 ">CAST(substring(PguIdAll.PguId,CHARINDEX('/',PguIdAll.PguId)+1,LEN(PguIdAll.PguId)-CHARINDEX('/',PguIdAll.PguId)) as int)) " +
-                "AND Not Exists (Select sstm2.PguId FROM [dbo].[EPGUTempCertificateIssueStatementSet] sstm2 where sstm2.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%' " +
+                "AND Not Exists (Select sstm2.PguId FROM [dbo].[EPGUTempCertificateIssueStatementSet] sstm2 where sstm2.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%' " +
                 "AND sstm2.PguId like '%-' + {1} + '-%' AND sstm2.NotFromPortal=1 AND sstm2.Inspectorate={0} AND " +
                 "CHARINDEX('/',sstm2.PguId)<>0 AND CAST(substring(sstm2.PguId,CHARINDEX('/',sstm2.PguId)+1,LEN(sstm2.PguId)-CHARINDEX('/',sstm2.PguId)" +
                 ") as int)>CAST(substring(PguIdAll.PguId,CHARINDEX('/',PguIdAll.PguId)+1,LEN(PguIdAll.PguId)-CHARINDEX('/',PguIdAll.PguId)" +
-                ") as int)) AND Not Exists (Select sstm3.PguId FROM [dbo].[EPGUTimeResolutionIssueStatementSet] sstm3 where sstm3.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%' " +
+                ") as int)) AND Not Exists (Select sstm3.PguId FROM [dbo].[EPGUTimeResolutionIssueStatementSet] sstm3 where sstm3.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%' " +
                 "AND sstm3.PguId like '%-' + {1} + '-%' AND sstm3.NotFromPortal=1 AND " +
                 "sstm3.Inspectorate={0} AND CHARINDEX('/',sstm3.PguId)<>0 AND CAST(substring(sstm3.PguId,CHARINDEX('/',sstm3.PguId)+1," +
                 "LEN(sstm3.PguId)-CHARINDEX('/',sstm3.PguId)) as int)>CAST(substring(PguIdAll.PguId,CHARINDEX('/',PguIdAll.PguId)+1," +
                 "LEN(PguIdAll.PguId)-CHARINDEX('/',PguIdAll.PguId)) as int))";
 
-                var maxPguId = _unitOfWork.ExecuteQuery<string>(query, new object[] { inspectorateCode, unitNumber ?? string.Empty }).FirstOrDefault();
+                var maxPguId = _unitOfWork.ExecuteQuery<string>(query, new object[] { inspectorateCode, unitNumber ?? "0" }).FirstOrDefault();
 
                 if (maxPguId != string.Empty && maxPguId != null)
                 {

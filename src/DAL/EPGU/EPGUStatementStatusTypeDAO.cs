@@ -220,7 +220,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
                 if (statusCode == 771051211 && fromPortal) return new List<EPGUStatementStatusType>();
 
-                if (statusCode == 771051211 && !fromPortal) return _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE Id in (771060111)").ToList();
+                if (statusCode == 771051211 && !fromPortal) return _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE Id in (771060111, 771080411)").ToList();
 
                 if (statusCode == 778111211) return _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE Id in (771060111, 771080411)").ToList();
 

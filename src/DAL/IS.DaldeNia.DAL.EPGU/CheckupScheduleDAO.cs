@@ -30,7 +30,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public void DeleteByTime(DateTime dt)
         {
-            foreach(var v in _unitOfWork.DbSet<CheckupSchedule>().Where(x=>x.StartDate==dt).ToList())
+            foreach(var v in _unitOfWork.DbSet<CheckupSchedule>().Where(x=>x.StartDate==dt && x.Inspectorate_Id == Current.Inspectorate_Id).ToList())
                 _unitOfWork.DbSet<CheckupSchedule>().Remove(v);
 
             _unitOfWork.SaveChanges();
@@ -38,7 +38,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public string GetPguIdByTime(DateTime dt)
         {
-            var res = _unitOfWork.DbSet<CheckupSchedule>().Where(x => x.StartDate == dt).First();
+            var res = _unitOfWork.DbSet<CheckupSchedule>().Where(x => x.StartDate == dt && x.Inspectorate_Id == Current.Inspectorate_Id).First();
             return res.PguId;
         }
 

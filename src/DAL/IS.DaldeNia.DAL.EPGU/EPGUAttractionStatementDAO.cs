@@ -58,15 +58,15 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             if (Current.RegionCode == 76)
             {
-                string sql = @"Select sst.PguId FROM [dbo].[EPGUAttractionStatementSet] sst where sst.PguId like '%[["+DateTime.Now.Year+"]]%'" +
+                string sql = @"Select sst.PguId FROM [dbo].[EPGUAttractionStatementSet] sst where sst.PguId like '%[[]"+DateTime.Now.Year+"]%'" +
                 " AND sst.PguId like '%-' + {1} + '-%'" +
                         " AND sst.NotFromPortal=1 AND sst.Inspectorate={0} AND CHARINDEX('/',sst.PguId)<>0" +
-                         " AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUAttractionStatementSet] sst2 where sst2.PguId like '%[[" +DateTime.Now.Year + "]]%'" +
+                         " AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUAttractionStatementSet] sst2 where sst2.PguId like '%[[]" +DateTime.Now.Year + "]%'" +
                          " AND sst2.PguId like '%-' + {1} + '-%' AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0} AND CHARINDEX('/',sst2.PguId)<>0" +
                          " AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>" +
                          " CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
 
-                var data = _unitOfWork.ExecuteQuery<string>(sql, inspectorateCode, unitNumber ?? string.Empty).FirstOrDefault();
+                var data = _unitOfWork.ExecuteQuery<string>(sql, inspectorateCode, unitNumber ?? "0").FirstOrDefault();
                 if (data != string.Empty && data!=null)
                 {
                     return @"[" + DateTime.Now.Year + @"] 04-" + (unitNumber != null ? unitNumber : "0") + @"-" + (themeCode != null ? themeCode : "00")+"/" +(Convert.ToInt64(data.Substring(data.IndexOf("/")+1))+1);

@@ -92,9 +92,9 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             if(Current.RegionCode == 76)
             {
-                string strSql = "Select sst.PguId FROM [dbo].[EPGUCarRegistrationStatementSet] sst where sst.PguId like '%[["+DateTime.Now.Year.ToString()+"]]%' AND sst.PguId like {1} AND sst.NotFromPortal=1 AND sst.Inspectorate={0} AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUCarRegistrationStatementSet] sst2 where sst2.PguId like '%[["+DateTime.Now.Year.ToString()+"]]%' AND sst2.PguId like {1} AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0} AND CHARINDEX('/',sst2.PguId)<>0 AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
+                string strSql = "Select sst.PguId FROM [dbo].[EPGUCarRegistrationStatementSet] sst where sst.PguId like '%[[]"+DateTime.Now.Year.ToString()+"]%' AND sst.PguId like {1} AND sst.NotFromPortal=1 AND sst.Inspectorate={0} AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUCarRegistrationStatementSet] sst2 where sst2.PguId like '%[[]"+DateTime.Now.Year.ToString()+"]%' AND sst2.PguId like {1} AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0} AND CHARINDEX('/',sst2.PguId)<>0 AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
 
-                string PguIdMax = _unitOfWork.ExecuteQuery<String>(strSql, inspectorateCode, "%-" + unitNumber + "-%").FirstOrDefault();
+                string PguIdMax = _unitOfWork.ExecuteQuery<String>(strSql, inspectorateCode, "%-" + (unitNumber ?? "0") + "-%").FirstOrDefault();
                 if (PguIdMax != string.Empty && PguIdMax != null)
                 {
                     return "["+DateTime.Now.Year.ToString()+"] 04-"+((unitNumber != null) ? unitNumber : "0")+"-"+((themeCode != null) ? themeCode : "00")+"/" + (Convert.ToInt64(PguIdMax.Substring(PguIdMax.IndexOf("/") + 1)) + 1) ;
@@ -118,7 +118,7 @@ namespace IS.DaldeNia.DAL.EPGU
         /// <returns>Идентификатор заявления</returns>
         public long? GetIdByPguId(string pguId)
         {
-            return _unitOfWork.ExecuteQuery<long>("SELECT Id FROM EPGUCarRegistrationStatementSet WHERE PguId = {0}", pguId).FirstOrDefault();
+            return _unitOfWork.ExecuteQuery<long?>("SELECT Id FROM EPGUCarRegistrationStatementSet WHERE PguId = {0}", pguId).FirstOrDefault();
 
         }
 
@@ -128,7 +128,7 @@ namespace IS.DaldeNia.DAL.EPGU
             {
                 List<EPGUOperationsInformationView> cars = new List<EPGUOperationsInformationView>();
 
-                cars = _unitOfWork.ExecuteQuery<EPGUOperationsInformationView>(@"SELECT IsInMortgage, IsInConstraint, IsInLeasing, Car_Id AS CarId, CurrentPsm, IssuedGrz FROM dbo.fnGetCar(null, {0}, 0, 0) 
+                cars = _unitOfWork.ExecuteQuery<EPGUOperationsInformationView>(@"SELECT IsInMortgage, IsInConstraint, IsInLeasing, Car_Id AS CarId, CurrentPsm, IssuedGrz, Number FROM dbo.fnGetCar(null, {0}, 0, 0) 
                                                                                WHERE (IssuedGrz = {1} AND CurrentPsm = {2}) OR IssuedGrz = {1} OR CurrentPsm = {2}", DateTime.Now, grz, psm).ToList();
                 if (cars.Count > 1)
                 {
@@ -211,9 +211,9 @@ namespace IS.DaldeNia.DAL.EPGU
                 long lastCustomClaimNumber;
                 if (string.IsNullOrEmpty(customClaimNumber))
                 {
-                    lastCustomClaimNumber = 1;
+                    customClaimNumber = "0";
                 }
-                else if (long.TryParse(customClaimNumber, out lastCustomClaimNumber))
+                if (long.TryParse(customClaimNumber, out lastCustomClaimNumber))
                 {
                     long lastCustomClaimCheckupNumber;
                     string checkupCustomClaimNumber = _unitOfWork.DbSet<EPGUCarCheckupStatement>().Where(e => e.StatementDate.Value.Year == DateTime.Now.Year).Select(e => e.CustomClaimNumber).Max();

@@ -170,7 +170,7 @@ namespace IS.DaldeNia.DAL.EPGU
             {
                 query = "SELECT Id FROM (SELECT * FROM(SELECT *, CAST(0 AS BIT) AS IsSelection FROM(" + query + ") t) t WHERE 1 = 1 " + customSearch + ") t";
             }
-            return _unitOfWork.ExecuteQuery<long>(query, startDate, endDate)
+            return _unitOfWork.ExecuteQuery<long>(query, startDate, endDate, expirationDaysLeft)
                 .ToList();
         }
         #endregion

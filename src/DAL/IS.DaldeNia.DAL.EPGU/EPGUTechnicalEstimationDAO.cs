@@ -59,10 +59,10 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             if (Current.RegionCode == 76)
             {
-                var unitNumberSql = (unitNumber ?? string.Empty).Replace("'", "''");
-                var query = @"Select sst.PguId FROM [dbo].[EPGUTechnicalEstimationSet] sst where sst.PguId like '%[[" + DateTime.Now.Year.ToString() + @"]]%'
+                var unitNumberSql = (unitNumber ?? "0").Replace("'", "''");
+                var query = @"Select sst.PguId FROM [dbo].[EPGUTechnicalEstimationSet] sst where sst.PguId like '%[[]" + DateTime.Now.Year.ToString() + @"]%'
                                 AND sst.PguId like '%-" + unitNumberSql + @"-%' AND sst.NotFromPortal=1 AND sst.Inspectorate={0} AND CHARINDEX('/',sst.PguId)<>0
-                                AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUTechnicalEstimationSet] sst2 where sst2.PguId like '%[[" + DateTime.Now.Year.ToString() + @"]]%'
+                                AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUTechnicalEstimationSet] sst2 where sst2.PguId like '%[[]" + DateTime.Now.Year.ToString() + @"]%'
                                 AND sst2.PguId like '%-" + unitNumberSql + @"-%' AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0} AND CHARINDEX('/',sst2.PguId)<>0
                                 AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
                 var pguId = _unitOfWork.ExecuteQuery<string>(query, inspectorateCode).FirstOrDefault();

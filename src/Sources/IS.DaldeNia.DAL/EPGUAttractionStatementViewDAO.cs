@@ -122,12 +122,12 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             if (string.IsNullOrEmpty(status))
             {
-                return string.Empty;
+                return "NULL";
             }
             long code;
             return string.Join(",", status.Split(',')
                 .Select(s => s.Trim())
-                .Where(s => long.TryParse(s, out code)));
+                .Where(s => long.TryParse(s, out code)).DefaultIfEmpty("NULL"));
         }
 
         public override EPGUAttractionStatementView GetById(long id)

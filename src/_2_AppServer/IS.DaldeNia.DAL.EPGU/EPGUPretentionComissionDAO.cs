@@ -55,11 +55,11 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             if (Current.RegionCode == 76)//Ярославль
             {
-                var queryPguId = "Select sst.PguId FROM [dbo].[EPGUPretentionComissionSet] sst where sst.PguId like '%[["
-                    + DateTime.Now.Year.ToString() +@"]]%' AND sst.PguId like '%-' + {1} + '-%' AND sst.NotFromPortal=1 AND sst.Inspectorate={0} AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUPretentionComissionSet] sst2 where sst2.PguId like '%[["
-                    + DateTime.Now.Year.ToString() + @"]]%' AND sst2.PguId like '%-' + {1} + '-%' AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0} AND CHARINDEX('/',sst2.PguId)<>0 AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
+                var queryPguId = "Select sst.PguId FROM [dbo].[EPGUPretentionComissionSet] sst where sst.PguId like '%[[]"
+                    + DateTime.Now.Year.ToString() +@"]%' AND sst.PguId like '%-' + {1} + '-%' AND sst.NotFromPortal=1 AND sst.Inspectorate={0} AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUPretentionComissionSet] sst2 where sst2.PguId like '%[[]"
+                    + DateTime.Now.Year.ToString() + @"]%' AND sst2.PguId like '%-' + {1} + '-%' AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0} AND CHARINDEX('/',sst2.PguId)<>0 AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
 
-                var queryResult = _unitOfWork.ExecuteQuery<string>(queryPguId, inspectorateCode, unitNumber ?? string.Empty).FirstOrDefault();
+                var queryResult = _unitOfWork.ExecuteQuery<string>(queryPguId, inspectorateCode, unitNumber ?? "0").FirstOrDefault();
 
                 if (queryResult != string.Empty && queryResult != null)
                     return "[" + DateTime.Now.Year.ToString() + "] 04-" +  (unitNumber ?? "0") + "-" + (themeCode ?? "00") + "/" + (Convert.ToInt64(queryResult.Substring(queryResult.IndexOf("/") + 1)) + 1).ToString();

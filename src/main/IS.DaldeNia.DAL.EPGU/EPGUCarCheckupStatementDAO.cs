@@ -71,14 +71,14 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             if (Current.RegionCode == 76)
             {
-                string query = "Select sst.PguId FROM [dbo].[EPGUCarCheckupStatementSet] sst where sst.PguId like '%[["
+                string query = "Select sst.PguId FROM [dbo].[EPGUCarCheckupStatementSet] sst where sst.PguId like '%[[]"
                        + DateTime.Now.Year.ToString()
-                       + "]]%' AND sst.PguId like '%-' + {1} + '-%' AND sst.NotFromPortal=1 AND sst.Inspectorate={0}" +
-                               " AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUCarCheckupStatementSet] sst2 where sst2.PguId like '%[["
+                       + "]%' AND sst.PguId like '%-' + {1} + '-%' AND sst.NotFromPortal=1 AND sst.Inspectorate={0}" +
+                               " AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUCarCheckupStatementSet] sst2 where sst2.PguId like '%[[]"
                        + DateTime.Now.Year.ToString()
-                       + "]]%' AND sst2.PguId like '%-' + {1} + '-%' AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0}" +
+                       + "]%' AND sst2.PguId like '%-' + {1} + '-%' AND sst2.NotFromPortal=1 AND sst2.Inspectorate={0}" +
                                " AND CHARINDEX('/',sst2.PguId)<>0 AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
-                var PguId = _unitOfWork.ExecuteQuery<string>(query, inspectorateCode, unitNumber ?? string.Empty).FirstOrDefault();
+                var PguId = _unitOfWork.ExecuteQuery<string>(query, inspectorateCode, unitNumber ?? "0").FirstOrDefault();
                 if (PguId != string.Empty && PguId != null)
                 {
                     return "[" + DateTime.Now.Year.ToString() + "] " + "04"
@@ -107,12 +107,12 @@ namespace IS.DaldeNia.DAL.EPGU
                 string maximumNum = DbSet.Where(e => e.StatementDate.Value.Year == DateTime.Now.Year)
                     .Select(e => e.CustomClaimNumber).Max();
                 long result;
-                //если номера не было, то возвращаем первый
+                //если номера не было, то начинаем с нуля
                 if (string.IsNullOrEmpty(maximumNum))
                 {
-                    result = 1;
+                    maximumNum = "0";
                 }
-                else if (long.TryParse(maximumNum, out result))
+                if (long.TryParse(maximumNum, out result))
                 {
                     long maxReg;
                     if (long.TryParse(_unitOfWork.DbSet<EPGUCarRegistrationStatement>().Where(e => e.StatementDate.Value.Year == DateTime.Now.Year)
@@ -166,7 +166,7 @@ namespace IS.DaldeNia.DAL.EPGU
         public long? GetIdByPguId(string pguId)
         {
             return DbSet.Where(x => x.PguId == pguId)
-                .Select(x => x.Id)
+                .Select(x => (long?)x.Id)
                 .FirstOrDefault();
         }
 

@@ -60,7 +60,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 " SELECT sst3.PguId,sst3.NotFromPortal,sst3.Inspectorate" +
                 " FROM [dbo].[EPGUTimeResolutionIssueStatementSet] sst3) as PguIdAll" +
                 " where" +
-                " (PguIdAll.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%')" +
+                " (PguIdAll.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%')" +
                 " AND (PguIdAll.PguId like '%-' + {1} + '-%')" +
                 " AND (PguIdAll.NotFromPortal=1)" +
                 " AND (PguIdAll.Inspectorate={0})" +
@@ -69,7 +69,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 " (Select sstm.PguId" +
                 " FROM [dbo].[EPGUCertificateIssueStatementSet] sstm" +
                 " where" +
-                " sstm.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%'" +
+                " sstm.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%'" +
                 " AND sstm.PguId like '%-' + {1} + '-%'" +
                 " AND sstm.NotFromPortal=1" +
                 " AND sstm.Inspectorate={0}" +
@@ -79,7 +79,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 " (Select sstm2.PguId" +
                 " FROM [dbo].[EPGUTempCertificateIssueStatementSet] sstm2" +
                 " where" +
-                " sstm2.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%'" +
+                " sstm2.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%'" +
                 " AND sstm2.PguId like '%-' + {1} + '-%'" +
                 " AND sstm2.NotFromPortal=1" +
                 " AND sstm2.Inspectorate={0}" +
@@ -89,13 +89,13 @@ namespace IS.DaldeNia.DAL.EPGU
                 " (Select sstm3.PguId" +
                 " FROM [dbo].[EPGUTimeResolutionIssueStatementSet] sstm3" +
                 " where" +
-                " sstm3.PguId like '%[[" + DateTime.Now.Year.ToString() + "]]%'" +
+                " sstm3.PguId like '%[[]" + DateTime.Now.Year.ToString() + "]%'" +
                 " AND sstm3.PguId like '%-' + {1} + '-%'" +
                 " AND sstm3.NotFromPortal=1" +
                 " AND sstm3.Inspectorate={0}" +
                 " AND CHARINDEX('/',sstm3.PguId)<>0" +
                 " AND CAST(substring(sstm3.PguId,CHARINDEX('/',sstm3.PguId)+1,LEN(sstm3.PguId)-CHARINDEX('/',sstm3.PguId)) as int)>CAST(substring(PguIdAll.PguId,CHARINDEX('/',PguIdAll.PguId)+1,LEN(PguIdAll.PguId)-CHARINDEX('/',PguIdAll.PguId)) as int))";
-                string maxApplyNumber = _unitOfWork.ExecuteQuery<string>(sql, inspectorateCode, unitNumber ?? string.Empty).FirstOrDefault();
+                string maxApplyNumber = _unitOfWork.ExecuteQuery<string>(sql, inspectorateCode, unitNumber ?? "0").FirstOrDefault();
                 if (maxApplyNumber != string.Empty && maxApplyNumber != null)
                     return "[" + DateTime.Now.Year.ToString() + "]" + " 04-" +
                            ((null==unitNumber)?"0":unitNumber) + "-" + ((null==themeCode)?"00":themeCode) + "/" +

@@ -591,7 +591,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
         {
             string fullNameCategories = string.Empty;
             bool isCategory = false;
-            string fullName = argument.Surname == null ? null : (argument.Surname + " " + argument.FirstName + " " + argument.MiddleName).Replace("\"", "").Replace("''", "").Replace("*", "").Replace("(", "").Replace(")", "").Replace("-", "").Replace("_", "").Replace("#", "").Replace(" ", "").ToUpper();
+            string fullName = argument.Surname == null ? null : (argument.Surname + " " + argument.FirstName + " " + argument.MiddleName).Replace("\"", "").Replace("'", "").Replace("*", "").Replace("(", "").Replace(")", "").Replace("-", "").Replace("_", "").Replace("#", "").Replace(" ", "").ToUpper();
 
             using (UnitOfWork uow = new UnitOfWork())
             {
@@ -627,7 +627,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                 long? id = null;
                 foreach (var item in FoundPersons)
                 {
-                    if (!string.IsNullOrEmpty(item.Categories) && (item.Categories + ",").Contains(searchCategory + ","))
+                    if (isCategory && !string.IsNullOrEmpty(item.Categories) && (item.Categories + ",").Contains(searchCategory + ","))
                     {
                         id = item.Id;
                     }
@@ -1029,7 +1029,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                 string[] resultRegions = s.Split(new char[] { '&' });
                 foreach (var item in resultRegions)
                 {
-                    if (item.IndexOf(usmtId.ToString()) != -1)
+                    if (item.IndexOf("#" + usmtId + "?") != -1)
                     {
                         resultRegion = item;
                     }

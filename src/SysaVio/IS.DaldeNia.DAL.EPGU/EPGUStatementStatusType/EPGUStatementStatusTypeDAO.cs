@@ -229,6 +229,7 @@ namespace IS.DaldeNia.DAL.EPGU
             {
                 if (pguStatements[i].PrefixCode != prefix)
                 {
+                    if (i == 0) break;
                     result = pguStatements[i - 1];
                 }
             }            

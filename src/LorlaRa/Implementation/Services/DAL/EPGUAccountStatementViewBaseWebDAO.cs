@@ -123,7 +123,7 @@ namespace IS.DaldeNia.DAL.EPGU
             }
 
             if (onlyMine == true)
-                eingVal = " AND v.ResponsibleInspector_Id IN (" + idString + ")";
+                eingVal += " AND v.ResponsibleInspector_Id IN (" + idString + ")";
             return eingVal;
         }
 

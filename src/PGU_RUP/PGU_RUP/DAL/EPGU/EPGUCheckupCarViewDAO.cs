@@ -44,7 +44,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 var safeIds = string.Join(",", (ePGUCheckupCarIds ?? string.Empty).Split(',')
                     .Select(s => s.Trim())
                     .Where(s => s.Length > 0)
-                    .Select(s => long.Parse(s).ToString(CultureInfo.InvariantCulture)));
+                    .Select(s => long.Parse(s).ToString(CultureInfo.InvariantCulture)).DefaultIfEmpty("NULL"));
 
                 return _unitOfWork.ExecuteQuery<EPGUCheckupCarView>(
                     "SELECT * FROM vwEPGUCheckupCar " +

@@ -20,7 +20,7 @@ namespace IS.DaldeNia.DAL.EPGU
         public IList GetCheckupTrakMashs(long operation_Id)
         {
             return
-                _unitOfWork.ExecuteQuery<EPGUCheckupCar>(
+                _unitOfWork.ExecuteQuery<EPGUCheckupTrakMash>(
                 "SELECT * FROM EPGUCheckupTrakMashSet mcs WHERE mcs.EPGUCarCheckupStatement_Id=" + operation_Id + " ORDER BY mcs.TrakMashIssueDate").ToList();
         }
 

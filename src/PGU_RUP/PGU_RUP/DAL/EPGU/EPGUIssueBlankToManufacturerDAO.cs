@@ -74,13 +74,13 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             if (Current.RegionCode == 76)
             {
-                var query = "Select sst.PguId FROM [dbo].[EPGUIssueBlankToManufacturerSet] sst Where sst.PguId like '%[[" + DateTime.Now.Year + "]]%' " +
+                var query = "Select sst.PguId FROM [dbo].[EPGUIssueBlankToManufacturerSet] sst Where sst.PguId like '%[[]" + DateTime.Now.Year + "]%' " +
                                                 "AND sst.PguId like {1} AND sst.NotFromPortal=1 AND sst.CreatedInspectorate={0} " +
-                                                "AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUIssueBlankToManufacturerSet] sst2 Where sst2.PguId like '%[[" + DateTime.Now.Year + "]]%' " +
+                                                "AND CHARINDEX('/',sst.PguId)<>0 AND Not Exists (Select sst2.PguId FROM [dbo].[EPGUIssueBlankToManufacturerSet] sst2 Where sst2.PguId like '%[[]" + DateTime.Now.Year + "]%' " +
                                                 "AND sst2.PguId like {1} AND sst2.NotFromPortal=1 AND sst2.CreatedInspectorate={0} AND CHARINDEX('/',sst2.PguId)<>0 AND " + "CAST(" +
                                                 "substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId))" +
                                                 " as int)>CAST(" + "substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId))" + " as int))";
-                string lastStatement = _unitOfWork.ExecuteQuery<string>(query, inspectorateCode, "%-" + unitNumber + "-%").FirstOrDefault();
+                string lastStatement = _unitOfWork.ExecuteQuery<string>(query, inspectorateCode, "%-" + (unitNumber ?? "0") + "-%").FirstOrDefault();
                 if (lastStatement != string.Empty && lastStatement != null)
                 {
                     long result = Convert.ToInt64(lastStatement.Substring(lastStatement.IndexOf("/") + 1)) + 1;
