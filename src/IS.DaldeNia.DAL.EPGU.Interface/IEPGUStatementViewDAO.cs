@@ -1,7 +1,6 @@
 using IS.DaldeNia.Core.Data;
 using System;
 using System.Collections.Generic;
-using Int16 = System.Int16;
 
 namespace IS.DaldeNia.DAL.EPGU.Interface
 {

@@ -123,7 +123,7 @@ namespace IS.DaldeNia.DAL.EPGU.PguServiceReference {
         }
         
         public PguSendService50Client(string endpointConfigurationName) : 
-                base(GetBindingForEndpoint(endpointConfigurationName), (System.ServiceModel.EndpointAddress)null) {
+                base(GetBindingForEndpoint(endpointConfigurationName), null) {
         }
         
         public PguSendService50Client(string endpointConfigurationName, string remoteAddress) : 

@@ -20,8 +20,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public IList GetEducationDocuments(long operation_Id)
         {
-            var result = _unitOfWork.ExecuteQuery<EPGUEducationDocument>("SELECT * FROM EPGUEducationDocumentSet mcs WHERE mcs.EPGUCertificateIssueStatement_Id=" + operation_Id.ToString() + " ORDER BY mcs.EducationDocumentType").ToList();
-            return result;
+            return _unitOfWork.ExecuteQuery<EPGUEducationDocument>("SELECT * FROM EPGUEducationDocumentSet mcs WHERE mcs.EPGUCertificateIssueStatement_Id=" + operation_Id.ToString() + " ORDER BY mcs.EducationDocumentType").ToList();
         }
 
         public List<EPGUEducationDocument> Get(long id)

@@ -20,8 +20,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public IList GetEducationInfos(long statement_Id)
         {
-            var result = _unitOfWork.ExecuteQuery<EPGUEducationInfo>("SELECT * FROM EPGUEducationInfoSet mcs WHERE mcs.EPGUEducationLicenseStatement_Id=" + statement_Id.ToString()+ " ORDER BY mcs.Code").ToList();
-            return result;
+            return _unitOfWork.ExecuteQuery<EPGUEducationInfo>("SELECT * FROM EPGUEducationInfoSet mcs WHERE mcs.EPGUEducationLicenseStatement_Id=" + statement_Id.ToString()+ " ORDER BY mcs.Code").ToList();
         }
 
         public List<EPGUEducationInfo> Get(long id)

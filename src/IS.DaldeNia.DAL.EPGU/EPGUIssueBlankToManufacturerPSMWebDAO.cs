@@ -13,7 +13,7 @@ namespace IS.DaldeNia.DAL.EPGU
         }
         public List<EPGUIssueBlankToManufacturerPSM> GetAllByStatementId(long id, IDictionary<string, SearchItem> searchBy, IDictionary<string, string> searchByType, string sort, string defaultSortString = "Code: true")
         {
-            return LinqToQueryableExtensions.OrderDynamic(LinqToQueryableExtensions.WhereDynamic(System.Linq.Queryable.Where(this.DbSetView, p => p.EPGUIssueBlankToManufacturerId == id), searchBy, searchByType), sort, defaultSortString).ToList();
+            return DbSetView.Where(p => p.EPGUIssueBlankToManufacturerId == id).WhereDynamic(searchBy, searchByType).OrderDynamic(sort, defaultSortString).ToList();
         }
     }
 }

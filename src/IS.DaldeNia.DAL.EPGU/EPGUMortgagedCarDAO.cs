@@ -21,8 +21,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public IList GetMortgagedCars(long operation_Id)
         {
-            var result = _unitOfWork.ExecuteQuery<EPGUMortgagedCar>("SELECT * FROM EPGUMortgagedCarSet mcs WHERE mcs.EPGUMortgageStatement_Id=" + operation_Id.ToString() + " ORDER BY mcs.CarName").ToList();
-            return result;
+            return _unitOfWork.ExecuteQuery<EPGUMortgagedCar>("SELECT * FROM EPGUMortgagedCarSet mcs WHERE mcs.EPGUMortgageStatement_Id=" + operation_Id.ToString() + " ORDER BY mcs.CarName").ToList();
         }
 
         public List<EPGUMortgagedCar> Get(long id)

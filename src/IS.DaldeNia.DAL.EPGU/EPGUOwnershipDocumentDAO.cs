@@ -17,8 +17,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public IList GetOwnershipDocuments(long registration_Id)
         {
-            var result = _unitOfWork.ExecuteQuery<EPGUOwnershipDocument>("SELECT * FROM EPGUOwnershipDocumentSet WHERE EPGUCarRegistrationStatement_Id=" + registration_Id.ToString() + " ORDER BY OwnershipDocumentType").ToList();
-            return result;
+            return _unitOfWork.ExecuteQuery<EPGUOwnershipDocument>("SELECT * FROM EPGUOwnershipDocumentSet WHERE EPGUCarRegistrationStatement_Id=" + registration_Id.ToString() + " ORDER BY OwnershipDocumentType").ToList();
         }
         public override void DeleteAndCommit(EPGUOwnershipDocument entity)
         {

@@ -20,9 +20,7 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             try
             {
-                var result =
-                _unitOfWork.ExecuteQuery<EPGUPaymentView>(QueryGetByGISGMPPaymentId(gISGMPPaymentid)).ToList();
-                return result;
+                return _unitOfWork.ExecuteQuery<EPGUPaymentView>(QueryGetByGISGMPPaymentId(gISGMPPaymentid)).ToList();
             }
             catch(Exception ex)
             {
@@ -39,9 +37,7 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             try
             {
-                var result =
-                _unitOfWork.ExecuteQuery<EPGUPaymentView>(QueryGetByPguId(pguId)).ToList();
-                return result;
+                return _unitOfWork.ExecuteQuery<EPGUPaymentView>(QueryGetByPguId(pguId)).ToList();
             }
             catch (Exception ex)
             {

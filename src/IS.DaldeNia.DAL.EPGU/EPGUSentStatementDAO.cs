@@ -48,7 +48,7 @@ namespace IS.DaldeNia.DAL.EPGU
                             query = carRegistrationStatements
                                 .GroupJoin(sentCarRegistrationStatements,
                                     st => new {Id = (long?) st.Id, ServiceGroup = (long?) serviceGroupId.Value},
-                                    sentst => new {Id = (long?) sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
+                                    sentst => new {Id = sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
                                     (st, joinsentst) => new {st, joinsentst})
                                 .SelectMany(h => h.joinsentst.DefaultIfEmpty(), (h, subsentst) => new RequestDTO {Statement = h.st, SentStatement = subsentst});
 
@@ -60,7 +60,7 @@ namespace IS.DaldeNia.DAL.EPGU
                             query = carCheckupStatements
                                 .GroupJoin(sentCarCheckupStatements,
                                     st => new {Id = (long?) st.Id, ServiceGroup = (long?) serviceGroupId.Value},
-                                    sentst => new {Id = (long?) sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
+                                    sentst => new {Id = sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
                                     (st, joinsentst) => new {st, joinsentst})
                                 .SelectMany(h => h.joinsentst.DefaultIfEmpty(), (h, subsentst) => new RequestDTO {Statement = h.st, SentStatement = subsentst});
                             break;
@@ -71,7 +71,7 @@ namespace IS.DaldeNia.DAL.EPGU
                             query = certificateIssueStatements
                                 .GroupJoin(sentCertificateIssueStatements,
                                     st => new {Id = (long?) st.Id, ServiceGroup = (long?) serviceGroupId.Value},
-                                    sentst => new {Id = (long?) sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
+                                    sentst => new {Id = sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
                                     (st, joinsentst) => new {st, joinsentst})
                                 .SelectMany(h => h.joinsentst.DefaultIfEmpty(), (h, subsentst) => new RequestDTO {Statement = h.st, SentStatement = subsentst});
                             break;
@@ -82,7 +82,7 @@ namespace IS.DaldeNia.DAL.EPGU
                             query = attractionStatements
                                 .GroupJoin(sentAttractionStatements,
                                     st => new {Id = (long?) st.Id, ServiceGroup = (long?) serviceGroupId.Value},
-                                    sentst => new {Id = (long?) sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
+                                    sentst => new {Id = sentst.Statement_Id, ServiceGroup = sentst.EPGUServiceGroup_Id},
                                     (st, joinsentst) => new {st, joinsentst})
                                 .SelectMany(h => h.joinsentst.DefaultIfEmpty(), (h, subsentst) => new RequestDTO {Statement = h.st, SentStatement = subsentst});
                             break;

@@ -34,8 +34,8 @@ namespace IS.DaldeNia.DAL.EPGU
             var note = string.Empty;
 
             EPGUStatementStatus searchStatus = DbSet.Where(x => x.Object_Id == pguId &&
-                    (x.StatusCode == (long)4
-                    || x.StatusCode == (long)441)).FirstOrDefault();
+                    (x.StatusCode == 4
+                    || x.StatusCode == 441)).FirstOrDefault();
 
             if (searchStatus != null)
             {
@@ -47,8 +47,8 @@ namespace IS.DaldeNia.DAL.EPGU
         public bool CheckByPguIdСomplete(string pguId)
         {
             return DbSet.Where(x => x.Object_Id == pguId
-                && (x.StatusCode == (long)3
-                || x.StatusCode == (long)31))
+                && (x.StatusCode == 3
+                || x.StatusCode == 31))
                 .FirstOrDefault() != null;
         }
 

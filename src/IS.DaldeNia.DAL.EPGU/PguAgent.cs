@@ -184,8 +184,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 throw new ApplicationException("Ошибка при отправке статуса в ЕИСОУ.", exp);
             }
 
-            var result = eisouStatementCollection?.ToList();
-            return result;
+            return eisouStatementCollection?.ToList();
         }
 
     }

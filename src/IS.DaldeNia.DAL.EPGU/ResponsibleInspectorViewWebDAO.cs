@@ -59,9 +59,7 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             try
             {
-                string queryStr = GetViewByType(accountTypeEnum) + QueryByInspectorateId(inspectorate_Id) + " ORDER BY Name";
-
-                return queryStr;
+                return GetViewByType(accountTypeEnum) + QueryByInspectorateId(inspectorate_Id) + " ORDER BY Name";
             }
             catch (Exception exp)
             {
@@ -96,9 +94,7 @@ namespace IS.DaldeNia.DAL.EPGU
             {
                 var queryStr = GetQuery(accountTypeEnum, inspectorate_Id);
 
-                var resultList = _unitOfWork.ExecuteQuery<ResponsibleInspectorView>(queryStr).ToList();
-
-                return resultList;
+                return _unitOfWork.ExecuteQuery<ResponsibleInspectorView>(queryStr).ToList();
             }
             catch (Exception exp)
             {
@@ -110,10 +106,8 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             try
             {
-                var queryStr = GetQuery(accountTypeEnum, (int?)inspectorateCode);
-                var resultList = _unitOfWork.ExecuteQuery<ResponsibleInspectorView>(queryStr).ToList();
-
-                return resultList;
+                var queryStr = GetQuery(accountTypeEnum, inspectorateCode);
+                return _unitOfWork.ExecuteQuery<ResponsibleInspectorView>(queryStr).ToList();
             }
             catch (Exception exp)
             {
