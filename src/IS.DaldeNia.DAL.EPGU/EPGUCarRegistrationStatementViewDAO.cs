@@ -116,7 +116,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public override void DeleteAndCommit(EPGUCarRegistrationStatementView entity)
         {
-            if (Current.RegionCode == 50)
+            if (Current.RegionCode == RegionConsts.Moscow_50)
             {
                 var pgu = new PguAgent();
 

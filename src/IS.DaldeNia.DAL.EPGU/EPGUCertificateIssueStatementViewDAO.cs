@@ -71,8 +71,7 @@ namespace IS.DaldeNia.DAL.EPGU
 			var sql = "SELECT * FROM EPGUEducationDocumentSet ed " +
 					  "join EPGUCertificateIssueStatementSet ms on ms.Id=ed.EPGUCertificateIssueStatement_Id " +
 					  "WHERE ms.Id=" + Certificate_Id + " ORDER BY ed.IssueDate";
-			var list = _unitOfWork.ExecuteQuery<EPGUEducationDocument>(sql).ToList();
-			return list;
+			return _unitOfWork.ExecuteQuery<EPGUEducationDocument>(sql).ToList();
 		}
 
 		public override EPGUCertificateIssueStatementView GetById(long id)
@@ -82,7 +81,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
 		public override void DeleteAndCommit(EPGUCertificateIssueStatementView entity)
 		{
-			if (Current.RegionCode == 50)
+			if (Current.RegionCode == RegionConsts.Moscow_50)
 			{
 				try
 				{
@@ -309,7 +308,7 @@ namespace IS.DaldeNia.DAL.EPGU
 		public List<EPGUCertificateIssueStatementView> GetCertificateForAddToExam(long? examClient_Id)
 		{
 			var sql = @"SELECT * FROM " + viewName;
-			sql += (sql.IndexOf("WHERE") == -1 ? " WHERE " : " AND ") + "ServiceCode='CertificateIssueNew' " + (Current.RegionCode == 50 ? "AND (StatusCode IN (54, 55, 792, 552))" : "");
+			sql += (sql.IndexOf("WHERE") == -1 ? " WHERE " : " AND ") + "ServiceCode='CertificateIssueNew' " + (Current.RegionCode == RegionConsts.Moscow_50 ? "AND (StatusCode IN (54, 55, 792, 552))" : "");
 			return _unitOfWork.ExecuteQuery<EPGUCertificateIssueStatementView>(sql).ToList();
 		}
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Consts;
 using IS.DaldeNia.Platform.DAL.Common;
 
 namespace IS.DaldeNia.DAL.EPGU
@@ -15,7 +16,7 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             var query = $"SELECT Id, FullName, StatementDate,CustomPguId,RequestStatusCode, ProtocolNumbers FROM {viewName} WHERE 1 = 1 ";
             query += search;
-            if (currentRegionCode == 50)
+            if (currentRegionCode == RegionConsts.Moscow_50)
             {
                 query += "AND ServiceCode='CertificateIssueNew' AND (StatusCode IN (54, 55, 792, 552)) ";
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Consts;
 using IS.DaldeNia.Platform.Common;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.DAL.Common;
@@ -37,7 +38,7 @@ namespace IS.DaldeNia.DAL.EPGU
             beginDate = beginDate.StartOfDay();
             endDate = endDate.EndOfDay();
 
-            if (Current.RegionCode != 50)
+            if (Current.RegionCode != RegionConsts.Moscow_50)
             {
                 return _unitOfWork.ExecuteQuery<EpguReportView>(
                 "SELECT * FROM dbo.fnReportEpguStatementByInspectorate ({0}, {1}, {2}, {3}, {4}, {5}, {6}) ORDER BY Code",
