@@ -107,7 +107,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                     statusCode == 33 ||
                     statusCode == 333 ||
                     (
-                        regionCode == 50
+                        regionCode == RegionConsts.Moscow_50
                             &&
                         (
                             statusCode == 31
@@ -117,7 +117,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                     ) ||
                     (statusCode == 77
                         &&
-                        regionCode != 50
+                        regionCode != RegionConsts.Moscow_50
                     )
                     || txt == "Услуга оказана"
                     || txt == "Исполнено"
@@ -282,7 +282,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
 
         public static bool CheckCreateOneCharge(string serviceCode)
         {
-            if (Current.RegionCode == 50)
+            if (Current.RegionCode == RegionConsts.Moscow_50)
             {
                 if (serviceCode == "CertificateIssueNew")
                 {
@@ -699,7 +699,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                                     else
                                     {
                                         var isExistLishenieInYourRegiont = false;
-                                        var isInYouRegion = false;
+                                        var isDisqualified = false;
 
                                         var messageR04 = (T_R04)new USMTQueryInfo().GetMessageForResultXML(usmt.ResultXml);
                                         var bodyR04 = messageR04.Body;
@@ -714,7 +714,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                                             if (certificateInformation.IS_DISQUALIFIED)
                                             {
                                                 isExistLishenieInYourRegiont = true;
-                                                isInYouRegion = true;
+                                                isDisqualified = true;
 
                                                 statement.RequestResultUSMT = $"Есть действующее лишение#{usmtId}";
                                                 statement.RequestStatusCodeUSMT = 3;
@@ -799,7 +799,7 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                                                     var catLine = string.Join(",", catList);
                                                     if (!string.IsNullOrWhiteSpace(catLine))
                                                     {
-                                                        if (isInYouRegion)
+                                                        if (isDisqualified)
                                                         {
                                                             statement.RequestResultUSMT = $"Есть действующее лишение. Есть действующее удостоверение данной категории ({catLine})#{usmtId}";
                                                         }
@@ -916,13 +916,13 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
 
                                             if (registrationInformation.REGISTRATION_REGION_CODE == Current.RegionCode)
                                             {
-                                                var resultRegion = statement.RequestResultUSMT;
-                                                if (resultRegion.IndexOf("?") != -1)
+                                                var requestResult = statement.RequestResultUSMT;
+                                                if (requestResult.IndexOf("?") != -1)
                                                 {
                                                     bool hasErrors; bool hasProcessing;
-                                                    var resultRegion1 = FindCarInCars(resultRegion, usmtId, out hasErrors, out hasProcessing);
-                                                    var actualText = (resultRegion1.IndexOf("Запрос принят в обработку") != -1 ? resultRegion1.Substring(0, resultRegion1.IndexOf("Запрос принят в обработку")) : "") + $"Машина не найдена на учете в других регионах#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
-                                                    statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion1, actualText);
+                                                    var resultRegion = FindCarInCars(requestResult, usmtId, out hasErrors, out hasProcessing);
+                                                    var actualText = (resultRegion.IndexOf("Запрос принят в обработку") != -1 ? resultRegion.Substring(0, resultRegion.IndexOf("Запрос принят в обработку")) : "") + $"Машина не найдена на учете в других регионах#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
+                                                    statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion, actualText);
                                                     statement.RequestStatusCodeUSMT = hasProcessing ? 1 : hasErrors ? 3 : 2;
                                                 }
                                                 else
@@ -935,14 +935,14 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                                             {
                                                 if (registrationInformation.REGISTRATION_STATUS == true)
                                                 {
-                                                    var resultRegion = statement.RequestResultUSMT;
-                                                    if (resultRegion.IndexOf("?") != -1)
+                                                    var requestResult = statement.RequestResultUSMT;
+                                                    if (requestResult.IndexOf("?") != -1)
                                                     {
                                                         bool hasErrors; bool hasProcessing;
 
-                                                        var resultRegion1 = FindCarInCars(resultRegion, usmtId, out hasErrors, out hasProcessing);
-                                                        var actualText = (resultRegion1.IndexOf("Запрос принят в обработку") != -1 ? resultRegion1.Substring(0, resultRegion1.IndexOf("Запрос принят в обработку")) : "") + $"Машина найдена на учете в другом регионе#{usmtId}?{((byte)UsmtTypes.FoundOut).ToString()}";
-                                                        statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion1, actualText);
+                                                        var resultRegion = FindCarInCars(requestResult, usmtId, out hasErrors, out hasProcessing);
+                                                        var actualText = (resultRegion.IndexOf("Запрос принят в обработку") != -1 ? resultRegion.Substring(0, resultRegion.IndexOf("Запрос принят в обработку")) : "") + $"Машина найдена на учете в другом регионе#{usmtId}?{((byte)UsmtTypes.FoundOut).ToString()}";
+                                                        statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion, actualText);
                                                         statement.RequestStatusCodeUSMT = hasProcessing ? 1 : 3;
                                                     }
                                                     else
@@ -953,24 +953,24 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                                                 }
                                                 else
                                                 {
-                                                    var resultRegion = statement.RequestResultUSMT;
-                                                    if (resultRegion.IndexOf("?") != -1)
+                                                    var requestResult = statement.RequestResultUSMT;
+                                                    if (requestResult.IndexOf("?") != -1)
                                                     {
                                                         bool hasErrors; bool hasProcessing;
-                                                        var resultRegion1 = FindCarInCars(resultRegion, usmtId, out hasErrors, out hasProcessing);
+                                                        var resultRegion = FindCarInCars(requestResult, usmtId, out hasErrors, out hasProcessing);
 
                                                         string actualText;
 
                                                         if (isAutoface)
                                                         {
-                                                            actualText = (resultRegion1.IndexOf("Запрос принят в обработку") != -1 ? resultRegion1.Substring(0, resultRegion1.IndexOf("Запрос принят в обработку")) : "") + $"Машина снята с учета в другом регионе#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
+                                                            actualText = (resultRegion.IndexOf("Запрос принят в обработку") != -1 ? resultRegion.Substring(0, resultRegion.IndexOf("Запрос принят в обработку")) : "") + $"Машина снята с учета в другом регионе#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
                                                         }
                                                         else
                                                         {
-                                                            actualText = (resultRegion1.IndexOf("Запрос принят в обработку") != -1 ? resultRegion1.Substring(0, resultRegion1.IndexOf("Запрос принят в обработку")) : "") + $"Машина не найдена на учете в других регионах#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
+                                                            actualText = (resultRegion.IndexOf("Запрос принят в обработку") != -1 ? resultRegion.Substring(0, resultRegion.IndexOf("Запрос принят в обработку")) : "") + $"Машина не найдена на учете в других регионах#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
                                                         }
 
-                                                        statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion1, actualText);
+                                                        statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion, actualText);
                                                         statement.RequestStatusCodeUSMT = hasProcessing ? 1 : hasErrors ? 3 : 2;
                                                     }
                                                     else
@@ -990,13 +990,13 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
                                         }
                                         else
                                         {
-                                            var resultRegion = statement.RequestResultUSMT;
-                                            if (resultRegion.IndexOf("?") != -1)
+                                            var requestResult = statement.RequestResultUSMT;
+                                            if (requestResult.IndexOf("?") != -1)
                                             {
                                                 bool hasErrors; bool hasProcessing;
-                                                var resultRegion1 = FindCarInCars(resultRegion, usmtId, out hasErrors, out hasProcessing);
-                                                var actualText = (resultRegion1.IndexOf("Запрос принят в обработку") != -1 ? resultRegion1.Substring(0, resultRegion1.IndexOf("Запрос принят в обработку")) : "") + $"Машина не найдена в других регионах#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
-                                                statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion1, actualText);
+                                                var resultRegion = FindCarInCars(requestResult, usmtId, out hasErrors, out hasProcessing);
+                                                var actualText = (resultRegion.IndexOf("Запрос принят в обработку") != -1 ? resultRegion.Substring(0, resultRegion.IndexOf("Запрос принят в обработку")) : "") + $"Машина не найдена в других регионах#{usmtId}?{((byte)UsmtTypes.NotFound).ToString()}";
+                                                statement.RequestResultUSMT = statement.RequestResultUSMT.Replace(resultRegion, actualText);
                                                 statement.RequestStatusCodeUSMT = hasProcessing ? 1 : hasErrors ? 3 : 2;
                                             }
                                             else
@@ -1020,13 +1020,13 @@ namespace IS.DaldeNia.DAL.EPGU.Helper
             }
         }
 
-        private static string FindCarInCars(string s, long usmtId, out bool hasErrors, out bool hasProcessing)
+        private static string FindCarInCars(string requestResult, long usmtId, out bool hasErrors, out bool hasProcessing)
         {
             string resultRegion = null;
             hasErrors = false; hasProcessing = false;
-            if (!string.IsNullOrEmpty(s))
+            if (!string.IsNullOrEmpty(requestResult))
             {
-                string[] resultRegions = s.Split(new char[] { '&' });
+                string[] resultRegions = requestResult.Split(new char[] { '&' });
                 foreach (var item in resultRegions)
                 {
                     if (item.IndexOf("#" + usmtId + "?") != -1)

@@ -7,6 +7,6 @@ namespace IS.DaldeNia.DAL.EPGU.Interface
     {
         EPGUVerificationAct GetById(Int64 id);
 
-        EPGUVerificationAct GetByCarId(Int64 statementId);
+        EPGUVerificationAct GetByCarId(Int64 carId);
     }
 }

@@ -30,7 +30,7 @@ namespace IS.DaldeNia.DAL.EPGU
             endDate = (endDate ?? DateTime.Now).EndOfDay();
 
 
-            var query1 = GetAccountStatementsQuery(startDate, endDate, inspectorate,
+            var statementsQuery = GetAccountStatementsQuery(startDate, endDate, inspectorate,
             onlyMine, ePGUAccountTypeEnum,
             ePGUAccountStatementStatusType, currentinspector, delegatedInspectorIds);
 
@@ -39,7 +39,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
             var selectedId = string.Join(",", selectedItemsId ?? new List<long>() { -9999 });
 
-            var query = "SELECT Id FROM (SELECT * FROM(SELECT *, CAST(CASE WHEN t.Id IN (" + selectedId + ")THEN 1 ELSE 0 END AS BIT ) AS IsChecked FROM (" + query1 + searchString + ") t) t WHERE 1 = 1 ) t";
+            var query = "SELECT Id FROM (SELECT * FROM(SELECT *, CAST(CASE WHEN t.Id IN (" + selectedId + ")THEN 1 ELSE 0 END AS BIT ) AS IsChecked FROM (" + statementsQuery + searchString + ") t) t WHERE 1 = 1 ) t";
 
             return  this._unitOfWork.ExecuteQuery<long>(query,
                  startDate, endDate).ToList();
@@ -54,7 +54,7 @@ namespace IS.DaldeNia.DAL.EPGU
             startDate = (startDate ?? DateHelper.TaltatorBeginDate).StartOfDay();
             endDate = (endDate ?? DateTime.Now).EndOfDay();
 
-            var query1 = GetAccountStatementsQuery(startDate, endDate, inspectorate,
+            var statementsQuery = GetAccountStatementsQuery(startDate, endDate, inspectorate,
                                     onlyMine, ePGUAccountTypeEnum,
                                     ePGUAccountStatementStatusType, currentInspector, delegatedInspectorIds);
 
@@ -68,7 +68,7 @@ namespace IS.DaldeNia.DAL.EPGU
                 var selectedId = string.Join(", ", selectedItemsId);
                 query = "SELECT * FROM(SELECT *, CAST(CASE WHEN t.Id IN (" + selectedId + ")THEN 1 ELSE 0 END AS BIT ) AS IsChecked";
             }
-            query += " FROM (" + query1 + " " + search + ") t) t WHERE 1 = 1 ";
+            query += " FROM (" + statementsQuery + " " + search + ") t) t WHERE 1 = 1 ";
 
             count = this._unitOfWork.ExecuteQuery<int>("SELECT COUNT(*) FROM (" + query + ") t",
                 startDate, endDate).First();
@@ -95,7 +95,7 @@ namespace IS.DaldeNia.DAL.EPGU
         private string QueryEPGUAccountByInspector(Inspector currentinspector, List<long> delegatedInspectorIds,
             long? inspectorate, bool? onlyMine)
         {
-            string eingVal = string.Empty;
+            string filter = string.Empty;
 
             if (currentinspector.Inspectorate == null)
                 currentinspector.Inspectorate = _unitOfWork.DbSet<Inspectorate>().Where(x =>
@@ -119,12 +119,12 @@ namespace IS.DaldeNia.DAL.EPGU
             {
                 var currentInspectorate = new InspectorateDAO(_unitOfWork).GetByIdWithoutItems(inspectorate.Value);
                 if (currentInspectorate != null)
-                    eingVal = " AND v.Inspectorate = " + currentInspectorate.Code;
+                    filter = " AND v.Inspectorate = " + currentInspectorate.Code;
             }
 
             if (onlyMine == true)
-                eingVal += " AND v.ResponsibleInspector_Id IN (" + idString + ")";
-            return eingVal;
+                filter += " AND v.ResponsibleInspector_Id IN (" + idString + ")";
+            return filter;
         }
 
         private string QueryEPGUAccountByOverdueType(EPGUAccountStatementStatusTypeEnum eType)
@@ -225,7 +225,7 @@ namespace IS.DaldeNia.DAL.EPGU
                                                       QueryEPGUAccountByInspector(currentInspector, delegatedInspectorIds, inspectorate, onlyMine);
             query += " Group BY code, reasonCode, prefixCode, ResponsibleInspector_Id ";
 
-            var allItemsDt = this._unitOfWork.ExecuteQuery<EPGUAccountStatementsCounts>(query,
+            var statusCounts = this._unitOfWork.ExecuteQuery<EPGUAccountStatementsCounts>(query,
                 startDate, endDate).ToList();
 
             var result = new Dictionary<EPGUAccountStatementStatusTypeEnum, int>();
@@ -233,7 +233,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
 
             result.Add(EPGUAccountStatementStatusTypeEnum.All
-                , allItemsDt.Sum(x => x.Count).Value);
+                , statusCounts.Sum(x => x.Count).Value);
 
             result.Add(EPGUAccountStatementStatusTypeEnum.InWork_New, 0);
             result.Add(EPGUAccountStatementStatusTypeEnum.InWork_Scan,  0);
@@ -253,19 +253,19 @@ namespace IS.DaldeNia.DAL.EPGU
             result.Add(EPGUAccountStatementStatusTypeEnum.OnRemouteControl_Gekom, 0);
                 
                 
-            foreach (var by in result.Where(x => x.Key != EPGUAccountStatementStatusTypeEnum.All).Select(x => x.Key).ToList())
+            foreach (var statusType in result.Where(x => x.Key != EPGUAccountStatementStatusTypeEnum.All).Select(x => x.Key).ToList())
             {
                 List<StatusTypeCode> listCodes = null;
-                if (listStatementTypes.TryGetValue(by, out listCodes))
+                if (listStatementTypes.TryGetValue(statusType, out listCodes))
                 {
                     int count = 0;
-                    if (by == EPGUAccountStatementStatusTypeEnum.InWork_New)
+                    if (statusType == EPGUAccountStatementStatusTypeEnum.InWork_New)
                     {
-                        count = allItemsDt.Where(p => p.Assigned == false && p.CodeStatus != 103099).Sum(z => z.Count).Value;
+                        count = statusCounts.Where(p => p.Assigned == false && p.CodeStatus != 103099).Sum(z => z.Count).Value;
                     }
                     else
                     {
-                        count = allItemsDt.Where((p) =>
+                        count = statusCounts.Where((p) =>
                         {
                             if (p.CodeStatus.HasValue && p.Assigned == true)
                                 return listCodes.Contains(new StatusTypeCode(p.CodeStatus.Value, p.ReasonCodeStatus, p.PrefixCode));
@@ -274,7 +274,7 @@ namespace IS.DaldeNia.DAL.EPGU
                             ).Sum(z => z.Count).Value;
                     }
 
-                    result[by] = count;
+                    result[statusType] = count;
                 }
 
             }

@@ -47,9 +47,9 @@ namespace IS.DaldeNia.DAL.EPGU
 
             var CurrentRegionCode = Current.RegionCode.ToString();
             var CurrentInspectorateCode = Current.InspectorateCode.ToString().PadLeft(3, '0');
-            var resStr = _unitOfWork.DbSet<EPGUAttractionStatement>().Where(c => c.PguId.Contains("*AT" + CurrentRegionCode + CurrentInspectorateCode)).Select(c => c.PguId.Substring(3)).Max();
-            if (resStr != string.Empty && resStr != null)
-                return Convert.ToInt64(resStr) + 1;
+            var maxPguId = _unitOfWork.DbSet<EPGUAttractionStatement>().Where(c => c.PguId.Contains("*AT" + CurrentRegionCode + CurrentInspectorateCode)).Select(c => c.PguId.Substring(3)).Max();
+            if (maxPguId != string.Empty && maxPguId != null)
+                return Convert.ToInt64(maxPguId) + 1;
             else
                 return DomainObject.GetNumber(Current.RegionCode, Current.InspectorateCode, Current.WorkplaceCode, 1);
         }
@@ -66,10 +66,10 @@ namespace IS.DaldeNia.DAL.EPGU
                          " AND CAST(substring(sst2.PguId,CHARINDEX('/',sst2.PguId)+1,LEN(sst2.PguId)-CHARINDEX('/',sst2.PguId)) as int)>" +
                          " CAST(substring(sst.PguId,CHARINDEX('/',sst.PguId)+1,LEN(sst.PguId)-CHARINDEX('/',sst.PguId)) as int))";
 
-                var data = _unitOfWork.ExecuteQuery<string>(sql, inspectorateCode, unitNumber ?? "0").FirstOrDefault();
-                if (data != string.Empty && data!=null)
+                var maxPguId = _unitOfWork.ExecuteQuery<string>(sql, inspectorateCode, unitNumber ?? "0").FirstOrDefault();
+                if (maxPguId != string.Empty && maxPguId!=null)
                 {
-                    return @"[" + DateTime.Now.Year + @"] 04-" + (unitNumber != null ? unitNumber : "0") + @"-" + (themeCode != null ? themeCode : "00")+"/" +(Convert.ToInt64(data.Substring(data.IndexOf("/")+1))+1);
+                    return @"[" + DateTime.Now.Year + @"] 04-" + (unitNumber != null ? unitNumber : "0") + @"-" + (themeCode != null ? themeCode : "00")+"/" +(Convert.ToInt64(maxPguId.Substring(maxPguId.IndexOf("/")+1))+1);
                 }
                 else
                 {

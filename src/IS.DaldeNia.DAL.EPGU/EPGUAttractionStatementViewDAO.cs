@@ -140,7 +140,7 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public override void DeleteAndCommit(EPGUAttractionStatementView entity)
         {
-            if (CurrentUserInfo.Current.RegionCode == 50)
+            if (CurrentUserInfo.Current.RegionCode == RegionConsts.Moscow_50)
             {
                 try
                 {
@@ -163,10 +163,10 @@ namespace IS.DaldeNia.DAL.EPGU
             }
 
             //удаление записей о статусах
-            foreach (var copy in _unitOfWork.DbSet<EPGUStatementStatus>().
+            foreach (var statementStatus in _unitOfWork.DbSet<EPGUStatementStatus>().
                 Where(x => x.Object_Id == entity.PguId).ToList())
             {
-                _unitOfWork.DbSet<EPGUStatementStatus>().Remove(copy);
+                _unitOfWork.DbSet<EPGUStatementStatus>().Remove(statementStatus);
             }
 
             if (CurrentUserInfo.Current.RegionCode != 76)

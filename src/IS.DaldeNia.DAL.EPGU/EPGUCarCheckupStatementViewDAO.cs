@@ -35,33 +35,33 @@ namespace IS.DaldeNia.DAL.EPGU
         public override List<EPGUCarCheckupStatementView> GetAll()
         {
             var inspectorates = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
-            string inspectors = "";
+            string inspectorateCodes = "";
             foreach (var inspectorate in inspectorates)
             {
-                if(inspectors.Length!=0)
-                    inspectors += "OR Inspectorate=";
-                inspectors += inspectorate.InspectorateCode.ToString()+ " ";
+                if(inspectorateCodes.Length!=0)
+                    inspectorateCodes += "OR Inspectorate=";
+                inspectorateCodes += inspectorate.InspectorateCode.ToString()+ " ";
             }
-            if (inspectors.Length == 0)
-                inspectors = Current.InspectorateCode.ToString();
+            if (inspectorateCodes.Length == 0)
+                inspectorateCodes = Current.InspectorateCode.ToString();
 
-            return _unitOfWork.ExecuteQuery<EPGUCarCheckupStatementView>(@"SELECT * FROM " + viewName + " WHERE ServiceTypeRegionCode =" + Current.RegionCode + (Current.InspectorateCode == 0 ? "" : " AND ((NotFromPortal<>1 AND (Inspectorate=" + inspectors + ")) OR (NotFromPortal=1 AND (Inspectorate=" + Current.InspectorateCode + " OR CreatedInspectorate=" + Current.InspectorateCode + ")))") + " AND StatusCode<>10 ORDER BY " + orderBy + " DESC").ToList();
+            return _unitOfWork.ExecuteQuery<EPGUCarCheckupStatementView>(@"SELECT * FROM " + viewName + " WHERE ServiceTypeRegionCode =" + Current.RegionCode + (Current.InspectorateCode == 0 ? "" : " AND ((NotFromPortal<>1 AND (Inspectorate=" + inspectorateCodes + ")) OR (NotFromPortal=1 AND (Inspectorate=" + Current.InspectorateCode + " OR CreatedInspectorate=" + Current.InspectorateCode + ")))") + " AND StatusCode<>10 ORDER BY " + orderBy + " DESC").ToList();
         }
 
         public List<EPGUCarCheckupStatementView> Get(object currentDateEditFrom, object currentDateEditTo, decimal missedDays)
         {
             var inspectorates = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
-            string inspectors = "";
+            string inspectorateCodes = "";
             foreach (var inspectorate in inspectorates)
             {
-                if (inspectors.Length != 0)
-                    inspectors += "OR Inspectorate=";
-                inspectors += inspectorate.InspectorateCode.ToString() + " ";
+                if (inspectorateCodes.Length != 0)
+                    inspectorateCodes += "OR Inspectorate=";
+                inspectorateCodes += inspectorate.InspectorateCode.ToString() + " ";
             }
-            if (inspectors.Length == 0)
-                inspectors = Current.InspectorateCode.ToString();
+            if (inspectorateCodes.Length == 0)
+                inspectorateCodes = Current.InspectorateCode.ToString();
 
-            return _unitOfWork.ExecuteQuery<EPGUCarCheckupStatementView>(@"SELECT * FROM " + viewName + " WHERE ServiceTypeRegionCode =" + Current.RegionCode + (Current.InspectorateCode == 0 ? "" : " AND ((NotFromPortal<>1 AND (Inspectorate=" + inspectors + ")) OR (NotFromPortal=1 AND (Inspectorate=" + Current.InspectorateCode + " OR CreatedInspectorate=" + Current.InspectorateCode + ")))") + " AND StatusCode<>10 " + (currentDateEditFrom == null ? "" :" AND StatementDate >{0}") + (currentDateEditTo == null ? "" :" AND StatementDate <{1}") + (missedDays == 0 ? "" : " AND (LeftImplementationPeriod IS NULL OR LeftImplementationPeriod <={2})") + " ORDER BY " + orderBy + " DESC", currentDateEditFrom, currentDateEditTo, missedDays).ToList();
+            return _unitOfWork.ExecuteQuery<EPGUCarCheckupStatementView>(@"SELECT * FROM " + viewName + " WHERE ServiceTypeRegionCode =" + Current.RegionCode + (Current.InspectorateCode == 0 ? "" : " AND ((NotFromPortal<>1 AND (Inspectorate=" + inspectorateCodes + ")) OR (NotFromPortal=1 AND (Inspectorate=" + Current.InspectorateCode + " OR CreatedInspectorate=" + Current.InspectorateCode + ")))") + " AND StatusCode<>10 " + (currentDateEditFrom == null ? "" :" AND StatementDate >{0}") + (currentDateEditTo == null ? "" :" AND StatementDate <{1}") + (missedDays == 0 ? "" : " AND (LeftImplementationPeriod IS NULL OR LeftImplementationPeriod <={2})") + " ORDER BY " + orderBy + " DESC", currentDateEditFrom, currentDateEditTo, missedDays).ToList();
         }
 
         public override EPGUCarCheckupStatementView GetById(long id)

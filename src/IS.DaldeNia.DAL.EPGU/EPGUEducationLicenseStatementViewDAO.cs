@@ -42,23 +42,23 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public override List<EPGUEducationLicenseStatementView> GetAll()
         {
-            IEnumerable<EPGUInspectorateMapping> inspectors = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll()
+            IEnumerable<EPGUInspectorateMapping> inspectorates = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll()
                     .Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
-            string selectedInspectorCodes = "";
-            foreach (EPGUInspectorateMapping insp in inspectors)
+            string inspectorateCodes = "";
+            foreach (EPGUInspectorateMapping inspectorate in inspectorates)
             {
-                if (selectedInspectorCodes.Length != 0)
-                    selectedInspectorCodes += "OR Inspectorate=";
-                selectedInspectorCodes += insp.InspectorateCode.ToString() + " ";
+                if (inspectorateCodes.Length != 0)
+                    inspectorateCodes += "OR Inspectorate=";
+                inspectorateCodes += inspectorate.InspectorateCode.ToString() + " ";
             }
-            if (selectedInspectorCodes.Length == 0)
-                selectedInspectorCodes = Current.InspectorateCode.ToString();
+            if (inspectorateCodes.Length == 0)
+                inspectorateCodes = Current.InspectorateCode.ToString();
 
             return _unitOfWork.ExecuteQuery<EPGUEducationLicenseStatementView>(
                 "SELECT * FROM " + viewName + " WHERE " +
                 "ServiceTypeRegionCode =" + Current.RegionCode.ToString() +
                 (Current.InspectorateCode != 0 ?
-                    " AND ((NotFromPortal<>1 AND (Inspectorate=" + selectedInspectorCodes + ")) OR (NotFromPortal=1 AND (Inspectorate="
+                    " AND ((NotFromPortal<>1 AND (Inspectorate=" + inspectorateCodes + ")) OR (NotFromPortal=1 AND (Inspectorate="
                     + Current.InspectorateCode.ToString() + " OR CreatedInspectorate=" + Current.InspectorateCode.ToString() + ")))"
                 : "")
                 + " AND StatusCode<>10" +
@@ -67,23 +67,23 @@ namespace IS.DaldeNia.DAL.EPGU
 
         public List<EPGUEducationLicenseStatementView> Get(object currentDateEditFrom, object currentDateEditTo)
         {
-            IEnumerable<EPGUInspectorateMapping> inspectors = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll()
+            IEnumerable<EPGUInspectorateMapping> inspectorates = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll()
                     .Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
-            string selectedInspectorCodes = "";
-            foreach (EPGUInspectorateMapping insp in inspectors)
+            string inspectorateCodes = "";
+            foreach (EPGUInspectorateMapping inspectorate in inspectorates)
             {
-                if (selectedInspectorCodes.Length != 0)
-                    selectedInspectorCodes += "OR Inspectorate=";
-                selectedInspectorCodes += insp.InspectorateCode.ToString() + " ";
+                if (inspectorateCodes.Length != 0)
+                    inspectorateCodes += "OR Inspectorate=";
+                inspectorateCodes += inspectorate.InspectorateCode.ToString() + " ";
             }
-            if (selectedInspectorCodes.Length == 0)
-                selectedInspectorCodes = Current.InspectorateCode.ToString();
+            if (inspectorateCodes.Length == 0)
+                inspectorateCodes = Current.InspectorateCode.ToString();
 
             return _unitOfWork.ExecuteQuery<EPGUEducationLicenseStatementView>(
                 "SELECT * FROM " + viewName + " WHERE " +
                 "ServiceTypeRegionCode =" + Current.RegionCode.ToString() +
                 (Current.InspectorateCode != 0 ?
-                    " AND ((NotFromPortal<>1 AND (Inspectorate=" + selectedInspectorCodes + ")) OR (NotFromPortal=1 AND (Inspectorate="
+                    " AND ((NotFromPortal<>1 AND (Inspectorate=" + inspectorateCodes + ")) OR (NotFromPortal=1 AND (Inspectorate="
                     + Current.InspectorateCode.ToString() + " OR CreatedInspectorate=" + Current.InspectorateCode.ToString() + ")))"
                 : "")
                 + " AND StatusCode<>10 " +
@@ -185,9 +185,9 @@ namespace IS.DaldeNia.DAL.EPGU
             foreach (EPGUPhotocopy photocopy in _unitOfWork.DbSet<EPGUPhotocopy>()
                 .Where(x => x.Object_Id == entity.Id && x.ObjectType == "EPGUEducationLicenseStatement" + EPGUPhotocopyTypeConsts.PersonalData).ToList())
                 _unitOfWork.DbSet<EPGUPhotocopy>().Remove(photocopy);
-            foreach (EPGUStatementStatus photocopy in _unitOfWork.DbSet<EPGUStatementStatus>()
+            foreach (EPGUStatementStatus statementStatus in _unitOfWork.DbSet<EPGUStatementStatus>()
                 .Where(x => x.Object_Id == entity.PguId).ToList())
-                _unitOfWork.DbSet<EPGUStatementStatus>().Remove(photocopy);
+                _unitOfWork.DbSet<EPGUStatementStatus>().Remove(statementStatus);
             if (Current.RegionCode != 76)
             {
                 EPGUStatementStatus status = _unitOfWork.DbSet<EPGUStatementStatus>().Create();

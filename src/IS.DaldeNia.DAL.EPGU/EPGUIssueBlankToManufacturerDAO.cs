@@ -56,12 +56,12 @@ namespace IS.DaldeNia.DAL.EPGU
             string CurrentRegionCode = Current.RegionCode.ToString();
             string CurrentInspectorateCode = Current.InspectorateCode.ToString().PadLeft(3, '0');
 
-            string sql = _unitOfWork.DbSet<EPGUIssueBlankToManufacturer>()
+            string maxPguId = _unitOfWork.DbSet<EPGUIssueBlankToManufacturer>()
                 .Where(c => c.PguId.Contains("*IB" + CurrentRegionCode + CurrentInspectorateCode)).Select(c => c.PguId.Substring(3)).Max();
 
-            if (sql != string.Empty && sql != null)
+            if (maxPguId != string.Empty && maxPguId != null)
             {
-                return Convert.ToInt64(sql) + 1;
+                return Convert.ToInt64(maxPguId) + 1;
             }
             else
             {

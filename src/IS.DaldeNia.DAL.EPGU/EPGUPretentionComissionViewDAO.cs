@@ -206,10 +206,10 @@ namespace IS.DaldeNia.DAL.EPGU
             {
                 _unitOfWork.DbSet<EPGUPretentionComission>().Remove(_unitOfWork.DbSet<EPGUPretentionComission>().Where(x => x.Id == entity.Id).First());
 
-                var cntOperations = _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
-                if (cntOperations != null)
+                var operation = _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
+                if (operation != null)
                 {
-                    _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == cntOperations.Id).EPGUStatement_Id = null;
+                    _unitOfWork.DbSet<Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
                 }
             }
             // commit changes

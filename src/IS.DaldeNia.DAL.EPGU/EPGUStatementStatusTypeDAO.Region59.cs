@@ -184,9 +184,9 @@ namespace IS.DaldeNia.DAL.EPGU
         private List<EPGUStatementStatusType> FilterByTypeModel(List<EPGUStatementStatusType> listStatusTypes)
         {
             var resultListStatusTypes = new List<EPGUStatementStatusType>();
-            var uid = (new RegionOptionDAO(_unitOfWork)).Get(368).ValueData;
+            var newStatusModelOption = (new RegionOptionDAO(_unitOfWork)).Get(368).ValueData;
 
-            if (uid == "0")
+            if (newStatusModelOption == "0")
             {
                 resultListStatusTypes = listStatusTypes.Where(x => x.IsNewModel == null).ToList();
             }

@@ -35,19 +35,19 @@ namespace IS.DaldeNia.DAL.EPGU
         /// </summary>
         public List<EPGUStatementStatusType> GetByServiceTypeAfterNumber(long serviceType_Id, int orderNumber)
         {
-            EPGUStatementStatusType fstType = _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE EPGUServiceType_Id=" + serviceType_Id.ToString() + " AND OrderNumber>" + orderNumber.ToString() + " ORDER BY OrderNumber").FirstOrDefault();
-            EPGUStatementStatusType lstType = _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE EPGUServiceType_Id=" + serviceType_Id.ToString() + " AND OrderNumber>" + orderNumber.ToString() + " ORDER BY OrderNumber").LastOrDefault();
-            List<EPGUStatementStatusType> lt = new List<EPGUStatementStatusType>();
-            if (fstType != null)
+            EPGUStatementStatusType firstType = _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE EPGUServiceType_Id=" + serviceType_Id.ToString() + " AND OrderNumber>" + orderNumber.ToString() + " ORDER BY OrderNumber").FirstOrDefault();
+            EPGUStatementStatusType lastType = _unitOfWork.ExecuteQuery<EPGUStatementStatusType>("SELECT * FROM EPGUStatementStatusTypeSet WHERE EPGUServiceType_Id=" + serviceType_Id.ToString() + " AND OrderNumber>" + orderNumber.ToString() + " ORDER BY OrderNumber").LastOrDefault();
+            List<EPGUStatementStatusType> statusTypes = new List<EPGUStatementStatusType>();
+            if (firstType != null)
             {
-                lt.Add(fstType);
+                statusTypes.Add(firstType);
             }
-            if (lstType != null && lstType.Name != fstType.Name)
+            if (lastType != null && lastType.Name != firstType.Name)
             {
-                lt.Add(lstType);
+                statusTypes.Add(lastType);
             }
 
-            return lt;
+            return statusTypes;
         }
 
         public EPGUStatementStatusType GetOneByServiceTypeAfterNumber(long serviceType_Id, int orderNumber)

@@ -23,16 +23,16 @@ namespace IS.DaldeNia.DAL.EPGU
         public override EPGUTechnicalEstimation GetById(long id)
         {
             var entity = DbSet.Single(x => x.Id == id);
-            var EPGUPaidDocumentDAO = new EPGUOwnershipLegalityDocumentDAO(_unitOfWork);
-            EPGUPaidDocumentDAO.Get(entity.Id);
+            var ownershipLegalityDocumentDAO = new EPGUOwnershipLegalityDocumentDAO(_unitOfWork);
+            ownershipLegalityDocumentDAO.Get(entity.Id);
             return entity;
         }
 
         public EPGUTechnicalEstimation GetByPguId(string pguId)
         {
             var entity = DbSet.Single(x => x.PguId == pguId);
-            var EPGUPaidDocumentDAO = new EPGUOwnershipLegalityDocumentDAO(_unitOfWork);
-            EPGUPaidDocumentDAO.Get(entity.Id);
+            var ownershipLegalityDocumentDAO = new EPGUOwnershipLegalityDocumentDAO(_unitOfWork);
+            ownershipLegalityDocumentDAO.Get(entity.Id);
             return entity;
         }
 
@@ -40,18 +40,18 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             string CurrentRegionCode = Current.RegionCode.ToString();
             string CurrentInspectorateCode = Current.InspectorateCode.ToString().PadLeft(3, '0');
-            string count = _unitOfWork.DbSet<EPGUTechnicalEstimation>()
+            string maxNumber = _unitOfWork.DbSet<EPGUTechnicalEstimation>()
                 .Where(c => c.PguId.Contains("*TC" + CurrentRegionCode + CurrentInspectorateCode))
                 .Select(c => c.PguId.Substring(3))
                 .Max();
 
-            if (count == string.Empty || count == null)
+            if (maxNumber == string.Empty || maxNumber == null)
             {
                 return DomainObject.GetNumber(Current.RegionCode, Current.InspectorateCode, Current.WorkplaceCode, 1);
             }
             else
             {
-                return Convert.ToInt64(count) + 1;
+                return Convert.ToInt64(maxNumber) + 1;
             }
         }
 

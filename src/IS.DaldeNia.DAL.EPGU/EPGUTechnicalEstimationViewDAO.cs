@@ -44,12 +44,12 @@ namespace IS.DaldeNia.DAL.EPGU
 
     public override List<EPGUTechnicalEstimationView> GetAll()
     {
-      IEnumerable<EPGUInspectorateMapping> coll = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
+      IEnumerable<EPGUInspectorateMapping> mappings = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
       string inspectorates = "";
-      foreach (EPGUInspectorateMapping co in coll)
+      foreach (EPGUInspectorateMapping mapping in mappings)
       {
         if (inspectorates.Length != 0) inspectorates = inspectorates + "OR Inspectorate=";
-        inspectorates = inspectorates + co.InspectorateCode + " ";
+        inspectorates = inspectorates + mapping.InspectorateCode + " ";
       }
       if (inspectorates.Length == 0) inspectorates = Current.InspectorateCode.ToString();
 
@@ -63,12 +63,12 @@ namespace IS.DaldeNia.DAL.EPGU
 
     public List<EPGUTechnicalEstimationView> Get(object currentDateEditFrom, object currentDateEditTo)
     {
-      IEnumerable<EPGUInspectorateMapping> coll = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
+      IEnumerable<EPGUInspectorateMapping> mappings = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
       string inspectorates = "";
-      foreach (EPGUInspectorateMapping co in coll)
+      foreach (EPGUInspectorateMapping mapping in mappings)
       {
         if (inspectorates.Length != 0) inspectorates = inspectorates + "OR Inspectorate=";
-        inspectorates = inspectorates + co.InspectorateCode + " ";
+        inspectorates = inspectorates + mapping.InspectorateCode + " ";
       }
       if (inspectorates.Length == 0) inspectorates = Current.InspectorateCode.ToString();
 
@@ -148,12 +148,12 @@ namespace IS.DaldeNia.DAL.EPGU
         _unitOfWork.DbSet<EPGUStatementStatus>().Remove(EPGUStatementStatus);
       if (Current.RegionCode != 76)
       {
-        EPGUStatementStatus newEPGUStatement = _unitOfWork.DbSet<EPGUStatementStatus>().Create();
-        newEPGUStatement.Inspector = Current.Inspector_Id;
-        newEPGUStatement.StatusChangeDate = DateTime.Now;
-        newEPGUStatement.Object_Id = entity.PguId;
-        newEPGUStatement.StatusCode = 10;
-        _unitOfWork.DbSet<EPGUStatementStatus>().Add(newEPGUStatement);
+        EPGUStatementStatus statementStatus = _unitOfWork.DbSet<EPGUStatementStatus>().Create();
+        statementStatus.Inspector = Current.Inspector_Id;
+        statementStatus.StatusChangeDate = DateTime.Now;
+        statementStatus.Object_Id = entity.PguId;
+        statementStatus.StatusCode = 10;
+        _unitOfWork.DbSet<EPGUStatementStatus>().Add(statementStatus);
       }
       else
       {

@@ -27,11 +27,11 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             var mappings = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
             string insp = "";
-            foreach (var p in mappings)
+            foreach (var mapping in mappings)
             {
                 if (insp.Length != 0)
                     insp += "OR Inspectorate=";
-                insp += p.InspectorateCode.ToString() + " ";
+                insp += mapping.InspectorateCode.ToString() + " ";
             }
             if (insp.Length == 0)
                 insp = Current.InspectorateCode.ToString();
@@ -46,11 +46,11 @@ namespace IS.DaldeNia.DAL.EPGU
         {
             var mappings = new EPGUInspectorateMappingDAO(_unitOfWork).GetAll().Where(x => x.Inspectorate_Id == Current.Inspectorate_Id);
             string insp = "";
-            foreach (var p in mappings)
+            foreach (var mapping in mappings)
             {
                 if (insp.Length != 0)
                     insp += "OR Inspectorate=";
-                insp += p.InspectorateCode.ToString() + " ";
+                insp += mapping.InspectorateCode.ToString() + " ";
             }
             if (insp.Length == 0)
                 insp = Current.InspectorateCode.ToString();
@@ -119,9 +119,9 @@ namespace IS.DaldeNia.DAL.EPGU
             else
             {
                 _unitOfWork.DbSet<EPGUTempCertificateIssueStatement>().Remove(_unitOfWork.DbSet<EPGUTempCertificateIssueStatement>().First(x => x.Id == entity.Id));
-                IS.DaldeNia.Platform.Core.Data.Operation o = _unitOfWork.DbSet<IS.DaldeNia.Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
-                if (o != null)
-                    _unitOfWork.DbSet<IS.DaldeNia.Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == o.Id).EPGUStatement_Id = null;
+                IS.DaldeNia.Platform.Core.Data.Operation operation = _unitOfWork.DbSet<IS.DaldeNia.Platform.Core.Data.Operation>().FirstOrDefault(x => x.EPGUStatement_Id == entity.PguId);
+                if (operation != null)
+                    _unitOfWork.DbSet<IS.DaldeNia.Platform.Core.Data.Operation>().FirstOrDefault(x => x.Id == operation.Id).EPGUStatement_Id = null;
             }
             _unitOfWork.SaveChanges();
         }
